@@ -1,0 +1,123 @@
+using System;
+using UnityEngine;
+using Random = UnityEngine.Random;
+using Stores;
+using TelneDor.Core;
+
+namespace Ads
+{
+    public class Control : MonoBehaviour,ISaveable
+    {
+        private bool _payingUser = false;
+        public bool PayingUser
+        {
+            get
+            {
+                return _payingUser;
+            }
+            set
+            {
+                // Paying status is sticky: assigning false once it is true leaves it true, and the
+                // shared service flag is kept equal to it.
+                _payingUser = _payingUser || value;
+                TelneDor.Services.Ads.PayingUser = _payingUser;
+            }
+        }
+
+        private int _intersitialShowedTimes = 0;
+        public int InterstitialShowedTimes
+        {
+            get { return _intersitialShowedTimes; }
+            private set { _intersitialShowedTimes = value; }
+        }
+
+        public bool CanShowIncentivizedVideo
+        {
+            get { return HasAvailableVideosIncentivised(); }
+        }
+
+
+        private enum SaveTag
+        {
+            PayingUser,
+            InterstitialShowedTime,
+        }
+
+        void Start()
+        {
+            App.LevelLoaded += OnLevelLoaded;
+            App.MenusLoaded += OnMenusLoaded;
+        }
+
+        void OnDestroy()
+        {
+            // Unsubscribes only while Singleton<App>.IsVaild holds.
+            if (Singleton<App>.IsVaild)
+            {
+                App.LevelLoaded -= OnLevelLoaded;
+                App.MenusLoaded -= OnMenusLoaded;
+            }
+        }
+
+        private void OnMenusLoaded()
+        {
+            UpdateOneTimeAd();
+        }
+
+        public void ShowIncentivizedVideo(Video.VideoLocation location, Action<bool> completed)
+        {
+            // Music stays paused until the provider reports a result, since only the completion
+            // callback unpauses it.
+            App.MenuMusic.Pause();
+            TelneDor.Services.Ads.Show(TelneDor.Services.Ads.Ad.IncentivizedVideo, location.ToString(), (rst) => {
+                App.MenuMusic.Unpause();
+                if (completed != null) completed(rst);
+            });
+        }
+
+        public bool CanShowNoAdBanner()
+        {
+            return TelneDor.Services.Ads.CanShowNoAds(InterstitialShowedTimes);
+        }
+
+        public bool TryShowInterstitial(Interstitial.Location location)
+        {
+            bool shown = TelneDor.Services.Ads.Show(TelneDor.Services.Ads.Ad.Interstitial, location.ToString(), null);
+            // Only interstitials the service reports as shown count toward the value CanShowNoAds
+            // checks.
+            if (shown) InterstitialShowedTimes++;
+            return true;
+        }
+
+        private void UpdateOneTimeAd()
+        {
+        }
+
+        private void OnLevelLoaded(string arg1, int arg2)
+        {
+        }
+
+        private bool HasAvailableVideosIncentivised()
+        {
+            return TelneDor.Services.Ads.HasAvailableVideos();
+        }
+
+
+        public void Load(SaveValue saveValue, SaveDocument document) {
+            // A save value that is not a SaveObject is ignored and nothing is loaded.
+            var obj = saveValue as SaveObject;
+            if (obj == null) return;
+            // The OR keeps a paying status already set this session from being cleared by an older
+            // save. Missing tags leave current values unchanged.
+            if (obj.Has(SaveTag.PayingUser)) PayingUser = _payingUser || (bool)obj[SaveTag.PayingUser];
+            if (obj.Has(SaveTag.InterstitialShowedTime)) InterstitialShowedTimes = (int)obj[SaveTag.InterstitialShowedTime];
+        }
+
+        public SaveValue Save(SaveDocument document) {
+            return new SaveObject { 
+                [SaveTag.PayingUser] = PayingUser,
+                [SaveTag.InterstitialShowedTime] = InterstitialShowedTimes
+            };
+        }
+    }
+}

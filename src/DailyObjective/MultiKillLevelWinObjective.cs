@@ -1,0 +1,123 @@
+using System;
+using UnityEngine;
+using TelneDor.ThirdPartyPlugin.Facebook;
+using Sniper;
+
+namespace DailyObjective
+{
+    /// <summary>
+    /// A daily objective which is added in addition to the club objectives and which added with scriptable object 
+    /// which need to be added to the file DailyOjectiveSet.
+    /// </summary>
+    [CreateAssetMenu(menuName = "FUG/Daily Objectives/MultiKillLevel Win")]
+    public class MultiKillLevelWinObjective : RandomDailyObjective
+    {
+
+      /// <summary>
+      /// This objective doesn't use action in App scene.
+      /// </summary>
+        public override bool UseInAppAction
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// This objective use action in Level scene.
+        /// </summary>
+        public override bool UseInLevelAction
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The objective description.
+        /// </summary>
+        public override string Description
+        {
+            get
+            {
+                return Localization.Format(RawDescription,RequiredAmount);
+            }
+        }
+
+        /// <summary>
+        /// Type of the objective.
+        /// </summary>
+        public override DailyObjectiveType ObjectiveType
+        {
+            get
+            {
+                return DailyObjectiveType.MultiKillLevelWin;
+            }
+        }
+
+        /// <summary>
+        /// Not used. Use this type of action to record the action in App scene.
+        /// </summary>
+        public override void FinalizeAppAction()
+        {
+        }
+
+        /// <summary>
+        ///  use this type of action to record the action in Level scene.
+        /// </summary>
+        public override void FinalizeLevelAction()
+        {
+            if (_initialzed)
+            {
+                // Removal is skipped if the level controller has already been destroyed; the flags
+                // are reset regardless.
+                if (LevelController.Instance)
+                {
+                    LevelController.Instance.OnWin -= OnWinCallBack;
+                }
+
+                _initialzed = false;
+                _isExcutingInLevelAction = false;
+            }
+        }
+
+        /// <summary>
+        /// Not used. Use this type of action to record the action in App scene.
+        /// </summary>
+        public override void StartAppAction()
+        {
+        }
+
+        /// <summary>
+        ///  use this type of action to record the action in Level scene.
+        /// </summary>
+        public override void StartLevelAction()
+        {
+            // Subscribes once per level session; a missing level controller leaves it unsubscribed
+            // until the next start.
+            if (!_initialzed && LevelController.Instance)
+            {
+                LevelController.Instance.OnWin += OnWinCallBack;
+                _initialzed = true;
+                _isExcutingInLevelAction = true;
+            }
+        }
+
+       /// <summary>
+       /// Counts a win only on a Repetition level whose selected repetition index in the current
+       /// region is 0.
+       /// </summary>
+       public void OnWinCallBack()
+        {
+            // The same OnWin event drives WantedLevelWinObjective, which checks for index 1
+            // instead, so one win advances at most one of the two.
+            if (App.SelectedLevel && (App.SelectedLevel.LevelType == LevelData.Type.Repetition)
+                && ((int)App.User.Regions.Selected.SelectedRepetitionIndex == 0))
+            {
+                NotifyCompleted();
+            }
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using System;
+using UnityEngine;
+using TelneDor.ThirdPartyPlugin.Facebook;
+using WeaponDatas;
+
+namespace DailyObjective
+{
+    /// <summary>
+    /// A daily objective which is added in addition to the club objectives and which added with scriptable object 
+    /// which need to be added to the file DailyOjectiveSet.
+    /// </summary>
+    [CreateAssetMenu(menuName = "FUG/Daily Objectives/WeaponSkin Bought")]
+    public class WeaponSkinBoughtObjective : RandomDailyObjective
+    {
+        /// <summary>
+        /// This objective need to use action in App scene.
+        /// </summary>
+        public override bool UseInAppAction
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The objective description.
+        /// </summary>
+        public override string Description
+        {
+            get
+            {
+                return Localization.Format(RawDescription, RequiredAmount);
+            }
+        }
+
+        /// <summary>
+        /// This objective need not use action in Level scene.
+        /// </summary>
+        public override bool UseInLevelAction
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Type of the objective.
+        /// </summary>
+        public override DailyObjectiveType ObjectiveType
+        {
+            get
+            {
+                return DailyObjectiveType.WeaponSkinBought;
+            }
+        }
+
+        /// <summary>
+        ///  use this type of action to record the action in App scene.
+        /// </summary>
+        public override void FinalizeAppAction()
+        {
+            if (_initialzed)
+            {
+                // The handler is removed only when the inventory still exists; the flag is cleared
+                // regardless.
+                if (App.IsVaild && App.User.Inventory != null)
+                {
+                    App.User.Inventory.ItemAmountChanged -= OnItemAmountChanged;
+                }
+
+                _initialzed = false;
+            }
+        }
+
+        /// <summary>
+        /// Not used. Use this type of action to record the action in Level scene.
+        /// </summary>
+        public override void FinalizeLevelAction()
+        {
+        }
+
+        /// <summary>
+        ///  use this type of action to record the action in App scene.
+        /// </summary>
+        public override void StartAppAction()
+        {
+            // Guard against a second ItemAmountChanged handler, which would double-count.
+            if (_initialzed)
+            {
+                return;
+            }
+
+            // Stays uninitialized when the App or inventory is missing, so a later start can
+            // retry.
+            if (App.IsVaild && App.User.Inventory != null)
+            {
+                App.User.Inventory.ItemAmountChanged += OnItemAmountChanged;
+                _initialzed = true;
+            }
+        }
+
+        /// <summary>
+        /// Only BulletSkinData items count; any amount change on one, up or down, is one step.
+        /// </summary>
+        void OnItemAmountChanged(ItemData item, int old, int news)
+        {
+            if (item is BulletSkinData)
+            {
+                NotifyCompleted();
+            }
+        }
+
+        /// <summary>
+        /// Not used. Use this type of action to record the action in Level scene.
+        /// </summary>
+        public override void StartLevelAction()
+        {
+        }
+    }
+}

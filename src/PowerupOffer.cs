@@ -1,0 +1,8 @@
+using Store.Store;
+using UnityEngine.Events;
+
+
+/// <summary>
+/// Empty class; the using directives above are unused by it.
+/// </summary>
+public class PowerupOffer { }

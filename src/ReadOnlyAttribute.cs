@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a field to be shown but not edited in the inspector.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute {
+}

@@ -1,0 +1,36 @@
+using DevToDev.Analytics;
+using I2.Loc;
+using TelneDor.UI;
+using Sniper.Constants;
+using Sniper.Levels;
+using Sniper.Player;
+using Sniper.Skins;
+using Sniper.Tutorials;
+using Sniper.Tutorials.Data;
+using Sniper.UI.Components.Mission;
+using Sniper.UI.Evo;
+using Sniper.UI.Tutorial;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Sniper.UI.Game.GameScreen
+{
+    /// <summary>
+    /// Exposes next and retry events plus a button lock that only same-assembly code can set.
+    /// </summary>
+    public class UIWinChooser : MonoBehaviour
+    {
+        public bool LockButtons { get; internal set; }
+
+        public event System.Action Next;
+        public event System.Action Retry;
+
+        /// <summary>
+        /// Currently does nothing with its arguments.
+        /// </summary>
+        public void SetInfo(string v, RewardsData.Info missionReward)
+        {
+        }
+    }
+}

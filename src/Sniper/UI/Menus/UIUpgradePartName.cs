@@ -1,0 +1,288 @@
+using System.Collections.Generic;
+using Sniper.UI.Menus.Weapon;
+using UnityEngine;
+using Sniper.UI;
+using System;
+using UnityEngine.UI;
+using DG.Tweening;
+namespace Sniper.UI.Menus
+{
+    /// <summary>
+    /// Toggle for one weapon part in the upgrade menu: shows its level as stars, its selected
+    /// state, and whether the selected mission needs this part upgraded.
+    /// </summary>
+    public class UIUpgradePartName : UIToggleMove
+    {
+        [SerializeField]
+        UIUpgrades _updatePage;
+        [SerializeField]
+        UIScrollToMiddle _middleScroll;
+        [SerializeField]
+        private int num;
+        [SerializeField]
+        private string _partName;
+
+        [SerializeField]
+        GameObject _IconOn;
+        [SerializeField]
+        private GameObject _recommended;
+
+        [SerializeField]
+        private GameObject _orderReady;
+
+
+        [SerializeField]
+        private GameObject _requireObject;
+
+
+        [SerializeField]
+        private GameObject _recommendObject;
+
+        [SerializeField]
+        private GameObject _successObject;
+
+        [SerializeField]
+        private Text _nameLabel;
+
+        [SerializeField]
+        private string _maxLevelText;
+
+        [SerializeField]
+        private Transform _starGroup;
+
+        [SerializeField]
+        private Color _nameColor;
+
+        private Color _levelLabelColor;
+
+        private WeaponParamStatus _status;
+
+        private WeaponDatas.Param _paramType;
+
+        private void OnEnable()
+        {
+            // Cached here so ShowColor and Value do not repeat the lookup; the Toggle property
+            // still falls back to GetComponent if this runs late.
+            _toggle = GetComponent<Toggle>();
+
+            m_ThisRt = GetComponent<RectTransform>();
+            // Stars are rebuilt without animation each time the menu is enabled, so a re-opened
+            // menu shows the current level with no pop-in.
+            UpdateUI();
+        }
+
+        public void test()
+        {
+            _middleScroll.Click(num);
+        }
+
+        public void ShowBgColor()
+        {
+
+            _requireObject.SetActive(_status == WeaponParamStatus.Required);
+        }
+
+
+        public string PartName
+        {
+            get { return _partName; }
+        }
+
+        public GameObject Recommended
+        {
+            get { return _recommended; }
+        }
+
+        public GameObject OrderReady
+        {
+            get { return _orderReady; }
+        }
+
+        public bool Value
+        {
+            get
+            {
+                return Toggle.isOn;
+            }
+        }
+
+        public Toggle Toggle
+        {
+            get
+            {
+                if (_toggle == null)
+                {
+                    _toggle = GetComponent<Toggle>();
+                }
+                return _toggle;
+            }
+        }
+
+        private void UpdateUI()
+        {
+            ShowLevel();
+        }
+
+
+        public void ShowColor()
+        {
+            _nameLabel.color = Toggle.isOn ? Color.white : _nameColor;
+            _IconOn.SetActive(Toggle.isOn);
+            _status = Status;
+            ShowBgColor();
+        }
+
+
+        private WeaponParamStatus Status
+        {
+            get
+            {
+                LevelData level = App.SelectedLevel;
+                // Only Normal and Special missions, or no mission at all, are checked; other
+                // mission types always report Ok.
+                if (!CanShowDifference())
+                {
+                    return WeaponParamStatus.Ok;
+                }
+
+                bool hasUpgradeMaterial = App.User.IsUpgradeRequired;
+                WeaponDatas.IParams upgradeParams = null;
+                WeaponDatas.IParams requireParams = level.WeaponRequirements;
+                WeaponDatas.IParams currentParams = _updatePage.SelectWeapon.UpgradeParams;
+                // Compares the current parameters with those one level higher for this part; if
+                // that upgrade changes nothing, the part is Ok.
+                upgradeParams = _updatePage.SelectWeapon.GetUpgradeParamsForPart(_partName, 1);
+                var difference2 = currentParams.DifferenceTo(upgradeParams);
+                List<WeaponDatas.Param> Difference = new List<WeaponDatas.Param>();
+
+                if (difference2.DifferenceParam().Count == 0)
+                {
+                    return WeaponParamStatus.Ok;
+                }
+                var allEnoughStatus = false;
+                // allEnoughStatus is only set when every changed parameter already meets the
+                // requirement and each one scored below 0.1 in the check.
+                if (CurrentDifferenceLevelNeed(difference2, currentParams, requireParams, ref allEnoughStatus))
+                {
+                    if (allEnoughStatus)
+                    {
+                        return WeaponParamStatus.Ok;
+                    }
+                    else
+                    {
+                        return WeaponParamStatus.Success;
+                    }
+                }
+                else if (hasUpgradeMaterial)
+                {
+                    return WeaponParamStatus.Required;
+                }
+                else
+                {
+                    return WeaponParamStatus.Recommended;
+                }
+
+            }
+        }
+        /// <summary>
+        /// Returns false on the first changed parameter that fails the requirement, and f is then
+        /// left untouched. With no changed parameters, count 0 equals Count 0, so f becomes true.
+        /// </summary>
+        private bool CurrentDifferenceLevelNeed(WeaponDatas.IParams difference2, WeaponDatas.IParams currentParams, WeaponDatas.IParams requireParams, ref bool f)
+        {
+            bool result = true;
+            var count = 0;
+            foreach (WeaponDatas.Param param in difference2.DifferenceParam())
+            {
+                IComparable currentParam = currentParams.GetParamValue(param) as IComparable;
+                IComparable requireParam = requireParams.GetParamValue(param) as IComparable;
+                if (ParamsIsEnough(currentParam, requireParam))
+                {
+                    // For parameters where lower is better, the inverse is used. For example, a
+                    // requirement of 20 gives 0.05, which counts toward f, while 5 gives 0.2,
+                    // which does not.
+                    float a = WeaponDatas.WeaponData.ParamLessIsBetter(_paramType) ? (1 / System.Convert.ToSingle(requireParam)) : System.Convert.ToSingle(requireParam);
+                    if (a < 0.1f)
+                    {
+                        count++;
+                    }
+                    result = true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            if (count == difference2.DifferenceParam().Count)
+            {
+                f = true;
+            }
+            return result;
+        }
+
+        bool ParamsIsEnough(IComparable current, IComparable recommended)
+        {
+            return WeaponDatas.WeaponData.ParamIsEnough(_paramType, current, recommended);
+        }
+
+        public void ShowLevel(bool ShowAnimation = false)
+        {
+            if (_updatePage && _updatePage.SelectWeapon && _updatePage.SelectWeapon.Upgrades != null)
+            {
+                // Upgrade counts start at 0, so the star count is one more: 2 upgrades show 3
+                // stars. The indexer must already hold _partName.
+                int Level = _updatePage.SelectWeapon.Upgrades[_partName] + 1;
+                ShowLevelStars(Level, ShowAnimation);
+            }
+        }
+
+        private bool CanShowDifference()
+        {
+            LevelData level2 = App.SelectedLevel;
+
+            if (level2 == null)
+            {
+                return false;
+            }
+            if (level2.LevelType != LevelData.Type.Normal && level2.LevelType != LevelData.Type.Special)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        private void ShowLevelStars(int Level, bool Ani)
+        {
+            if (_starGroup)
+            {
+                int num = 0;
+                foreach (Transform starGroup in _starGroup)
+                {
+                    // The Silencer shows all its children only once Level is above 1, with no
+                    // pop-in; other parts light one child per level.
+                    if (_partName == "Silencer")
+                    {
+                        bool flag = Level > 1;
+                        starGroup.gameObject.SetActive(flag);
+                    }
+                    else
+                    {
+                        // flag2 is true when a star's visibility is not changing, so only stars
+                        // that appear or disappear are animated.
+                        bool flag2 = num < Level == starGroup.gameObject.activeSelf;
+                        starGroup.gameObject.SetActive(num < Level);
+                        if (!flag2 && Ani)
+                        {
+                            // Scaling from zero to one over 0.5 s gives the pop-in. A hidden star
+                            // also gets reset, but the tween runs while it is inactive.
+                            starGroup.transform.localScale = Vector3.zero;
+                            starGroup.DOScale(1f, 0.5f).SetEase(Ease.OutQuad);
+                        }
+                        num++;
+                    }
+                }
+            }
+        }
+
+    }
+}

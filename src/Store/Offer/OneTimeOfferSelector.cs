@@ -1,0 +1,14 @@
+using LDraw;
+using TelneDor.Services.RemoteConfig;
+using Store.Inventory;
+using UnityEngine;
+
+namespace Store.Offer
+{
+    /// <summary>
+    /// Has no members, so adding it to a GameObject changes nothing.
+    /// </summary>
+    public class OneTimeOfferSelector : MonoBehaviour
+    {
+    }
+}
