@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine.Resources and ScriptableObject: assets read from Resources/<path>.json (or .txt for a TextAsset) beside the program.
+using System;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            Messages.Invoke(so, "Awake", null);
+            Messages.Invoke(so, "OnEnable", null);
+            return so;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; private set; }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+    }
+
+    public static class Resources
+    {
+        static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static Object Load(string path, Type type)
+        {
+            var file = Path.Combine(Root, path);
+            if ((type == typeof(TextAsset) || type == typeof(Object)) && File.Exists(file + ".txt"))
+                return new TextAsset(File.ReadAllText(file + ".txt")) { name = Path.GetFileName(path) };
+            if (!File.Exists(file + ".json") || !typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(TextAsset)) return null;
+            var json = File.ReadAllText(file + ".json");
+            if (type == typeof(TextAsset)) return new TextAsset(json) { name = Path.GetFileName(path) };
+            var asset = ScriptableObject.CreateInstance(type);
+            JsonUtility.FromJsonOverwrite(json, asset);
+            asset.name = Path.GetFileName(path);
+            return asset;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var folder = Path.Combine(Root, path);
+            if (!Directory.Exists(folder)) return new T[0];
+            return Directory.GetFiles(folder).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).ToArray();
+        }
+
+        public static void UnloadAsset(Object asset) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+    }
+}

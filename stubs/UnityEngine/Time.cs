@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.Time, advanced by EngineLoop.Frame rather than by a clock.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        static float _timeScale = 1f;
+
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - _levelLoadTime; } }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static int frameCount { get; private set; }
+        public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0 ? 0 : value; } }
+
+        static float _levelLoadTime;
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            realtimeSinceStartup += dt;
+            deltaTime = dt * _timeScale;
+            time += deltaTime;
+        }
+
+        internal static void LevelLoaded() { _levelLoadTime = time; }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = _levelLoadTime = 0;
+            frameCount = 0;
+            _timeScale = 1f;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Sniper.Tests
+{
+    /// <summary>Each test starts on an empty engine with its own save folder.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string DataPath;
+
+        protected EngineTest()
+        {
+            DataPath = Path.Combine(Path.GetTempPath(), "sniper-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataPath);
+            Environment.SetEnvironmentVariable("SNIPER_DATA", DataPath);
+            EngineLoop.Reset();
+        }
+
+        /// <summary>Starts the game as the first scene does, and runs frames past the initializer's second.</summary>
+        protected static void StartGame(float seconds = 1.5f)
+        {
+            new GameObject("AppInitializer").AddComponent<AppInitializer>();
+            EngineLoop.Run(seconds);
+        }
+
+        public virtual void Dispose()
+        {
+            EngineLoop.Reset();
+            try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        }
+    }
+}
