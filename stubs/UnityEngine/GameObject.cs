@@ -26,11 +26,11 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            transform = new Transform();
+            transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transform.Attach(this);
             _components.Add(transform);
             All.Add(this);
-            foreach (var type in components) AddComponent(type);
+            foreach (var type in components) if (type != typeof(RectTransform)) AddComponent(type);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -42,6 +42,13 @@ namespace UnityEngine
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
             var component = (Component)Activator.CreateInstance(type, true);
             component.Attach(this);
+            if (component is Transform replacement)
+            {
+                if (transform.GetType() == type) return transform;
+                transform.ReplaceWith(replacement);
+                _components[0] = transform = replacement;
+                return replacement;
+            }
             _components.Add(component);
             if (activeInHierarchy) component.Activate();
             return component;
@@ -149,7 +156,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject original, Transform parent, Dictionary<Object, Object> remap)
         {
-            var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer, _activeSelf = original._activeSelf };
+            var copy = new GameObject(original.name, original.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes) { tag = original.tag, layer = original.layer, _activeSelf = original._activeSelf };
             copy._pendingActivation = true;
             remap[original] = copy;
             remap[original.transform] = copy.transform;

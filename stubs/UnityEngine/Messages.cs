@@ -12,7 +12,7 @@ namespace UnityEngine
         internal static MethodInfo Find(Type type, string name)
         {
             if (Cache.TryGetValue((type, name), out var found)) return found;
-            for (var t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) { found = m; break; }

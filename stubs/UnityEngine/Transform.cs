@@ -57,7 +57,18 @@ namespace UnityEngine
             _parent = null;
         }
 
-        internal void CopyLocal(Transform from)
+        internal void ReplaceWith(Transform replacement)
+        {
+            replacement._parent = _parent;
+            if (_parent != null) _parent.Children[_parent.Children.IndexOf(this)] = replacement;
+            replacement.Children.AddRange(Children);
+            foreach (var c in Children) c._parent = replacement;
+            replacement.CopyLocal(this);
+            Children.Clear();
+            _parent = null;
+        }
+
+        internal virtual void CopyLocal(Transform from)
         {
             _localPosition = from._localPosition; _localRotation = from._localRotation; _localScale = from._localScale;
         }

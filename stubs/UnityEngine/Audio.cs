@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine's audio: AudioSource keeps its clip and state; no sound is made.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float time { get; set; }
+        public bool isPlaying { get; private set; }
+
+        /// <summary>The clips given to PlayOneShot, oldest first.</summary>
+        public System.Collections.Generic.List<AudioClip> OneShots { get; } = new System.Collections.Generic.List<AudioClip>();
+
+        public void Play() { isPlaying = clip != null; time = 0; }
+        public void Stop() { isPlaying = false; time = 0; }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = clip != null; }
+        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { OneShots.Add(oneShot); }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}
