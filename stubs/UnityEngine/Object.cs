@@ -143,7 +143,7 @@ namespace UnityEngine
                 foreach (var item in (System.Collections.IList)value) list.Add(Remap(item, remap));
                 return list;
             }
-            if (vt.IsClass && vt != typeof(string) && vt.IsSerializable && !typeof(Delegate).IsAssignableFrom(vt) && vt.GetConstructor(Type.EmptyTypes) != null)
+            if (vt.IsClass && vt != typeof(string) && Attribute.IsDefined(vt, typeof(SerializableAttribute)) && !typeof(Delegate).IsAssignableFrom(vt) && vt.GetConstructor(Type.EmptyTypes) != null)
             {
                 var copy = Activator.CreateInstance(vt);
                 CopyFields(value, copy, remap);
