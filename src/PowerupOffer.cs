@@ -1,4 +1,3 @@
-using Store.Store;
 using UnityEngine.Events;
 
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TelneDor.UI;
-using OBTAVEL_Prototype;
 using Sniper.UI.Menus;
 using Sniper;
 

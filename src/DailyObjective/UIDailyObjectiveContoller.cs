@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TelneDor.Ads;
 using TelneDor.Core;
 using Sniper;
 

@@ -2,12 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Weapon;
-using Weapon.Gadget;
-using User.Progression;
-using User;
-using Weapon.Part;
-using RegionData;
 
 namespace WeaponDatas {
 	/// <summary>
