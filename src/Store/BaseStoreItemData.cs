@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Store.PriceTest.IAP;
 using UnityEngine.Purchasing;
 
 namespace Store

@@ -1,6 +1,3 @@
-using LDraw;
-using TelneDor.Services.RemoteConfig;
-using Store.Inventory;
 using UnityEngine;
 
 namespace Store.Offer

@@ -1,12 +1,3 @@
-using DG.Tweening;
-using LDraw;
-using TelneDor.Services.Analystics;
-using TelneDor.UI.Panels;
-using LTXInput;
-using Store.Inventory;
-using Store.Store;
-using Store.Store.Item;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,11 +1,6 @@
 using Store.Offer.StartupBanner;
-using User.Progression;
-using User;
 using UnityEngine;
-using RegionData;
 using WeaponDatas;
-using GameTitle.Data;
-using Store.PriceTest.IAP;
 
 namespace Store.Offer.StartupBanner {
 	/// <summary>

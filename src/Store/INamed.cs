@@ -1,0 +1,8 @@
+namespace Store
+{
+	/// <summary>
+	/// Something the store shows by name.
+	/// </summary>
+	public interface INamed {
+	}
+}
