@@ -13,7 +13,13 @@ namespace UnityEngine
         public bool IsName(string name) { return name == Name || name == "Base Layer." + Name; }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    public class RuntimeAnimatorController : Object
+    {
+        internal readonly Dictionary<string, (float length, StateMachineBehaviour[] behaviours)> States = new Dictionary<string, (float, StateMachineBehaviour[])>();
+
+        /// <summary>A state as the controller asset made in the editor holds it: its clip's length and the behaviours on it.</summary>
+        public void AddState(string name, float length, params StateMachineBehaviour[] behaviours) { States[name] = (length, behaviours); }
+    }
 
     public class Animator : Behaviour
     {
@@ -44,10 +50,19 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
-            _state = new AnimatorStateInfo { Name = stateName, normalizedTime = normalizedTime };
+            foreach (var b in State(_state.Name).behaviours) b.OnStateExit(this, _state, 0);
+            var state = State(stateName);
+            _state = new AnimatorStateInfo { Name = stateName, normalizedTime = normalizedTime, length = state.length };
+            foreach (var b in state.behaviours) b.OnStateEnter(this, _state, 0);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return _state; }
+
+        (float length, StateMachineBehaviour[] behaviours) State(string name)
+        {
+            var controller = runtimeAnimatorController;
+            return name != null && controller != null && controller.States.TryGetValue(name, out var s) ? s : (0f, new StateMachineBehaviour[0]);
+        }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject

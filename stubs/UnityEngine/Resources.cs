@@ -57,5 +57,13 @@ namespace UnityEngine
 
         public static void UnloadAsset(Object asset) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+
+        /// <summary>A built-in asset of the engine (a font, a mesh): a blank placeholder of that name.</summary>
+        public static Object GetBuiltinResource(Type type, string path)
+        {
+            var asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = path;
+            return asset;
+        }
     }
 }

@@ -105,5 +105,90 @@ namespace Sniper.Tests
 
             Assert.Equal(new[] { -1f, 3f, 5f }, list.ConvertAll(t => t.position.z));
         }
+
+        static Animator Rifleman(float speed, float reloadDuration)
+        {
+            var controller = new RuntimeAnimatorController();
+            controller.AddState("Reload", 2f, ScriptableObject.CreateInstance<PersonRifleReloadBehaviour>());
+            controller.AddState("WeaponReload", 1f, ScriptableObject.CreateInstance<WeaponReloadBehaviour>());
+            controller.AddState("Idle", 1f);
+            var animator = new GameObject("Rifleman").AddComponent<Animator>();
+            animator.runtimeAnimatorController = controller;
+            animator.speed = speed;
+            animator.SetFloat("ReloadDuration", reloadDuration);
+            return animator;
+        }
+
+        [Fact]
+        public void ReloadStatesSetTheAnimatorsSpeedAndRestoreItOnLeaving()
+        {
+            var animator = Rifleman(1.5f, 0.5f);
+
+            animator.Play("Reload");
+            Assert.Equal(4f, animator.speed);
+            animator.Play("Idle");
+            Assert.Equal(1.5f, animator.speed);
+
+            animator.Play("WeaponReload");
+            animator.speed = 3f;
+            animator.Play("Idle");
+            Assert.Equal(1f, animator.speed);
+        }
+
+        [Fact]
+        public void AReloadWithoutADurationKeepsTheSpeed()
+        {
+            var animator = Rifleman(1.5f, 0f);
+            animator.Play("Reload");
+            Assert.Equal(1.5f, animator.speed);
+        }
+
+        [Fact]
+        public void VolumeContainsPointsInItsTransformedBoxAndPicksPointsInside()
+        {
+            var volume = Prefab("Volume").AddComponent<Volume>();
+            Set(volume, "_bounds", new Bounds(Vector3.zero, new Vector3(2, 2, 2)));
+            volume.transform.position = new Vector3(10, 0, 0);
+            volume.transform.localScale = new Vector3(2, 1, 1);
+            volume.gameObject.SetActive(true);
+
+            Assert.True(volume.Contains(new Vector3(11.5f, 0.5f, 0)));
+            Assert.False(volume.Contains(new Vector3(12.5f, 0, 0)));
+            Assert.False(volume.Contains(new Vector3(10, 1.5f, 0)));
+
+            Random.InitState(7);
+            for (int i = 0; i < 20; i++) Assert.True(volume.RawBounds.Contains(volume.RandomPoint));
+        }
+
+        [Fact]
+        public void CameraViewPortFitsTheCameraBetweenItsMarkers()
+        {
+            var source = new GameObject("Main").AddComponent<Camera>();
+            source.orthographic = true;
+            source.transform.position = new Vector3(0, 0, -10);
+            Transform topLeft = new GameObject("TopLeft").transform, bottomRight = new GameObject("BottomRight").transform;
+            float halfWidth = 5f * Screen.width / Screen.height;
+            topLeft.position = new Vector3(-halfWidth / 2, 2.5f, 0);
+            bottomRight.position = new Vector3(halfWidth / 2, -2.5f, 0);
+            var go = Prefab("View", typeof(Camera));
+            var view = go.AddComponent<UGUICameraViewPort>();
+            view.fullSize = 6f;
+            view.sourceCamera = source;
+            view.topLeft = topLeft;
+            view.bottomRight = bottomRight;
+            go.SetActive(true);
+            var camera = go.GetComponent<Camera>();
+
+            EngineLoop.Frame(0.1f);
+            Assert.Equal(0.25f, camera.rect.x, 4);
+            Assert.Equal(0.25f, camera.rect.y, 4);
+            Assert.Equal(0.5f, camera.rect.width, 4);
+            Assert.Equal(0.5f, camera.rect.height, 4);
+            Assert.Equal(3f, camera.orthographicSize, 4);
+
+            topLeft.gameObject.SetActive(false);
+            EngineLoop.Frame(0.1f);
+            Assert.False(camera.enabled);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Sniper.UI;
 using Sniper.UI.Menus;
 using Sniper.UI.Menus.Mission;
@@ -137,6 +138,135 @@ namespace Sniper.Tests
             Assert.Equal(0.25f, fill.image.fillAmount, 4);
             EngineLoop.Frame(3f);
             Assert.Equal(1f, fill.image.fillAmount);
+        }
+
+        [Fact]
+        public void UIClockRunningTurnsItsHandClockwiseAroundTheCentre()
+        {
+            var centre = new GameObject("Centre");
+            var hand = Prefab("Hand");
+            hand.transform.position = new Vector3(0, 1, 0);
+            var clock = hand.AddComponent<UIClockRunning>();
+            Set(clock, "_ro", centre.transform);
+            Set(clock, "_clockSpeed", 90f);
+            hand.SetActive(true);
+
+            EngineLoop.Frame(1f);
+
+            Assert.Equal(1f, hand.transform.position.x, 4);
+            Assert.Equal(0f, hand.transform.position.y, 4);
+            Assert.Equal(270f, hand.transform.eulerAngles.z, 3);
+        }
+
+        static void PressAndDrop(UIToggleMove target, Vector2 press, Vector2 drop)
+        {
+            target.OnPointerDown(new PointerEventData(EventSystem.current) { position = press });
+            target.OnDrop(new PointerEventData(EventSystem.current) { position = drop });
+        }
+
+        [Fact]
+        public void APressAndDropCloseTogetherFlipTheToggleFarApartTheyDont()
+        {
+            var go = Prefab("Part", typeof(RectTransform), typeof(Toggle));
+            var move = go.AddComponent<UIToggleMove>();
+            Set(move, "_toggle", go.GetComponent<Toggle>());
+            // As the game's toggles (UIUpgradePartName, UIMapRegionItem, ...) set it in their Awake.
+            Set(move, "m_ThisRt", go.GetComponent<RectTransform>());
+            go.SetActive(true);
+            var toggle = go.GetComponent<Toggle>();
+
+            PressAndDrop(move, new Vector2(100, 100), new Vector2(100.05f, 100));
+            Assert.True(toggle.isOn);
+
+            PressAndDrop(move, new Vector2(100, 100), new Vector2(140, 100));
+            Assert.True(toggle.isOn);
+        }
+
+        [Fact]
+        public void UGUIUtilityBuildsACanvasWithAPanelAndAText()
+        {
+            var canvas = UGUIUtility.CreateNewCanvas("Debug");
+            var panel = UGUIUtility.CreateNewPanel(canvas, "Panel");
+            var text = UGUIUtility.CreateNewText(panel, "Label", "Hello", 10);
+
+            Assert.Equal(LayerMask.NameToLayer("UI"), canvas.gameObject.layer);
+            Assert.Equal(RenderMode.ScreenSpaceOverlay, canvas.GetComponent<Canvas>().renderMode);
+            Assert.Same(canvas, panel.parent);
+            Assert.Equal(new Color(0f, 0f, 0f, .5f), panel.GetComponent<Image>().color);
+            Assert.Same(panel, text.transform.parent);
+            Assert.Equal("Hello", text.text);
+            Assert.Equal(10, text.fontSize);
+            Assert.NotNull(text.font);
+        }
+
+        [Fact]
+        public void FitToChildsFitsTheAxesAskedWithTheMatchingLayoutGroup()
+        {
+            GameObject both = new GameObject("Both"), column = new GameObject("Column"), row = new GameObject("Row");
+            UGUIUtility.FitToChilds(both);
+            UGUIUtility.FitToChilds(column, false);
+            UGUIUtility.FitToChilds(row, false, false);
+
+            var preferred = ContentSizeFitter.FitMode.PreferredSize;
+            var free = ContentSizeFitter.FitMode.Unconstrained;
+            Assert.Equal((preferred, preferred), Fits(both));
+            Assert.Equal((free, preferred), Fits(column));
+            Assert.Equal((preferred, free), Fits(row));
+            Assert.NotNull(column.GetComponent<VerticalLayoutGroup>());
+            Assert.NotNull(row.GetComponent<HorizontalLayoutGroup>());
+        }
+
+        static (ContentSizeFitter.FitMode, ContentSizeFitter.FitMode) Fits(GameObject go)
+        {
+            var fitter = go.GetComponent<ContentSizeFitter>();
+            return (fitter.horizontalFit, fitter.verticalFit);
+        }
+
+        static VertexHelper Quad(Color32 color)
+        {
+            var mesh = new VertexHelper();
+            mesh.AddUIVertexQuad(new[] { new Vector3(-50, -10), new Vector3(-50, 10), new Vector3(50, 10), new Vector3(50, -10) }
+                .Select(p => new UIVertex { position = p, color = color }).ToArray());
+            return mesh;
+        }
+
+        static Color32 VertexColor(VertexHelper mesh, int i)
+        {
+            var vertex = new UIVertex();
+            mesh.PopulateUIVertex(ref vertex, i);
+            return vertex.color;
+        }
+
+        [Fact]
+        public void GradientTintsAGraphicsVerticesAcrossItsWidth()
+        {
+            var gradient = new GameObject("Title", typeof(Text)).AddComponent<Sniper.UI.Menus.Gradient>();
+            var mesh = Quad(Color.white);
+
+            gradient.ModifyMesh(mesh);
+
+            Assert.Equal((Color32)Color.black, VertexColor(mesh, 0));
+            Assert.Equal((Color32)Color.black, VertexColor(mesh, 1));
+            Assert.Equal((Color32)Color.white, VertexColor(mesh, 2));
+        }
+
+        [Fact]
+        public void AVerticalAddingGradientBrightensUpwardsAndADisabledOneLeavesTheMesh()
+        {
+            var gradient = new GameObject("Title", typeof(Text)).AddComponent<Sniper.UI.Menus.Gradient>();
+            gradient.GradientType = TypeGradient.Vertical;
+            gradient.BlendMode = Blend.Add;
+            var grey = new Color32(51, 51, 51, 255);
+            var mesh = Quad(grey);
+
+            gradient.ModifyMesh(mesh);
+            Assert.Equal(grey, VertexColor(mesh, 0));
+            Assert.Equal((Color32)Color.white, VertexColor(mesh, 1));
+
+            gradient.enabled = false;
+            var untouched = Quad(grey);
+            gradient.ModifyMesh(untouched);
+            Assert.Equal(grey, VertexColor(untouched, 1));
         }
     }
 }

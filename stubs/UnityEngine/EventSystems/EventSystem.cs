@@ -48,6 +48,7 @@ namespace UnityEngine.EventSystems
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public GameObject pointerEnter { get; set; }
+        public Camera enterEventCamera { get; set; }
     }
 
     public class EventSystem : UIBehaviour
