@@ -1,0 +1,47 @@
+// Stand-in for DOTween's settings and shortcut extensions (loops, delay, unscaled time; scale, colour and fade tweens; rewind by target).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public static class TweenSettingsExtensions
+    {
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            t.Loops = loops < -1 ? -1 : loops == 0 ? 1 : loops;
+            t.LoopType = loopType;
+            return t;
+        }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.Delay = delay; return t; }
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.Unscaled = isIndependentUpdate; return t; }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return Tweener.To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        }
+
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
+        {
+            return Tweener.To(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
+        }
+
+        public static int DORewind(this Component target, bool includeDelay = true)
+        {
+            return TweenManager.Rewind(target, includeDelay);
+        }
+    }
+}
