@@ -1,5 +1,7 @@
 using System;
 using Framework;
+using Sniper.UI.Menus;
+using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using UnityEngine;
 
@@ -13,12 +15,23 @@ public class App : AppBase<App>, ISaveable
 		UserId
 	}
 
+	private const string MenuMusicDataPath = "MenuMusicResoucesData";
+
+	private UIMenuMusic _menuMusic;
+
 	public string UserId { get; private set; }
+
+	public static UIMenuMusic MenuMusic
+	{
+		get { return Instance._menuMusic; }
+	}
 
 	protected override void Awake()
 	{
 		base.Awake();
 		Document.Add("App", this);
+		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
+		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");

@@ -69,7 +69,8 @@ namespace UnityEngine
         {
             foreach (var f in Fields(target.GetType()))
             {
-                if (!node.TryGetPropertyValue(f.Name, out var value) || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                if (!node.TryGetPropertyValue(f.Name, out var value)) continue;
+                if (typeof(Object).IsAssignableFrom(f.FieldType)) { if (Placeholder(value, f.FieldType) is Object art) f.SetValue(target, art); continue; }
                 f.SetValue(target, Read(value, f.FieldType, f.GetValue(target)));
             }
         }
@@ -94,6 +95,15 @@ namespace UnityEngine
             var target = existing ?? Activator.CreateInstance(type, true);
             Fill((JsonObject)node, target);
             return target;
+        }
+
+        /// <summary>Art that an asset names by a string (a clip, a sprite) is a blank placeholder of that name.</summary>
+        static Object Placeholder(JsonNode node, Type type)
+        {
+            if (!(node is JsonValue value) || !value.TryGetValue(out string name) || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            var art = (Object)Activator.CreateInstance(type);
+            art.name = name;
+            return art;
         }
     }
 }

@@ -121,5 +121,48 @@ namespace Sniper.UI.Menus
         public void UncacheUnusedBundles()
         {
         }
+
+        public void PlayGetRewardSound()
+        {
+            PlayUISound(_data.GetRewardClip);
+        }
+
+        public void PlayOpenOptionsSound()
+        {
+            PlayUISound(_data.OpenOptionsClip);
+        }
+
+        public void PlayEquipWeaponSound()
+        {
+            PlayUISound(_data.EquipWeaponClip);
+        }
+
+        public void PlayWheelRoSound()
+        {
+            PlayUISound(_data.WheelRoClip);
+        }
+
+        public void Pause()
+        {
+            Music.Pause();
+        }
+
+        public void Unpause()
+        {
+            Music.UnPause();
+        }
+
+        /// <summary>
+        /// Sets the sounds as the editor would on App's object.
+        /// </summary>
+        public void SetData(MenuMusicResoucesData data)
+        {
+            _data = data;
+        }
+
+        private void OnDestroy()
+        {
+            App.MenusLoaded -= AppOnMenusLoaded;
+        }
     }
 }
