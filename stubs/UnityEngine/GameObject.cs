@@ -87,8 +87,9 @@ namespace UnityEngine
         {
             if (value == _activeSelf) return;
             bool wasActive = activeInHierarchy;
-            if (!value && wasActive) foreach (var g in SelfAndDescendants(false).ToArray()) g.Deactivate();
+            var leaving = !value && wasActive ? SelfAndDescendants(false).ToArray() : new GameObject[0];
             _activeSelf = value;
+            foreach (var g in leaving) g.Deactivate();
             if (value && activeInHierarchy) foreach (var g in SelfAndDescendants(false).ToArray()) g.ActivateComponents();
         }
 
