@@ -15,6 +15,18 @@ public class App : AppBase<App>, ISaveable
 		UserId
 	}
 
+	/// <summary>
+	/// The menus' screens that the code opens by name.
+	/// </summary>
+	public enum MenusScreen
+	{
+		Arsenal,
+		Task,
+		TournamentMenu,
+		MissionUpgrade,
+		DailyObjective
+	}
+
 	private const string MenuMusicDataPath = "MenuMusicResoucesData";
 
 	private UIMenuMusic _menuMusic;

@@ -77,5 +77,18 @@ namespace Framework
 		{
 			_document.Save();
 		}
+
+		/// <summary>
+		/// Quits the application, writing the save first when asked: a quit on a device may end
+		/// the process before OnApplicationQuit.
+		/// </summary>
+		public static void Quit(bool saveGame)
+		{
+			if (saveGame)
+			{
+				SaveGame();
+			}
+			Application.Quit();
+		}
 	}
 }
