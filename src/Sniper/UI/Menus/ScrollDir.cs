@@ -1,0 +1,8 @@
+namespace Sniper.UI.Menus
+{
+    public enum ScrollDir
+    {
+        Horizontal,
+        Vertical
+    }
+}
