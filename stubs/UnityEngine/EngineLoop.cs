@@ -84,6 +84,7 @@ namespace UnityEngine
             _quitRequested = false; HasQuit = false;
             Time.Reset();
             PlayerPrefs.Reload();
+            QualitySettings.Reset();
             UnityEngine.SceneManagement.SceneManager.Reset();
         }
 

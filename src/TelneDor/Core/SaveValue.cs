@@ -17,10 +17,21 @@ namespace TelneDor.Core
 			return new SaveNumber(value ? 1 : 0);
 		}
 
+		public static implicit operator SaveValue(float value)
+		{
+			return new SaveNumber(value);
+		}
+
 		public static implicit operator int(SaveValue value)
 		{
 			var number = value as SaveNumber;
 			return number != null ? (int)number.Value : 0;
+		}
+
+		public static implicit operator float(SaveValue value)
+		{
+			var number = value as SaveNumber;
+			return number != null ? (float)number.Value : 0;
 		}
 
 		public static implicit operator bool(SaveValue value)

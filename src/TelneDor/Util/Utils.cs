@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace TelneDor.Util
+{
+	public static class Utils
+	{
+		/// <summary>
+		/// Changes the active state only when it differs, so OnEnable and OnDisable don't run for nothing;
+		/// a missing object is skipped.
+		/// </summary>
+		public static void SetActiveFast(this GameObject go, bool active)
+		{
+			if (go != null && go.activeSelf != active)
+			{
+				go.SetActive(active);
+			}
+		}
+
+		public static void SetActiveSafe(this Component component, bool active)
+		{
+			if (component != null)
+			{
+				component.gameObject.SetActiveFast(active);
+			}
+		}
+	}
+}
