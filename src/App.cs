@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.IO;
 using Framework;
+using Sniper.UI.Menus;
+using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Services;
 using UnityEngine;
@@ -16,13 +18,24 @@ public class App : AppBase<App>, ISaveable
 		UserId
 	}
 
+	private const string MenuMusicDataPath = "MenuMusicResoucesData";
+
+	private UIMenuMusic _menuMusic;
+
 	public string UserId { get; private set; }
+
+	public static UIMenuMusic MenuMusic
+	{
+		get { return Instance._menuMusic; }
+	}
 
 	protected override void Awake()
 	{
 		base.Awake();
 		Document.Add("App", this);
 		CreateSettings();
+		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
+		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");

@@ -85,6 +85,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.Reload();
             QualitySettings.Reset();
+            Input.Reset();
             UnityEngine.SceneManagement.SceneManager.Reset();
         }
 
