@@ -60,13 +60,21 @@ public class App : AppBase<App>, ISaveable
 	public static bool AudioEnabled
 	{
 		get { return Instance._settings.AudioEnabled; }
-		set { Instance._settings.AudioEnabled = value; }
+		set
+		{
+			Instance._settings.AudioEnabled = value;
+			Instance._settings.ApplyAudio();
+		}
 	}
 
 	public static bool MusicEnabled
 	{
 		get { return Instance._settings.MusicEnabled; }
-		set { Instance._settings.MusicEnabled = value; }
+		set
+		{
+			Instance._settings.MusicEnabled = value;
+			Instance._settings.ApplyAudio();
+		}
 	}
 
 	public static bool InvertYAxis
@@ -102,6 +110,7 @@ public class App : AppBase<App>, ISaveable
 	{
 		_settings = new Settings();
 		Document.Add("Settings", _settings);
+		_settings.ApplyAudio();
 		Facebook = gameObject.AddComponent<FacebookService>();
 	}
 
@@ -195,6 +204,11 @@ public class App : AppBase<App>, ISaveable
 		public bool UseTouchControl = true;
 		public bool HandRight = true;
 		public float TouchSensivity = 0.5f;
+
+		public void ApplyAudio()
+		{
+			Music.SetMuted(!MusicEnabled, !AudioEnabled);
+		}
 
 		public SaveValue Save(SaveDocument document)
 		{

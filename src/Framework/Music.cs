@@ -92,5 +92,14 @@ namespace Framework
 				_fade = null;
 			}
 		}
+
+		/// <summary>
+		/// Mutes or unmutes the music and the sounds, as the player's settings ask.
+		/// </summary>
+		public static void SetMuted(bool music, bool sounds)
+		{
+			Instance._music.mute = music;
+			Instance._sounds.mute = sounds;
+		}
 	}
 }
