@@ -6,8 +6,16 @@ using Xunit;
 
 namespace Sniper.Tests
 {
-    public class MenuWidgetTests : MenusTest
+    public class MenuWidgetTests : EngineTest
     {
+        static GameObject Ui(string name, Transform parent = null, bool active = true)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(active);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
         [Fact]
         public void ScrollToMiddleSnapsTheReleasedListToTheNearestItemAndReportsIt()
         {
@@ -21,7 +29,7 @@ namespace Sniper.Tests
                 item.sizeDelta = new Vector2(180, 100);
                 item.localPosition = new Vector3(200 * i, 0, 0);
             }
-            var middle = Set(go.AddComponent<UIScrollToMiddle>(), "_scrollView", scroll);
+            var middle = Inspector.Set(go.AddComponent<UIScrollToMiddle>(), "_scrollView", scroll);
             int chosen = -1;
             middle.WeaponChoiceMove = i => chosen = i;
             go.SetActive(true);
