@@ -1,6 +1,5 @@
 using TelneDor.Menu;
 using UnityEngine.UI;
-using TelneDor.Core.UI;
 
 namespace Sniper.UI.Menus
 {
