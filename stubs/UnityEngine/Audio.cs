@@ -21,6 +21,18 @@ namespace UnityEngine
         public void UnPause() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { OneShots.Add(oneShot); }
+
+        /// <summary>Plays the clip on a new object at the point, which is removed once the clip's length has passed.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        {
+            var go = new GameObject("One shot audio");
+            go.transform.position = position;
+            var source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.volume = volume;
+            source.Play();
+            Destroy(go, clip.length);
+        }
     }
 
     public class AudioListener : Behaviour

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace TelneDor.Menu
@@ -11,6 +12,16 @@ namespace TelneDor.Menu
         {
             get { return _canDismiss; }
             set { _canDismiss = value; }
+        }
+
+        /// <summary>
+        /// Each showing starts dismissable; a popup that must stay for a while locks it again as it
+        /// enables.
+        /// </summary>
+        public override void Show(Action<UIWindow> dismissed)
+        {
+            _canDismiss = true;
+            base.Show(dismissed);
         }
 
         /// <summary>

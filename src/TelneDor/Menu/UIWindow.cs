@@ -59,7 +59,7 @@ namespace TelneDor.Menu
         /// <summary>
         /// dismissed is called once the window has closed through Dismiss.
         /// </summary>
-        public void Show(Action<UIWindow> dismissed)
+        public virtual void Show(Action<UIWindow> dismissed)
         {
             if (_dismissRoutine != null)
             {

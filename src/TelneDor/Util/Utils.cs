@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace TelneDor.Util
@@ -21,6 +22,18 @@ namespace TelneDor.Util
 			if (component != null)
 			{
 				component.gameObject.SetActiveFast(active);
+			}
+		}
+
+		/// <summary>
+		/// Waits in real time, so the wait also ends while the game is paused or slowed.
+		/// </summary>
+		public static IEnumerator WaitForSecondsNoTimeScale(float seconds)
+		{
+			float end = Time.realtimeSinceStartup + seconds;
+			while (Time.realtimeSinceStartup < end)
+			{
+				yield return null;
 			}
 		}
 	}

@@ -123,9 +123,9 @@ namespace Sniper.UI.Menus
         {
             if (_loadingPopup)
             {
+                _loadingPopup.Show();
                 _loadingPopup.CanDismiss = false;
                 _loadingPopup.SetLockInput(true);
-                _loadingPopup.Show();
             }
         }
 

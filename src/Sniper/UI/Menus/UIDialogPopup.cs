@@ -1,9 +1,7 @@
 using DG.Tweening;
 using Framework;
 using TelneDor.Menu;
-using TelneDor.UI;
 using TelneDor.Util;
-using TelneDor.Util.Extension;
 using System;
 using System.Collections;
 using System.Collections.Generic;
