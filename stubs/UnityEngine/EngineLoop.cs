@@ -84,6 +84,8 @@ namespace UnityEngine
             _quitRequested = false; HasQuit = false;
             Time.Reset();
             PlayerPrefs.Reload();
+            QualitySettings.Reset();
+            Input.Reset();
             UnityEngine.SceneManagement.SceneManager.Reset();
         }
 
