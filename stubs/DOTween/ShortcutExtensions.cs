@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops, delay, unscaled time; scale, colour and fade tweens; rewind by target).
+// Stand-in for DOTween's settings and shortcut extensions (loops; scale, colour and fade tweens).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,9 +12,6 @@ namespace DG.Tweening
             t.LoopType = loopType;
             return t;
         }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.Delay = delay; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.Unscaled = isIndependentUpdate; return t; }
     }
 
     public static class ShortcutExtensions
@@ -22,11 +19,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Tweener.To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
-        }
-
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
@@ -37,11 +29,6 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
-        }
-
-        public static int DORewind(this Component target, bool includeDelay = true)
-        {
-            return TweenManager.Rewind(target, includeDelay);
         }
     }
 }

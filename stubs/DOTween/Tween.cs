@@ -132,13 +132,6 @@ namespace DG.Tweening
                 t.Step(t.Unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
             }
         }
-
-        internal static int Rewind(object target, bool includeDelay)
-        {
-            var found = Tweens.FindAll(t => t.Target == target);
-            foreach (var t in found) t.Rewind(includeDelay);
-            return found.Count;
-        }
     }
 
     class DOTweenComponent : MonoBehaviour
