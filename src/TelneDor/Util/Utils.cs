@@ -30,11 +30,7 @@ namespace TelneDor.Util
 		/// </summary>
 		public static IEnumerator WaitForSecondsNoTimeScale(float seconds)
 		{
-			float end = Time.realtimeSinceStartup + seconds;
-			while (Time.realtimeSinceStartup < end)
-			{
-				yield return null;
-			}
+			yield return new WaitForSecondsRealtime(seconds);
 		}
 	}
 }
