@@ -6,6 +6,7 @@ using Sniper.UI.Menus;
 using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Services;
+using TelneDor.Services.Analystics;
 using UnityEngine;
 
 /// <summary>
@@ -46,6 +47,7 @@ public class App : AppBase<App>, ISaveable
 		base.Awake();
 		Document.Add("App", this);
 		CreateSettings();
+		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
 		if (string.IsNullOrEmpty(UserId))

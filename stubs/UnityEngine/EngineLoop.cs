@@ -87,6 +87,9 @@ namespace UnityEngine
             QualitySettings.Reset();
             Input.Reset();
             UnityEngine.SceneManagement.SceneManager.Reset();
+            Fabric.Runtime.Fabric.Reset();
+            Facebook.Unity.FB.Reset();
+            Firebase.Analytics.FirebaseAnalytics.Reset();
         }
 
         internal static void RequestQuit() { _quitRequested = true; }

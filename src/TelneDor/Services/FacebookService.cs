@@ -11,6 +11,11 @@ namespace TelneDor.Services
 	{
 		public event Action SessionStateChanged;
 
+		private void Awake()
+		{
+			FB.Init();
+		}
+
 		public bool IsLoggedIn
 		{
 			get { return FB.IsLoggedIn; }
