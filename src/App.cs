@@ -8,6 +8,7 @@ using TelneDor.Core;
 using TelneDor.Services;
 using TelneDor.Services.Analystics;
 using UnityEngine;
+using User;
 
 /// <summary>
 /// The game's own services on the hub; its own values are saved with the game.
@@ -34,8 +35,14 @@ public class App : AppBase<App>, ISaveable
 	private const string MenuMusicDataPath = "MenuMusicResoucesData";
 
 	private UIMenuMusic _menuMusic;
+	private UserProfile _user;
 
 	public string UserId { get; private set; }
+
+	public static UserProfile User
+	{
+		get { return Instance._user; }
+	}
 
 	public static UIMenuMusic MenuMusic
 	{
@@ -46,6 +53,8 @@ public class App : AppBase<App>, ISaveable
 	{
 		base.Awake();
 		Document.Add("App", this);
+		_user = new UserProfile();
+		Document.Add("User", _user);
 		CreateSettings();
 		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();

@@ -1,8 +1,5 @@
 using System;
-using TelneDor.Util.Parser;
 using UnityEngine;
-using LTParser = TelneDor.Util.Parser.LTParser;
-using Localizer = TelneDor.Localization.Localizer;
 
 [Serializable]
 public class ItemData : LongItemData

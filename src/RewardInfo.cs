@@ -4,9 +4,9 @@ using System;
 
 [Serializable]
 public class RewardInfo {
-    const string SOFTCURRENCYITEMID = "92038b7b76f747444abeb3a30d9dce50";
-    const string HARDCURRENCYITEMID = "a1493417287fa9e4ea0bb10039e03894";
-    const string ENERGYCURRENCYITEMID = "c6423d1d6c81a124680adf4ccfceeba4";
+    internal const string SOFTCURRENCYITEMID = "92038b7b76f747444abeb3a30d9dce50";
+    internal const string HARDCURRENCYITEMID = "a1493417287fa9e4ea0bb10039e03894";
+    internal const string ENERGYCURRENCYITEMID = "c6423d1d6c81a124680adf4ccfceeba4";
 
     [SerializeField] int _xp;
 

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops; scale, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops; scale, anchored position, colour and fade tweens).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,6 +19,11 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Tweener.To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
+        {
+            return Tweener.To(target, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration);
         }
 
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)

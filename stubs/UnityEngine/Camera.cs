@@ -49,6 +49,7 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
         public bool overrideSorting { get; set; }
         public float scaleFactor { get; set; } = 1f;
         public static void ForceUpdateCanvases() { }

@@ -87,6 +87,7 @@ namespace UnityEngine
             QualitySettings.Reset();
             Input.Reset();
             UnityEngine.SceneManagement.SceneManager.Reset();
+            Resources.Reset();
             Fabric.Runtime.Fabric.Reset();
             Facebook.Unity.FB.Reset();
             Firebase.Analytics.FirebaseAnalytics.Reset();

@@ -70,7 +70,7 @@ namespace UnityEngine
             foreach (var f in Fields(target.GetType()))
             {
                 if (!node.TryGetPropertyValue(f.Name, out var value)) continue;
-                if (typeof(Object).IsAssignableFrom(f.FieldType)) { if (Placeholder(value, f.FieldType) is Object art) f.SetValue(target, art); continue; }
+                if (typeof(Object).IsAssignableFrom(f.FieldType)) { if (Reference(value, f.FieldType) is Object art) f.SetValue(target, art); continue; }
                 f.SetValue(target, Read(value, f.FieldType, f.GetValue(target)));
             }
         }
@@ -82,6 +82,7 @@ namespace UnityEngine
             if (type == typeof(bool)) return node.GetValue<bool>();
             if (type.IsEnum) return Enum.ToObject(type, (long)node.GetValue<double>());
             if (type.IsPrimitive || type == typeof(decimal)) return Convert.ChangeType(node.GetValue<double>(), type);
+            if (typeof(Object).IsAssignableFrom(type)) return Reference(node, type);
             if (node is JsonArray array)
             {
                 var element = ElementType(type);
@@ -97,10 +98,15 @@ namespace UnityEngine
             return target;
         }
 
-        /// <summary>Art that an asset names by a string (a clip, a sprite) is a blank placeholder of that name.</summary>
-        static Object Placeholder(JsonNode node, Type type)
+        /// <summary>
+        /// An asset that a field names by its path under Resources is that asset's one object; art that it names
+        /// by a string (a clip, a sprite) is a blank placeholder of that name.
+        /// </summary>
+        static Object Reference(JsonNode node, Type type)
         {
-            if (!(node is JsonValue value) || !value.TryGetValue(out string name) || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            if (!(node is JsonValue value) || !value.TryGetValue(out string name)) return null;
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return Resources.Load(name, type);
+            if (type.GetConstructor(Type.EmptyTypes) == null) return null;
             var art = (Object)Activator.CreateInstance(type);
             art.name = name;
             return art;

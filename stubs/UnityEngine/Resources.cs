@@ -1,7 +1,9 @@
-// Stand-in for UnityEngine.Resources and ScriptableObject: assets read from Resources/<path>.json (or .txt for a TextAsset) beside the program.
+// Stand-in for UnityEngine.Resources and ScriptableObject: assets read from Resources/<path>.json (or .txt for a TextAsset) beside the program, one object per path.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -34,25 +36,42 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
+        static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
+
+        /// <summary>One object per asset path, as the engine keeps it; an asset file names its class in "m_Script".</summary>
         public static Object Load(string path, Type type)
+        {
+            if (!Loaded.TryGetValue(path, out var asset)) asset = Read(path, type);
+            return type.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        static Object Read(string path, Type type)
         {
             var file = Path.Combine(Root, path);
             if ((type == typeof(TextAsset) || type == typeof(Object)) && File.Exists(file + ".txt"))
-                return new TextAsset(File.ReadAllText(file + ".txt")) { name = Path.GetFileName(path) };
+                return Loaded[path] = new TextAsset(File.ReadAllText(file + ".txt")) { name = Path.GetFileName(path) };
             if (!File.Exists(file + ".json") || !typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(TextAsset)) return null;
             var json = File.ReadAllText(file + ".json");
-            if (type == typeof(TextAsset)) return new TextAsset(json) { name = Path.GetFileName(path) };
-            var asset = ScriptableObject.CreateInstance(type);
-            JsonUtility.FromJsonOverwrite(json, asset);
+            if (type == typeof(TextAsset)) return Loaded[path] = new TextAsset(json) { name = Path.GetFileName(path) };
+            var script = (JsonNode.Parse(json) as JsonObject)?["m_Script"]?.GetValue<string>();
+            if (script != null) type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null && type.IsAssignableFrom(t));
+            if (type == null || type.IsAbstract) return null;
+            var asset = (ScriptableObject)Activator.CreateInstance(type, true);
             asset.name = Path.GetFileName(path);
+            Loaded[path] = asset;
+            JsonUtility.FromJsonOverwrite(json, asset);
+            Messages.Invoke(asset, "Awake", null);
+            Messages.Invoke(asset, "OnEnable", null);
             return asset;
         }
+
+        internal static void Reset() { Loaded.Clear(); }
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var folder = Path.Combine(Root, path);
             if (!Directory.Exists(folder)) return new T[0];
-            return Directory.GetFiles(folder).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).ToArray();
+            return Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).ToArray();
         }
 
         public static void UnloadAsset(Object asset) { }

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Text.Json.Nodes;
 
 namespace TelneDor.Core
@@ -20,6 +22,31 @@ namespace TelneDor.Core
 		public static implicit operator SaveValue(float value)
 		{
 			return new SaveNumber(value);
+		}
+
+		public static implicit operator SaveValue(long value)
+		{
+			return new SaveNumber(value);
+		}
+
+		/// <summary>
+		/// A date is kept as its round-trip text, so it comes back to the tick.
+		/// </summary>
+		public static implicit operator SaveValue(DateTime value)
+		{
+			return new SaveString(value.ToString("o", CultureInfo.InvariantCulture));
+		}
+
+		public static implicit operator long(SaveValue value)
+		{
+			var number = value as SaveNumber;
+			return number != null ? (long)number.Value : 0;
+		}
+
+		public static implicit operator DateTime(SaveValue value)
+		{
+			var text = value as SaveString;
+			return text != null ? DateTime.Parse(text.Value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind) : DateTime.MinValue;
 		}
 
 		public static implicit operator int(SaveValue value)

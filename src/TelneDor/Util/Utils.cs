@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 namespace TelneDor.Util
@@ -31,6 +32,14 @@ namespace TelneDor.Util
 		public static IEnumerator WaitForSecondsNoTimeScale(float seconds)
 		{
 			yield return new WaitForSecondsRealtime(seconds);
+		}
+
+		/// <summary>
+		/// The amount with its thousands grouped: 12345 gives "12,345".
+		/// </summary>
+		public static string FormattedString(this long value)
+		{
+			return value.ToString("N0", CultureInfo.InvariantCulture);
 		}
 	}
 }

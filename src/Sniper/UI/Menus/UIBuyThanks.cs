@@ -2,9 +2,7 @@ namespace Sniper.UI.Menus
 {
     using Facebook.Unity;
     using TelneDor;
-    using TelneDor.Large;
     using TelneDor.Menu;
-    using TelneDor.Network;
     using TelneDor.Util;
     using System;
     using UnityEngine;

@@ -1,0 +1,14 @@
+namespace Sniper.UI.Menus
+{
+  public enum RewardType
+  {
+    softCurrency,
+    hardCurrency,
+    energy,
+    extraSpin,
+    powerPrecision,
+    powerSlowMotion,
+    powerSpotter,
+    weapon
+  }
+}
