@@ -38,6 +38,8 @@ namespace UnityEngine.UI
     {
         public RectOffset padding { get; set; } = new RectOffset();
         public TextAnchor childAlignment { get; set; }
+        public virtual void CalculateLayoutInputHorizontal() { }
+        public virtual void CalculateLayoutInputVertical() { }
         public virtual void SetLayoutHorizontal() { }
         public virtual void SetLayoutVertical() { }
     }

@@ -1,0 +1,99 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Sniper.Tests
+{
+    /// <summary>The scroll marker, the orbiting camera and the layout sizer, as the engine drives them.</summary>
+    public class DevHandlerTests : EngineTest
+    {
+        static RectTransform Rect(string name, Transform parent = null, float height = 100, bool active = true)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent);
+            var rect = (RectTransform)go.transform;
+            rect.sizeDelta = new Vector2(200, height);
+            go.SetActive(active);
+            return rect;
+        }
+
+        [Fact]
+        public void TheMarkerShowsAtTheEdgeTheItemIsScrolledPastAndHidesWhenItIsBack()
+        {
+            var scroll = new GameObject("Scroll").AddComponent<ScrollRect>();
+            scroll.viewport = Rect("Viewport", null, 200);
+            var item = Rect("Item");
+            var marker = Rect("Marker");
+            var test = new GameObject("Test").AddComponent<ScrollViewTest>();
+            test.scroll = scroll;
+            test.myTransform = item;
+            test.top = marker.gameObject;
+            test.bottom = Rect("Bottom").gameObject;
+            EngineLoop.Frame(0.1f);
+            Assert.False(marker.gameObject.activeSelf);
+
+            item.position = new Vector3(0, -150, 0);
+            scroll.verticalNormalizedPosition = 0.2f;
+            Assert.True(marker.gameObject.activeSelf);
+            Assert.Equal(Vector2.zero, marker.anchorMin);
+
+            item.position = new Vector3(0, 150, 0);
+            scroll.verticalNormalizedPosition = 0.8f;
+            Assert.Equal(Vector2.up, marker.anchorMin);
+            Assert.Equal(Vector2.up, marker.pivot);
+
+            item.position = Vector3.zero;
+            scroll.verticalNormalizedPosition = 0.5f;
+            Assert.False(marker.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ADragTurnsTheCameraAroundItsTargetAndWithoutOneItCirclesSlowly()
+        {
+            var target = new GameObject("Target").transform;
+            var camera = new GameObject("Camera").AddComponent<QuatetionTest>();
+            camera.target = target;
+            camera.transform.position = new Vector3(0, 2, -10);
+            EngineLoop.Frame(0.1f);
+            var start = camera.transform.position;
+            Assert.Equal(2f, start.y, 3);
+            Assert.NotEqual(-10f, start.z);
+            Assert.Equal((float)System.Math.Sqrt(104), start.magnitude, 3);
+
+            Input.PressMouseButton(0);
+            EngineLoop.Frame(0.1f);
+            var before = camera.transform.position;
+            Input.mousePosition = new Vector3(Screen.height / 10f, 0, 0);
+            EngineLoop.Frame(0.1f);
+            var after = camera.transform.position;
+            Assert.Equal((float)System.Math.Sqrt(104), after.magnitude, 3);
+            Assert.Equal(100f, Vector3.Angle(before, after), 1);
+            Assert.Equal(0f, Vector3.Angle(camera.transform.forward, -after), 1);
+
+            EngineLoop.Frame(0.1f);
+            Assert.Equal(after, camera.transform.position);
+        }
+
+        [Fact]
+        public void CSizesEachActiveChildToItsActiveChildrenAndTheContainerToTheirTotal()
+        {
+            var rect = Rect("Container");
+            for (int i = 0; i < 3; i++)
+            {
+                var child = Rect("Child" + i, rect, 10, i < 2);
+                Rect("A", child, 30);
+                Rect("B", child, 50);
+                Rect("Hidden", child, 100, false);
+            }
+            var demo = new GameObject("Demo").AddComponent<LayoutGroupDemo>();
+            demo.rect = rect;
+
+            Input.PressKey(KeyCode.C);
+            EngineLoop.Frame(0.1f);
+            Assert.Equal(80f, rect.GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
+            Assert.Equal(80f, ((RectTransform)rect.GetChild(1)).sizeDelta.y);
+            Assert.Equal(10f, ((RectTransform)rect.GetChild(2)).sizeDelta.y);
+            Assert.Equal(160f, rect.sizeDelta.y);
+        }
+    }
+}
