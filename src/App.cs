@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using Framework;
+using Player.Mod;
 using Sniper.UI.Menus;
 using TelneDor.Audio.Loader;
 using TelneDor.Core;
@@ -59,6 +60,7 @@ public class App : AppBase<App>, ISaveable
 		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
+		CreateModManager();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -261,6 +263,23 @@ public class App : AppBase<App>, ISaveable
 			HandRight = reader[SaveTag.HandRight];
 			TouchSensivity = reader[SaveTag.TouchSensivity];
 		}
+	}
+
+	#endregion
+
+	#region Mods
+
+	private ModManager _modManager;
+
+	public static ModManager ModManager
+	{
+		get { return Instance._modManager; }
+	}
+
+	private void CreateModManager()
+	{
+		_modManager = gameObject.AddComponent<ModManager>();
+		Document.Add("Mods", _modManager);
 	}
 
 	#endregion

@@ -51,7 +51,7 @@ namespace TelneDor.Menu
             }
         }
 
-        public void Show()
+        public virtual void Show()
         {
             Show(null);
         }

@@ -258,8 +258,9 @@ namespace Player.Mod.UI
             }
             else
             {
+                var destroyed = App.ModManager.EquippedMods[_pressedSlot];
                 App.ModManager.EquipMod(_modObj, _pressedSlot);
-                ModAnalystics.LogDestroyMod(App.ModManager.EquippedMods[_pressedSlot]);
+                ModAnalystics.LogDestroyMod(destroyed);
             }
             
             MustDismiss();

@@ -1,0 +1,8 @@
+namespace Player.Mod
+{
+    public enum ModType
+    {
+        Permanent,
+        Temporary
+    }
+}
