@@ -265,6 +265,49 @@ public class App : AppBase<App>, ISaveable
 
 	#endregion
 
+	#region Levels
+
+	/// <summary>
+	/// Raised when the selected region, or its kind of level or repetition, changes.
+	/// </summary>
+	public static Action OnSelectedLevelChanged;
+
+	private long _softCurrencyRewardsMultipler = 1;
+
+	public static LevelData SelectedLevel
+	{
+		get { return User.Regions.SelectedLevel; }
+	}
+
+	/// <summary>
+	/// What a mission's coin reward is multiplied by.
+	/// </summary>
+	public static long SoftCurrencyRewardsMultipler
+	{
+		get { return Instance._softCurrencyRewardsMultipler; }
+		set { Instance._softCurrencyRewardsMultipler = value; }
+	}
+
+	protected override int LoadedLevelNumber
+	{
+		get { return SelectedLevel != null ? SelectedLevel.Number : -1; }
+	}
+
+	internal static void RaiseSelectedLevelChanged()
+	{
+		if (OnSelectedLevelChanged != null)
+		{
+			OnSelectedLevelChanged();
+		}
+	}
+
+	private void Update()
+	{
+		_user.TotalPlayingTime += TimeSpan.FromSeconds(Time.unscaledDeltaTime);
+	}
+
+	#endregion
+
 	#region Implementation of ISaveable
 
 	public SaveValue Save(SaveDocument document)

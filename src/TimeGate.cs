@@ -2,7 +2,7 @@ using System;
 using TelneDor.Core;
 using TelneDor.Util;
 using UnityEngine;
-using TelneDor.Util.Utils;
+using static TelneDor.Util.Utils;
 
 [Serializable]
 public class TimeGate

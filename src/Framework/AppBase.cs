@@ -8,7 +8,7 @@ namespace Framework
 {
 	/// <summary>
 	/// The game's hub: loads the save, opens the menus scene and raises MenusLoaded once it is loaded,
-	/// and writes the save on SaveGame and on quit.
+	/// LevelLoaded once another scene has replaced it, and writes the save on SaveGame and on quit.
 	/// </summary>
 	public abstract class AppBase<T> : AutoLoadSingleton<T> where T : AppBase<T>
 	{
@@ -23,6 +23,7 @@ namespace Framework
 		public const string SaveFileName = "save.json";
 
 		public static event Action MenusLoaded;
+		public static event Action<string, int> LevelLoaded;
 
 		public static AppState State { get; private set; }
 
@@ -63,6 +64,28 @@ namespace Framework
 					MenusLoaded();
 				}
 			}
+			else if (mode == LoadSceneMode.Single)
+			{
+				State = AppState.Level;
+				Debug.Log("App: level " + scene.name + " loaded");
+				if (LevelLoaded != null)
+				{
+					LevelLoaded(scene.name, LoadedLevelNumber);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The number of the level whose scene LevelLoaded reports.
+		/// </summary>
+		protected abstract int LoadedLevelNumber { get; }
+
+		/// <summary>
+		/// Loads a scene beside those already loaded.
+		/// </summary>
+		public static AsyncOperation LoadSceneAdditiveAsync(string sceneName)
+		{
+			return SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
 		}
 
 		public static void SaveGame()

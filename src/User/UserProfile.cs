@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using TelneDor.Core;
+using WeaponDatas;
 
 namespace User
 {
@@ -11,10 +13,15 @@ namespace User
 	{
 		private enum SaveTag
 		{
-			Items
+			Items,
+			Regions,
+			SelectedWeapon,
+			TotalPlayingTime,
+			CreationDateTime
 		}
 
 		private readonly Inventory _inventory = new Inventory();
+		private readonly Regions _regions = new Regions();
 		private readonly ItemData _softCurrency;
 		private readonly ItemData _hardCurrency;
 		private readonly ItemData _energy;
@@ -29,12 +36,35 @@ namespace User
 			_hardCurrency = _inventory.FindUniqueId(RewardInfo.HARDCURRENCYITEMID);
 			_energy = _inventory.FindUniqueId(RewardInfo.ENERGYCURRENCYITEMID);
 			_inventory.ItemAmountChanged += OnItemAmountChanged;
+			CreationDateTime = AppDateTime.UtcNow;
 		}
 
 		public Inventory Inventory
 		{
 			get { return _inventory; }
 		}
+
+		public Regions Regions
+		{
+			get { return _regions; }
+		}
+
+		public WeaponData SelectedWeapon { get; set; }
+
+		/// <summary>
+		/// The first weapon that the player owns.
+		/// </summary>
+		public WeaponData FirstWeapon
+		{
+			get { return _inventory.OfType<WeaponData>().Owned().FirstOrDefault(); }
+		}
+
+		/// <summary>
+		/// The time the game has run, counted by App.
+		/// </summary>
+		public TimeSpan TotalPlayingTime { get; internal set; }
+
+		public DateTime CreationDateTime { get; private set; }
 
 		public long SoftCurrency
 		{
@@ -99,13 +129,30 @@ namespace User
 			{
 				items[item.UniqueId] = item.LongAmount;
 			}
-			return new SaveObject { [SaveTag.Items] = items };
+			return new SaveObject
+			{
+				[SaveTag.Items] = items,
+				[SaveTag.Regions] = _regions.Save(document),
+				[SaveTag.SelectedWeapon] = SelectedWeapon != null ? new SaveString(SelectedWeapon.UniqueId) : null,
+				[SaveTag.TotalPlayingTime] = TotalPlayingTime.Ticks,
+				[SaveTag.CreationDateTime] = CreationDateTime
+			};
 		}
 
 		public void Load(SaveValue saveValue, SaveDocument document)
 		{
 			var reader = saveValue as SaveObject;
-			var items = reader != null ? reader[SaveTag.Items] as SaveObject : null;
+			if (reader == null)
+				return;
+
+			_regions.Load(reader[SaveTag.Regions], document);
+			SelectedWeapon = _inventory.FindUniqueId(reader[SaveTag.SelectedWeapon]) as WeaponData;
+			TotalPlayingTime = new TimeSpan((long)reader[SaveTag.TotalPlayingTime]);
+			if (reader.Has(SaveTag.CreationDateTime))
+			{
+				CreationDateTime = reader[SaveTag.CreationDateTime];
+			}
+			var items = reader[SaveTag.Items] as SaveObject;
 			if (items == null)
 				return;
 

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace WeaponDatas
 {
@@ -7,6 +8,17 @@ namespace WeaponDatas
 	/// </summary>
 	public class WeaponData : ItemData
 	{
+		[SerializeField]
+		private Params _params = new Params();
+
+		/// <summary>
+		/// The weapon's current parameters.
+		/// </summary>
+		public IParams UpgradeParams
+		{
+			get { return _params.Clone(); }
+		}
+
 		/// <summary>
 		/// Reload time and spread are better the lower they are.
 		/// </summary>

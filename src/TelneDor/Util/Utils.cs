@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Globalization;
 using UnityEngine;
@@ -40,6 +41,27 @@ namespace TelneDor.Util
 		public static string FormattedString(this long value)
 		{
 			return value.ToString("N0", CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// A span set in the inspector in days, hours, minutes and seconds.
+		/// </summary>
+		[Serializable]
+		public class TimeSpanWrapper
+		{
+			[SerializeField]
+			private int _days;
+			[SerializeField]
+			private int _hours;
+			[SerializeField]
+			private int _minutes;
+			[SerializeField]
+			private int _seconds;
+
+			public static implicit operator TimeSpan(TimeSpanWrapper wrapper)
+			{
+				return new TimeSpan(wrapper._days, wrapper._hours, wrapper._minutes, wrapper._seconds);
+			}
 		}
 	}
 }

@@ -1,10 +1,7 @@
-using TelneDor.Extensions;
-using TelneDor.Localize;
 using TelneDor.Menu;
 using TelneDor.Util;
 using UnityEngine;
 using UnityEngine.UI;
-using TelneDor.Core.UI;
 
 namespace Sniper.UI.Menus
 {

@@ -1,5 +1,5 @@
 using TelneDor.Menu;
-using Sniper.WeaponDatas;
+using WeaponDatas;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -113,7 +113,7 @@ namespace Sniper.UI.Menus.Mission
 						this._missionTypeList[i].SetSelect(this._nowType);
 						// This runs on every pin for each energy change. It needs App.User and a
 						// selected region, with no null checks.
-						this._missionTypeList [i].SetValue (Sniper.App.User.Energy, Sniper.App.User.MaxEnergy, Sniper.App.User.Regions.Selected.Title, _missionTypeList [i].Locked);
+						this._missionTypeList [i].SetValue (App.User.Energy, App.User.MaxEnergy, App.User.Regions.Selected.Title, _missionTypeList [i].Locked);
 					}
 				}
 			}

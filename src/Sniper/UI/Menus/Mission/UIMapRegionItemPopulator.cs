@@ -31,7 +31,7 @@ namespace Sniper.UI.Menus.Mission
 				int j = _root.childCount;
 
 				foreach (RegionData data in App.User.Regions) {
-					if (i >= App.User.Regions.Count - j) {
+					if (i < j) {
 						UIMapRegionItem regionItem = _root.GetChild (i).GetComponent<UIMapRegionItem> ();
 						regionItem.Data = data;
 					} else {

@@ -1,13 +1,8 @@
 using UnityEngine;
-using TelneDor.UI;
 using System.Collections.Generic;
-using TelneDor.Events;
 using Sniper.UI.Menus.Mission;
 using System;
-using OBTAVEL_Prototype;
 using DG.Tweening;
-using Sniper.UI.Events;
-using Sniper.UI.Menus.Inventory;
 using UnityEngine.UI;
 using Sniper;
 using TelneDor.Util;
