@@ -5,8 +5,10 @@ using Framework;
 using Sniper.UI.Menus;
 using TelneDor.Audio.Loader;
 using TelneDor.Core;
+using TelneDor.Network;
 using TelneDor.Services;
 using TelneDor.Services.Analystics;
+using TelneDor.Services.SocialNetworking;
 using UnityEngine;
 using User;
 
@@ -55,6 +57,7 @@ public class App : AppBase<App>, ISaveable
 		Document.Add("App", this);
 		_user = new UserProfile();
 		Document.Add("User", _user);
+		CreateSocial();
 		CreateSettings();
 		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
@@ -68,6 +71,8 @@ public class App : AppBase<App>, ISaveable
 		{
 			Debug.Log("App: user " + UserId + " loaded from the save");
 		}
+		_networkUser = new NetworkUser(UserId);
+		Document.Add("NetworkUser", _networkUser);
 	}
 
 	#region Settings
@@ -261,6 +266,34 @@ public class App : AppBase<App>, ISaveable
 			HandRight = reader[SaveTag.HandRight];
 			TouchSensivity = reader[SaveTag.TouchSensivity];
 		}
+	}
+
+	#endregion
+
+	#region Social
+
+	private FacebookGiftsManager _facebookGiftsManager;
+	private NetworkUser _networkUser;
+
+	public static FacebookGiftsManager FacebookGiftsManager
+	{
+		get { return Instance._facebookGiftsManager; }
+	}
+
+	public static NetworkUser NetworkUser
+	{
+		get { return Instance._networkUser; }
+	}
+
+	/// <summary>
+	/// Made before the Facebook service, which hands the friends' requests of a resumed session on to
+	/// the gifts manager.
+	/// </summary>
+	private void CreateSocial()
+	{
+		_facebookGiftsManager = new FacebookGiftsManager();
+		Document.Add("FacebookGifts", _facebookGiftsManager);
+		Document.Add("CustomPrefs", new CustomPrefs());
 	}
 
 	#endregion

@@ -11,7 +11,8 @@ namespace User
 	{
 		private enum SaveTag
 		{
-			Items
+			Items,
+			HasReceivedFacebookGems
 		}
 
 		private readonly Inventory _inventory = new Inventory();
@@ -60,6 +61,11 @@ namespace User
 		}
 
 		/// <summary>
+		/// The one-time reward for logging in to Facebook has been given.
+		/// </summary>
+		public bool HasReceivedFacebookGems { get; set; }
+
+		/// <summary>
 		/// Adds the reward's currencies and energy; with save the game is written at once, so the
 		/// reward is kept.
 		/// </summary>
@@ -99,7 +105,7 @@ namespace User
 			{
 				items[item.UniqueId] = item.LongAmount;
 			}
-			return new SaveObject { [SaveTag.Items] = items };
+			return new SaveObject { [SaveTag.Items] = items, [SaveTag.HasReceivedFacebookGems] = HasReceivedFacebookGems };
 		}
 
 		public void Load(SaveValue saveValue, SaveDocument document)
@@ -108,6 +114,8 @@ namespace User
 			var items = reader != null ? reader[SaveTag.Items] as SaveObject : null;
 			if (items == null)
 				return;
+
+			HasReceivedFacebookGems = reader[SaveTag.HasReceivedFacebookGems];
 
 			foreach (var item in _inventory)
 			{

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops; scale, anchored position, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update; scale, local x, anchored position, colour and fade tweens).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +12,18 @@ namespace DG.Tweening
             t.LoopType = loopType;
             return t;
         }
+
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.Ease = ease;
+            return t;
+        }
+
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t.Unscaled = isIndependentUpdate;
+            return t;
+        }
     }
 
     public static class ShortcutExtensions
@@ -19,6 +31,11 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Tweener.To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
+        {
+            return Tweener.To(target, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue, duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)

@@ -40,6 +40,8 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+        public readonly System.Collections.Generic.Dictionary<string, float> Floats = new System.Collections.Generic.Dictionary<string, float>();
+        public void SetFloat(string name, float value) { Floats[name] = value; }
     }
 
     public class Font : Object { }

@@ -91,6 +91,7 @@ namespace UnityEngine
             Fabric.Runtime.Fabric.Reset();
             Facebook.Unity.FB.Reset();
             Firebase.Analytics.FirebaseAnalytics.Reset();
+            Sniper.Server.GameServer.Reset();
         }
 
         internal static void RequestQuit() { _quitRequested = true; }

@@ -41,5 +41,15 @@ namespace TelneDor.Util
 		{
 			return value.ToString("N0", CultureInfo.InvariantCulture);
 		}
+
+		/// <summary>
+		/// Puts the transform at its parent's origin, unrotated and unscaled.
+		/// </summary>
+		public static void ResetLocal(this Transform transform)
+		{
+			transform.localPosition = Vector3.zero;
+			transform.localRotation = Quaternion.identity;
+			transform.localScale = Vector3.one;
+		}
 	}
 }

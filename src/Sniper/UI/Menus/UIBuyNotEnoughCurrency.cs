@@ -262,7 +262,7 @@ namespace Sniper.UI.Menus
         {
             // Sends a friend request for the currency this popup was opened for, then switches to
             // the friends screen.
-            _uiFriendMenu.AskForFriend(UIFriendRequestType.AskFor, _currency == Store.Currency.Soft ? UIFreiendRequestObjectType.Soft : UIFreiendRequestObjectType.Hard);
+            _uiFriendMenu.AskForFriend(UIFriendRequestType.AskFor, _currency == Store.Currency.Soft ? UIFreiendRequestObjectType.SoftCurrency : UIFreiendRequestObjectType.HardCurrency);
             Dismiss();
             _control.ShowScreen(_friendMenuScreen);
         }

@@ -1,11 +1,7 @@
 using Sniper;
-using TelneDor.Extensions;
 using TelneDor.Util;
 using UnityEngine;
 using UnityEngine.UI;
-using TelneDor.Event;
-using FUG;
-using TelneDor.Core.UI;
 
 namespace Sniper.UI.Menus
 {

@@ -3,7 +3,6 @@ using TelneDor.Services.SocialNetworking;
 using TelneDor.Menu;
 using UnityEngine;
 using UnityEngine.UI;
-using TelneDor.Core.UI;
 
 namespace Sniper.UI.Menus
 {

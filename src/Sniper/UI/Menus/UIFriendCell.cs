@@ -3,11 +3,9 @@ using System;
 using TelneDor.Util;
 using TelneDor.Core;
 
-using TelneDor.Localize;
 using TelneDor.Services.SocialNetworking;
 using UnityEngine;
 using UnityEngine.UI;
-using TelneDor.Core.UI;
 
 namespace Sniper.UI.Menus
 {
@@ -170,7 +168,7 @@ namespace Sniper.UI.Menus
                     // rebuilt so the buttons come back.
                     if (timeSpan.TotalSeconds > 0)
                     {
-                        labelTimeLeft.text = Utils.FormatTimeSpan(timeSpan);
+                        labelTimeLeft.text = TimeUtils.FormatTimeSpan(timeSpan);
                     }
                     else
                     {

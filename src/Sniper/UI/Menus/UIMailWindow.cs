@@ -31,7 +31,7 @@ namespace Sniper.UI.Menus
         [SerializeField]
         private UIGiftConfirmationPopup feedBackPopup;
         [SerializeField]
-        private ScrollRectCenter rectCenter;
+        private UIScrollToMiddle rectCenter;
         [SerializeField]
         private GameObject _noReadPanel;
 
@@ -100,8 +100,6 @@ namespace Sniper.UI.Menus
             _noReadPanel.gameObject.SetActive(true);
             Utils.SetActiveFast(mailPopup.gameObject, false);
             List<Request> m_datas = null;
-            // This list is the manager's own Gifts list, so adding requests to it changes that
-            // list too.
             m_datas = App.FacebookGiftsManager.Gifts;
             m_datas.AddRange(App.FacebookGiftsManager.Requests);
             _mailCellLsit.Clear();

@@ -4,9 +4,7 @@ using TelneDor.Menu;
 using TelneDor.Util;
 using UnityEngine;
 using UnityEngine.UI;
-using TelneDor.Core.UI;
 using System.Collections;
-using FUG;
 
 namespace Sniper.UI.Menus
 {

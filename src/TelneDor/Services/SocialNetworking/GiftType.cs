@@ -1,0 +1,9 @@
+namespace TelneDor.Services.SocialNetworking
+{
+	public enum GiftType
+	{
+		Energy,
+		HardCurrency,
+		SoftCurrency
+	}
+}
