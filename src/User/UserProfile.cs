@@ -17,7 +17,8 @@ namespace User
 			Regions,
 			SelectedWeapon,
 			TotalPlayingTime,
-			CreationDateTime
+			CreationDateTime,
+			HasReceivedFacebookGems
 		}
 
 		private readonly Inventory _inventory = new Inventory();
@@ -90,6 +91,11 @@ namespace User
 		}
 
 		/// <summary>
+		/// The one-time reward for logging in to Facebook has been given.
+		/// </summary>
+		public bool HasReceivedFacebookGems { get; set; }
+
+		/// <summary>
 		/// Adds the reward's currencies and energy; with save the game is written at once, so the
 		/// reward is kept.
 		/// </summary>
@@ -135,7 +141,8 @@ namespace User
 				[SaveTag.Regions] = _regions.Save(document),
 				[SaveTag.SelectedWeapon] = SelectedWeapon != null ? new SaveString(SelectedWeapon.UniqueId) : null,
 				[SaveTag.TotalPlayingTime] = TotalPlayingTime.Ticks,
-				[SaveTag.CreationDateTime] = CreationDateTime
+				[SaveTag.CreationDateTime] = CreationDateTime,
+				[SaveTag.HasReceivedFacebookGems] = HasReceivedFacebookGems
 			};
 		}
 
@@ -152,6 +159,7 @@ namespace User
 			{
 				CreationDateTime = reader[SaveTag.CreationDateTime];
 			}
+			HasReceivedFacebookGems = reader[SaveTag.HasReceivedFacebookGems];
 			var items = reader[SaveTag.Items] as SaveObject;
 			if (items == null)
 				return;

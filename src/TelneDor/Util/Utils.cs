@@ -63,5 +63,15 @@ namespace TelneDor.Util
 				return new TimeSpan(wrapper._days, wrapper._hours, wrapper._minutes, wrapper._seconds);
 			}
 		}
+
+		/// <summary>
+		/// Puts the transform at its parent's origin, unrotated and unscaled.
+		/// </summary>
+		public static void ResetLocal(this Transform transform)
+		{
+			transform.localPosition = Vector3.zero;
+			transform.localRotation = Quaternion.identity;
+			transform.localScale = Vector3.one;
+		}
 	}
 }
