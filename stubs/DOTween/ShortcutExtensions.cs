@@ -1,4 +1,5 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops; scale, anchored position, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops, ease, completion; scale, anchored position, colour and fade tweens).
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +11,18 @@ namespace DG.Tweening
         {
             t.Loops = loops < -1 ? -1 : loops == 0 ? 1 : loops;
             t.LoopType = loopType;
+            return t;
+        }
+
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.Ease = ease;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, Action action) where T : Tween
+        {
+            t.Completed = action;
             return t;
         }
     }
@@ -34,6 +47,11 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
+        }
+
+        public static Tweener DOFade(this Text target, float endValue, float duration)
+        {
+            return Tweener.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace DG.Tweening
             Goto(0);
         }
 
-        internal void PlayForward() { Backwards = false; Playing = Position < End; }
+        public void PlayForward() { Backwards = false; Playing = Position < End; }
         internal void PlayBackwards() { Backwards = true; Playing = Position > 0; }
     }
 

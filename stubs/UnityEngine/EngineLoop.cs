@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -29,6 +30,7 @@ namespace UnityEngine
         static readonly List<PendingInvoke> Invokes = new List<PendingInvoke>();
         static readonly List<(Object target, float due)> Destroys = new List<(Object, float)>();
         static bool _quitRequested;
+        static bool _loaded;
 
         /// <summary>True once the application has quit and OnApplicationQuit has been sent.</summary>
         public static bool HasQuit { get; private set; }
@@ -91,6 +93,19 @@ namespace UnityEngine
             Fabric.Runtime.Fabric.Reset();
             Facebook.Unity.FB.Reset();
             Firebase.Analytics.FirebaseAnalytics.Reset();
+            AppLovin.Reset();
+            AudienceNetwork.NativeAdBase.Reset();
+            _loaded = false;
+        }
+
+        /// <summary>Runs the game's [RuntimeInitializeOnLoadMethod] methods once a start, before the first scene object, as the engine does.</summary>
+        internal static void BeforeSceneLoad()
+        {
+            if (_loaded) return;
+            _loaded = true;
+            var game = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Stubs"));
+            foreach (var method in game.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+                if (method.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))) method.Invoke(null, null);
         }
 
         internal static void RequestQuit() { _quitRequested = true; }

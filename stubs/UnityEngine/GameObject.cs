@@ -25,6 +25,7 @@ namespace UnityEngine
 
         public GameObject(string name, params Type[] components)
         {
+            EngineLoop.BeforeSceneLoad();
             this.name = name;
             transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transform.Attach(this);
@@ -122,6 +123,7 @@ namespace UnityEngine
         public static GameObject Find(string name) { return All.FirstOrDefault(g => g.activeInHierarchy && g.name == name); }
         public static GameObject FindWithTag(string tag) { return All.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return All.Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         internal void DestroyNow()
         {
