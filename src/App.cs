@@ -6,6 +6,7 @@ using Sniper.UI.Menus;
 using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Services;
+using TelneDor.Services.AdsModule;
 using TelneDor.Services.Analystics;
 using UnityEngine;
 using User;
@@ -59,6 +60,7 @@ public class App : AppBase<App>, ISaveable
 		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
+		CreateAds();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -261,6 +263,37 @@ public class App : AppBase<App>, ISaveable
 			HandRight = reader[SaveTag.HandRight];
 			TouchSensivity = reader[SaveTag.TouchSensivity];
 		}
+	}
+
+	#endregion
+
+	#region Ads
+
+	private const string NativeBannerAdDataPath = "NativeBannerAd";
+
+	private Ads.Control _ads;
+	private AudienceNetworkNativeBannerProvider _nativeBannerAd;
+
+	public static Ads.Control Ads
+	{
+		get { return Instance._ads; }
+	}
+
+	public static AudienceNetworkNativeBannerProvider NativeBannerAd
+	{
+		get { return Instance._nativeBannerAd; }
+	}
+
+	/// <summary>
+	/// The ads' state is saved with the game; the native banners' placements are set as in App's prefab.
+	/// </summary>
+	private void CreateAds()
+	{
+		_ads = gameObject.AddComponent<Ads.Control>();
+		Document.Add("Ads", _ads);
+		TelneDor.Services.Ads.Initialize();
+		_nativeBannerAd = gameObject.AddComponent<AudienceNetworkNativeBannerProvider>();
+		JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>(NativeBannerAdDataPath).text, _nativeBannerAd);
 	}
 
 	#endregion

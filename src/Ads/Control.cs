@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Stores;
 using TelneDor.Core;
 
 namespace Ads
@@ -35,6 +34,8 @@ namespace Ads
         {
             get { return HasAvailableVideosIncentivised(); }
         }
+
+        public event Action WatchedVideo;
 
 
         private enum SaveTag
@@ -73,6 +74,14 @@ namespace Ads
                 App.MenuMusic.Unpause();
                 if (completed != null) completed(rst);
             });
+        }
+
+        /// <summary>
+        /// Called by the screens that pay by video once the player earned the reward.
+        /// </summary>
+        public void OnWatchedVideo()
+        {
+            if (WatchedVideo != null) WatchedVideo();
         }
 
         public bool CanShowNoAdBanner()

@@ -23,6 +23,7 @@ namespace Framework
 		public const string SaveFileName = "save.json";
 
 		public static event Action MenusLoaded;
+		public static event Action<string, int> LevelLoaded;
 
 		public static AppState State { get; private set; }
 

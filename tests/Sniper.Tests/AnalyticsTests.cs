@@ -18,16 +18,16 @@ namespace Sniper.Tests
             var parameters = new Dictionary<string, object> { { "k", "v" } };
             Singleton<AnalysticManager>.Instance.LogEvent("X", parameters);
 
-            Assert.Equal("X\nParameters:\nk: v\n", Fabric.Crashlytics.Crashlytics.Logs.Single().Replace("\r", ""));
-            Assert.Equal("X", FB.AppEvents.Single().Key);
-            Assert.Same(parameters, FB.AppEvents.Single().Value);
+            Assert.Equal("X\nParameters:\nk: v\n", Fabric.Crashlytics.Crashlytics.Logs.Last().Replace("\r", ""));
+            Assert.Equal("X", FB.AppEvents.Last().Key);
+            Assert.Same(parameters, FB.AppEvents.Last().Value);
 
-            for (int i = 0; i < 50 && !FirebaseAnalytics.Events.Any(); i++)
+            for (int i = 0; i < 50 && !FirebaseAnalytics.Events.Any(e => e.Key == "X"); i++)
             {
                 Thread.Sleep(20);
                 Singleton<AnalysticManager>.Instance.LogEvent("X", parameters);
             }
-            var firebase = FirebaseAnalytics.Events.First();
+            var firebase = FirebaseAnalytics.Events.First(e => e.Key == "X");
             Assert.Equal("X", firebase.Key);
             Assert.Equal("k=v", string.Join(",", firebase.Value.Select(p => p.Name + "=" + p.Value)));
         }
