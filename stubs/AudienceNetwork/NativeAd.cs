@@ -92,8 +92,6 @@ namespace AudienceNetwork
             }
         }
 
-        internal static int PendingCount { get { return Pending.Count; } }
-
         internal static void Reset()
         {
             Pending.Clear();
