@@ -9,13 +9,11 @@ public static class AppLovin
     static bool _interstitialLoading, _interstitialReady, _videoLoading, _videoReady;
     static Messenger _messenger;
 
-    internal static bool Initialized { get; private set; }
-
     /// <summary>What the player does with the next rewarded video: REWARDAPPROVED or USERCLOSEDEARLY.</summary>
     internal static string VideoResult = "REWARDAPPROVED";
 
     public static void SetUnityAdListener(string gameObjectName) { _listener = gameObjectName; }
-    public static void InitializeSdk() { Initialized = true; }
+    public static void InitializeSdk() { Debug.Log("AppLovin: SDK initialized"); }
     public static void PreloadInterstitial(string zoneId) { _interstitialLoading = !_interstitialReady; }
     public static bool HasPreloadedInterstitial(string zoneId) { return _interstitialReady; }
     public static void LoadRewardedInterstitial(string zoneId) { _videoLoading = !_videoReady; }
@@ -50,7 +48,6 @@ public static class AppLovin
         Events.Clear();
         _listener = null;
         _interstitialLoading = _interstitialReady = _videoLoading = _videoReady = false;
-        Initialized = false;
         VideoResult = "REWARDAPPROVED";
     }
 
