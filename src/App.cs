@@ -8,6 +8,7 @@ using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Network;
 using TelneDor.Services;
+using TelneDor.Services.AdsModule;
 using TelneDor.Services.Analystics;
 using TelneDor.Services.SocialNetworking;
 using UnityEngine;
@@ -64,6 +65,7 @@ public class App : AppBase<App>, ISaveable
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
 		CreateModManager();
+		CreateAds();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -356,6 +358,37 @@ public class App : AppBase<App>, ISaveable
 		_facebookGiftsManager = new FacebookGiftsManager();
 		Document.Add("FacebookGifts", _facebookGiftsManager);
 		Document.Add("CustomPrefs", new CustomPrefs());
+	}
+
+	#endregion
+
+	#region Ads
+
+	private const string NativeBannerAdDataPath = "NativeBannerAd";
+
+	private Ads.Control _ads;
+	private AudienceNetworkNativeBannerProvider _nativeBannerAd;
+
+	public static Ads.Control Ads
+	{
+		get { return Instance._ads; }
+	}
+
+	public static AudienceNetworkNativeBannerProvider NativeBannerAd
+	{
+		get { return Instance._nativeBannerAd; }
+	}
+
+	/// <summary>
+	/// The ads' state is saved with the game; the native banners' placements are set as in App's prefab.
+	/// </summary>
+	private void CreateAds()
+	{
+		_ads = gameObject.AddComponent<Ads.Control>();
+		Document.Add("Ads", _ads);
+		TelneDor.Services.Ads.Initialize();
+		_nativeBannerAd = gameObject.AddComponent<AudienceNetworkNativeBannerProvider>();
+		JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>(NativeBannerAdDataPath).text, _nativeBannerAd);
 	}
 
 	#endregion

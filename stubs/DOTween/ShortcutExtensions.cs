@@ -1,4 +1,5 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update; scale, local x, anchored position, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update, completion; scale, local x, anchored position, colour and fade tweens).
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,6 +23,12 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
             t.Unscaled = isIndependentUpdate;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, Action action) where T : Tween
+        {
+            t.Completed = action;
             return t;
         }
     }
@@ -51,6 +58,11 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
+        }
+
+        public static Tweener DOFade(this Text target, float endValue, float duration)
+        {
+            return Tweener.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
         }
     }
 }
