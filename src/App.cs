@@ -59,6 +59,7 @@ public class App : AppBase<App>, ISaveable
 		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
+		CreateStore();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -261,6 +262,23 @@ public class App : AppBase<App>, ISaveable
 			HandRight = reader[SaveTag.HandRight];
 			TouchSensivity = reader[SaveTag.TouchSensivity];
 		}
+	}
+
+	#endregion
+
+	#region Store
+
+	private Store.Store _store;
+
+	public static Store.Store Store
+	{
+		get { return Instance._store; }
+	}
+
+	private void CreateStore()
+	{
+		_store = new Store.Store();
+		Document.Add("Store", _store);
 	}
 
 	#endregion

@@ -4,5 +4,6 @@ namespace Store
 	/// Something the store tells apart from every other by its id.
 	/// </summary>
 	public interface IUnquelyIdentified {
+		string UniqueId { get; }
 	}
 }

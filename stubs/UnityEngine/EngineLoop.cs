@@ -91,6 +91,7 @@ namespace UnityEngine
             Fabric.Runtime.Fabric.Reset();
             Facebook.Unity.FB.Reset();
             Firebase.Analytics.FirebaseAnalytics.Reset();
+            UnityEngine.Purchasing.UnityPurchasing.Reset();
         }
 
         internal static void RequestQuit() { _quitRequested = true; }

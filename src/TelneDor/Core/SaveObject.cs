@@ -32,6 +32,11 @@ namespace TelneDor.Core
 			return _values.ContainsKey(tag.ToString());
 		}
 
+		public IEnumerable<string> Tags
+		{
+			get { return _values.Keys; }
+		}
+
 		internal override JsonNode ToJson()
 		{
 			var json = new JsonObject();

@@ -1,0 +1,128 @@
+using System;
+using Store;
+using TelneDor.Util;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Sniper.UI.Menus.Buy
+{
+	/// <summary>
+	/// Buys its item: shows the cost in each currency that the caller allows and the item is sold
+	/// for, with a buy command per currency and one by IAP.
+	/// </summary>
+	public class UIBuyPanel : MonoBehaviour
+	{
+		[Flags]
+		public enum Options
+		{
+			None = 0,
+			Soft = 1,
+			Hard = 2,
+			Instant = 4,
+			All = Soft | Hard | Instant
+		}
+
+		[SerializeField]
+		private GameObject _softCurrencyObject;
+		[SerializeField]
+		private Text _softCurrencyCostLabel;
+		[SerializeField]
+		private GameObject _hardCurrencyObject;
+		[SerializeField]
+		private Text _hardCurrencyCostLabel;
+
+		private IBuyable _item;
+		private Action<bool> _result;
+		private int _quantity = 1;
+		private Options _options = Options.All;
+
+		public event Action Updated;
+
+		public IBuyable Item
+		{
+			get { return _item; }
+			set
+			{
+				_item = value;
+				UpdateUI();
+			}
+		}
+
+		/// <summary>
+		/// The options of the caller that the item can be bought with now.
+		/// </summary>
+		public Options AllowedOptions
+		{
+			get
+			{
+				var allowed = Options.None;
+				if (_item != null && _item.CanBuyApply(_quantity))
+				{
+					if (_item.SoftCurrencyCost.HasValue && !_item.IsSoftCurrencyPurchaseLocked)
+						allowed |= Options.Soft;
+					if (_item.HardCurrencyCost.HasValue)
+						allowed |= Options.Hard;
+				}
+				return allowed & _options;
+			}
+		}
+
+		/// <summary>
+		/// result is called with whether a buy with a currency succeeded.
+		/// </summary>
+		public void Set(IBuyable item, Action<bool> result, int quantity, Options options)
+		{
+			_result = result;
+			_quantity = quantity;
+			_options = options;
+			Item = item;
+		}
+
+		public void BuySoft()
+		{
+			Buy(Currency.Soft);
+		}
+
+		public void BuyHard()
+		{
+			Buy(Currency.Hard);
+		}
+
+		public void BuyIAP(Action<BuyResult> callback)
+		{
+			App.Store.Buy(_item, result =>
+			{
+				UpdateUI();
+				callback(result);
+			}, Currency.Iap, _quantity, null);
+		}
+
+		private void Buy(Currency currency)
+		{
+			App.Store.Buy(_item, result =>
+			{
+				UpdateUI();
+				if (_result != null)
+				{
+					_result(result > 0);
+				}
+			}, currency, _quantity, null);
+		}
+
+		private void UpdateUI()
+		{
+			var allowed = AllowedOptions;
+			_softCurrencyObject.SetActiveFast((allowed & Options.Soft) != Options.None);
+			_hardCurrencyObject.SetActiveFast((allowed & Options.Hard) != Options.None);
+			if (_item != null)
+			{
+				_softCurrencyCostLabel.text = (_item.SoftCurrencyCost.GetValueOrDefault() * _quantity).FormattedString();
+				_hardCurrencyCostLabel.text = ((long)_item.HardCurrencyCost.GetValueOrDefault() * _quantity).FormattedString();
+			}
+			if (Updated != null)
+			{
+				Updated();
+			}
+		}
+	}
+}
