@@ -3,6 +3,8 @@ using System.Collections;
 using System.IO;
 using Framework;
 using Sniper.UI.Menus;
+using Store.Offer.StartupBanner;
+using Store.PiggyBank;
 using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Services;
@@ -269,16 +271,31 @@ public class App : AppBase<App>, ISaveable
 	#region Store
 
 	private Store.Store _store;
+	private PiggyBankIndicator _piggyBankIndicator;
+	private StartupBanners _startupBanners;
 
 	public static Store.Store Store
 	{
 		get { return Instance._store; }
 	}
 
+	public static PiggyBankIndicator PiggyBankIndicator
+	{
+		get { return Instance._piggyBankIndicator; }
+	}
+
+	public static StartupBanners StartupBanners
+	{
+		get { return Instance._startupBanners; }
+	}
+
 	private void CreateStore()
 	{
 		_store = new Store.Store();
 		Document.Add("Store", _store);
+		_piggyBankIndicator = gameObject.AddComponent<PiggyBankIndicator>();
+		Document.Add("PiggyBank", _piggyBankIndicator);
+		_startupBanners = new StartupBanners();
 	}
 
 	#endregion

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops; scale, anchored position, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops, unscaled update, delay; scale, anchored position, colour and fade tweens; rewind).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +12,18 @@ namespace DG.Tweening
             t.LoopType = loopType;
             return t;
         }
+
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t.Unscaled = isIndependentUpdate;
+            return t;
+        }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t.Delay = delay;
+            return t;
+        }
     }
 
     public static class ShortcutExtensions
@@ -19,6 +31,11 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Tweener.To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
@@ -34,6 +51,14 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
+        }
+
+        /// <summary>Sends the tweens of this target back to their start and stops them; gives how many.</summary>
+        public static int DORewind(this Component target, bool includeDelay = true)
+        {
+            var tweens = TweenManager.Tweens.FindAll(t => t.Target == (object)target);
+            foreach (var t in tweens) t.Rewind(includeDelay);
+            return tweens.Count;
         }
     }
 }

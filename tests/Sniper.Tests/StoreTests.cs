@@ -3,6 +3,7 @@ using System.Linq;
 using Facebook.Unity;
 using Sniper.UI.Menus.Buy;
 using Store;
+using Store.Offer.StartupBanner;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -10,7 +11,7 @@ using Xunit;
 
 namespace Sniper.Tests
 {
-    /// <summary>App.Store: buying a pack with a currency and by IAP through the buy panel, the store's rules.</summary>
+    /// <summary>App.Store: buying a pack with a currency and by IAP through the buy panel, the store's rules, the startup banners' analytics.</summary>
     public class StoreTests : EngineTest
     {
         internal static T Child<T>(string name, Transform parent) where T : Component
@@ -114,8 +115,28 @@ namespace Sniper.Tests
             UnityPurchasing.PayPurchases();
             App.Store.Buy(CoinPack, results.Add, Currency.Soft, 1);
             App.Store.Buy(JsonUtility.FromJson<StoreItemPackData>("{\"_iapId\":{\"id\":\"unknown\"}}"), results.Add, Currency.Iap, 1);
-            Assert.Equal(new[] { BuyResult.Succeeded, BuyResult.FailedCurrencyNotAvailable, BuyResult.FailedIAPNotAvailable }, results);
+            App.Store.Buy(App.PiggyBankIndicator.GetCurrentTier(), results.Add, Currency.Iap, 1);
+            Assert.Equal(new[] { BuyResult.Succeeded, BuyResult.FailedCurrencyNotAvailable, BuyResult.FailedIAPNotAvailable, BuyResult.FailedCantBuyApply }, results);
             Assert.Equal(new[] { "CoinPack1 2 Hard" }, _bought);
+            Assert.Equal(0, App.PiggyBankIndicator.TimesBroken);
+        }
+
+        [Fact]
+        public void EachStartupBannerShownCountsTheSeqAndItsAnswerCarriesTheLast()
+        {
+            StartGame();
+            App.StartupBanners.BannerShown(StartupBannerType.Currency, new Dictionary<string, object> { { "Item_Id", "coinpack1" } });
+            App.StartupBanners.BannerShown(StartupBannerType.Weapon, null);
+            App.StartupBanners.AcceptBanner(StartupBannerType.Weapon, null);
+            App.StartupBanners.DeclineBanner(StartupBannerType.Currency, new Dictionary<string, object> { { "Item_Id", "coinpack1" } });
+
+            Assert.Equal(new[]
+            {
+                "PopupPromo_Show Item_Id=coinpack1 Product=Currency seq=1",
+                "PopupPromo_Show Product=Weapon seq=2",
+                "PopupPromo_Accept product=Weapon seq=2",
+                "PopupPromo_Cancel Item_Id=coinpack1 product=Currency seq=2"
+            }, FB.AppEvents.Select(e => e.Key + " " + string.Join(" ", e.Value.OrderBy(p => p.Key).Select(p => p.Key + "=" + p.Value))));
         }
     }
 }

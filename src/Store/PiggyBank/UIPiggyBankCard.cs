@@ -1,5 +1,4 @@
 using System;
-using FUG;
 using TelneDor.Core;
 using TelneDor.Util;
 using Sniper.UI.Menus.Buy;

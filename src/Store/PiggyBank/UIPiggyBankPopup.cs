@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using FUG;
 using TelneDor.Core;
 using TelneDor.IAP;
 using TelneDor.IAP.Component;

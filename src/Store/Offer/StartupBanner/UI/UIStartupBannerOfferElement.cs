@@ -1,4 +1,3 @@
-using LDraw;
 using UnityEngine;
 
 namespace Store.Offer.StartupBanner.UI
