@@ -4,6 +4,8 @@ using System.IO;
 using Framework;
 using Player.Mod;
 using Sniper.UI.Menus;
+using Store.Offer.StartupBanner;
+using Store.PiggyBank;
 using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Network;
@@ -66,6 +68,7 @@ public class App : AppBase<App>, ISaveable
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
 		CreateModManager();
 		CreateAds();
+		CreateStore();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -389,6 +392,38 @@ public class App : AppBase<App>, ISaveable
 		TelneDor.Services.Ads.Initialize();
 		_nativeBannerAd = gameObject.AddComponent<AudienceNetworkNativeBannerProvider>();
 		JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>(NativeBannerAdDataPath).text, _nativeBannerAd);
+	}
+
+	#endregion
+
+	#region Store
+
+	private Store.Store _store;
+	private PiggyBankIndicator _piggyBankIndicator;
+	private StartupBanners _startupBanners;
+
+	public static Store.Store Store
+	{
+		get { return Instance._store; }
+	}
+
+	public static PiggyBankIndicator PiggyBankIndicator
+	{
+		get { return Instance._piggyBankIndicator; }
+	}
+
+	public static StartupBanners StartupBanners
+	{
+		get { return Instance._startupBanners; }
+	}
+
+	private void CreateStore()
+	{
+		_store = new Store.Store();
+		Document.Add("Store", _store);
+		_piggyBankIndicator = gameObject.AddComponent<PiggyBankIndicator>();
+		Document.Add("PiggyBank", _piggyBankIndicator);
+		_startupBanners = new StartupBanners();
 	}
 
 	#endregion

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update, completion; scale, local x, anchored position, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update, delay, completion; scale, local x, anchored position, colour and fade tweens; rewind).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,6 +31,12 @@ namespace DG.Tweening
             t.Completed = action;
             return t;
         }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t.Delay = delay;
+            return t;
+        }
     }
 
     public static class ShortcutExtensions
@@ -43,6 +49,11 @@ namespace DG.Tweening
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
@@ -63,6 +74,14 @@ namespace DG.Tweening
         public static Tweener DOFade(this Text target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
+        }
+
+        /// <summary>Sends the tweens of this target back to their start and stops them; gives how many.</summary>
+        public static int DORewind(this Component target, bool includeDelay = true)
+        {
+            var tweens = TweenManager.Tweens.FindAll(t => t.Target == (object)target);
+            foreach (var t in tweens) t.Rewind(includeDelay);
+            return tweens.Count;
         }
     }
 }

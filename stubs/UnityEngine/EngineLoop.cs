@@ -96,6 +96,7 @@ namespace UnityEngine
             Sniper.Server.GameServer.Reset();
             AppLovin.Reset();
             AudienceNetwork.NativeAdBase.Reset();
+            UnityEngine.Purchasing.UnityPurchasing.Reset();
             _loaded = false;
         }
 
