@@ -53,7 +53,7 @@ namespace DG.Tweening
                     var group = on as CanvasGroup ?? on.GetComponent<CanvasGroup>();
                     if (group != null) return group.DOFade(endValueFloat, duration);
                     var graphic = on as Graphic ?? on.GetComponent<Graphic>();
-                    return Tweener.To(graphic, () => graphic.color.a, a => { var c = graphic.color; c.a = a; graphic.color = c; }, endValueFloat, duration);
+                    return graphic.DOFade(endValueFloat, duration);
                 case AnimationType.Color:
                     return (on as Graphic ?? on.GetComponent<Graphic>()).DOColor(endValueColor, duration);
                 default:

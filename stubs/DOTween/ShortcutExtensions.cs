@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops; scale, colour and fade tweens).
+// Stand-in for DOTween's settings and shortcut extensions (loops, the completion callback, playing forward; scale, colour and fade tweens).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +12,19 @@ namespace DG.Tweening
             t.LoopType = loopType;
             return t;
         }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.Completed = action.Invoke;
+            return t;
+        }
+    }
+
+    public delegate void TweenCallback();
+
+    public static class TweenExtensions
+    {
+        public static void PlayForward(this Tween t) { t.PlayForward(); }
     }
 
     public static class ShortcutExtensions
@@ -29,6 +42,11 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
+        }
+
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            return Tweener.To(target, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration);
         }
     }
 }

@@ -10,6 +10,12 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        byte[] _image;
+
+        /// <summary>Keeps the image file's bytes as they are (nothing is decoded).</summary>
+        public bool LoadImage(byte[] data) { _image = data; return data != null && data.Length > 0; }
+        public byte[] EncodeToPNG() { return _image; }
     }
 
     public class RenderTexture : Texture

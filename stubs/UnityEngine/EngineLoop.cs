@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -29,6 +30,7 @@ namespace UnityEngine
         static readonly List<PendingInvoke> Invokes = new List<PendingInvoke>();
         static readonly List<(Object target, float due)> Destroys = new List<(Object, float)>();
         static bool _quitRequested;
+        static readonly UnitySynchronizationContext Context = new UnitySynchronizationContext();
 
         /// <summary>True once the application has quit and OnApplicationQuit has been sent.</summary>
         public static bool HasQuit { get; private set; }
@@ -43,6 +45,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of the given length.</summary>
         public static void Frame(float deltaTime)
         {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(Context);
             Time.Advance(deltaTime);
             UnityEngine.SceneManagement.SceneManager.ProcessLoads();
 
@@ -52,12 +56,14 @@ namespace UnityEngine
                 if (mb._started && mb.isActiveAndEnabled) Messages.Call(mb, "Update");
 
             RunInvokes();
+            Context.Run();
             StepRoutines(false);
             foreach (var mb in Behaviours())
                 if (mb._started && mb.isActiveAndEnabled) Messages.Call(mb, "LateUpdate");
             StepRoutines(true);
             RunDestroys();
             if (_quitRequested) Quit();
+            SynchronizationContext.SetSynchronizationContext(previous);
         }
 
         /// <summary>Sends OnApplicationQuit to every object once and saves PlayerPrefs, as the engine does on quit.</summary>
@@ -90,6 +96,8 @@ namespace UnityEngine
             Fabric.Runtime.Fabric.Reset();
             Facebook.Unity.FB.Reset();
             Firebase.Analytics.FirebaseAnalytics.Reset();
+            Context.Clear();
+            AndroidJavaObject.InstalledPackages.Clear();
         }
 
         internal static void RequestQuit() { _quitRequested = true; }
