@@ -7,6 +7,7 @@ using TelneDor.Audio.Loader;
 using TelneDor.Core;
 using TelneDor.Services;
 using TelneDor.Services.Analystics;
+using TelneDor.Services.Promotion;
 using UnityEngine;
 
 /// <summary>
@@ -50,6 +51,7 @@ public class App : AppBase<App>, ISaveable
 		gameObject.AddComponent<AnalysticManager>();
 		_menuMusic = gameObject.AddComponent<UIMenuMusic>();
 		_menuMusic.SetData(Resources.Load<MenuMusicResoucesData>(MenuMusicDataPath));
+		gameObject.AddComponent<Crosspromotion>();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
