@@ -355,6 +355,7 @@ namespace TelneDor.Services.Promotion
             if (state.IsVaild)
             {
                 OpenUrl(state.Id, type.ToString());
+                LogClicked(state, type);
             }
         }
 
