@@ -13,6 +13,7 @@ using TelneDor.Services;
 using TelneDor.Services.AdsModule;
 using TelneDor.Services.Analystics;
 using TelneDor.Services.SocialNetworking;
+using TelneDor.Services.Promotion;
 using UnityEngine;
 using User;
 
@@ -69,6 +70,7 @@ public class App : AppBase<App>, ISaveable
 		CreateModManager();
 		CreateAds();
 		CreateStore();
+		gameObject.AddComponent<Crosspromotion>();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");

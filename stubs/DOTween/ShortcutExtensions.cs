@@ -1,5 +1,4 @@
 // Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update, delay, completion; scale, local x, anchored position, colour and fade tweens; rewind).
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,17 +25,19 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnComplete<T>(this T t, Action action) where T : Tween
-        {
-            t.Completed = action;
-            return t;
-        }
-
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t.Delay = delay;
             return t;
         }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.Completed = action.Invoke;
+            return t;
+        }
+
+    public delegate void TweenCallback();
     }
 
     public static class ShortcutExtensions
@@ -71,9 +72,9 @@ namespace DG.Tweening
             return Tweener.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
         }
 
-        public static Tweener DOFade(this Text target, float endValue, float duration)
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return Tweener.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
+            return Tweener.To(target, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration);
         }
 
         /// <summary>Sends the tweens of this target back to their start and stops them; gives how many.</summary>

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -31,6 +32,7 @@ namespace UnityEngine
         static readonly List<(Object target, float due)> Destroys = new List<(Object, float)>();
         static bool _quitRequested;
         static bool _loaded;
+        static readonly UnitySynchronizationContext Context = new UnitySynchronizationContext();
 
         /// <summary>True once the application has quit and OnApplicationQuit has been sent.</summary>
         public static bool HasQuit { get; private set; }
@@ -45,6 +47,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of the given length.</summary>
         public static void Frame(float deltaTime)
         {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(Context);
             Time.Advance(deltaTime);
             UnityEngine.SceneManagement.SceneManager.ProcessLoads();
 
@@ -54,12 +58,14 @@ namespace UnityEngine
                 if (mb._started && mb.isActiveAndEnabled) Messages.Call(mb, "Update");
 
             RunInvokes();
+            Context.Run();
             StepRoutines(false);
             foreach (var mb in Behaviours())
                 if (mb._started && mb.isActiveAndEnabled) Messages.Call(mb, "LateUpdate");
             StepRoutines(true);
             RunDestroys();
             if (_quitRequested) Quit();
+            SynchronizationContext.SetSynchronizationContext(previous);
         }
 
         /// <summary>Sends OnApplicationQuit to every object once and saves PlayerPrefs, as the engine does on quit.</summary>
@@ -97,6 +103,8 @@ namespace UnityEngine
             AppLovin.Reset();
             AudienceNetwork.NativeAdBase.Reset();
             UnityEngine.Purchasing.UnityPurchasing.Reset();
+            Context.Clear();
+            AndroidJavaObject.InstalledPackages.Clear();
             _loaded = false;
         }
 
