@@ -17,6 +17,7 @@ namespace UnityEngine.UI
         public bool vertical { get; set; } = true;
         public bool inertia { get; set; } = true;
         public Vector2 velocity { get; set; }
+        public Scrollbar horizontalScrollbar { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
         public Vector2 normalizedPosition

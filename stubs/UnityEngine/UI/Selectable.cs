@@ -148,6 +148,11 @@ namespace UnityEngine.UI
         }
     }
 
+    public class Scrollbar : Selectable
+    {
+        public float value { get; set; }
+    }
+
     public class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }

@@ -2,11 +2,9 @@ namespace Sniper.UI.Menus
 {
     using Facebook.Unity;
     using TelneDor;
-    using TelneDor.Large;
     using TelneDor.Menu;
     using TelneDor.Network;
     using TelneDor.Util;
-    using Store;
     using System;
     using UnityEngine;
 
@@ -299,7 +297,7 @@ namespace Sniper.UI.Menus
             }
             // The reward is 1 hard or 500 soft. The gift popup must show the same numbers as the
             // amounts added.
-            App.Ads.ShowIncentivizedVideo(TelneDor.Services.AdsModule.Video.VideoLocation.NotEnoughCurrency, delegate(bool r)
+            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.NotEnoughCurrency, delegate(bool r)
             {
                 if (r)
                 {

@@ -55,7 +55,7 @@ namespace Sniper.UI.Menus
 
         public void WatchVideo()
         {
-            App.Ads.ShowIncentivizedVideo(TelneDor.Services.AdsModule.Video.VideoLocation.NotEnoughEnergy, (r) =>
+            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.NotEnoughEnergy, (r) =>
                 {
                     if (r)
                     {

@@ -1,4 +1,3 @@
-using Sniper.Store;
 using UnityEngine;
 using UnityEngine.UI;
 using TelneDor.Util;
@@ -20,7 +19,7 @@ namespace Sniper.UI.Menus
         [SerializeField]
         private GridLayoutGroup _currencyGrid;
         [SerializeField]
-        private ScrollRectCenter _scrollCenter;
+        private UIScrollToMiddle _scrollCenter;
         [SerializeField]
         private RectTransform _topLeft;
         [SerializeField]

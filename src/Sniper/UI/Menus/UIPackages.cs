@@ -141,7 +141,7 @@ namespace Sniper.UI.Menus
         /// </summary>
         public virtual void WatchVideo()
         {
-            App.Ads.ShowIncentivizedVideo(TelneDor.Services.AdsModule.Video.VideoLocation.Shop, result =>
+            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.Shop, result =>
             {
                 if (result)
                 {
