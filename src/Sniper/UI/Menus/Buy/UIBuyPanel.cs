@@ -8,7 +8,8 @@ namespace Sniper.UI.Menus.Buy
 {
 	/// <summary>
 	/// Buys its item: shows the cost in each currency that the caller allows and the item is sold
-	/// for, with a buy command per currency and one by IAP.
+	/// for, with a buy command per currency and one by IAP. A buy short of the currency opens the
+	/// not-enough-currency popup, which buys again once the balance arrives.
 	/// </summary>
 	public class UIBuyPanel : MonoBehaviour
 	{
@@ -30,6 +31,8 @@ namespace Sniper.UI.Menus.Buy
 		private GameObject _hardCurrencyObject;
 		[SerializeField]
 		private Text _hardCurrencyCostLabel;
+		[SerializeField]
+		private UIBuyNotEnoughCurrency _notEnoughCurrency;
 
 		private IBuyable _item;
 		private Action<bool> _result;
@@ -105,6 +108,11 @@ namespace Sniper.UI.Menus.Buy
 				if (_result != null)
 				{
 					_result(result > 0);
+				}
+				if (result == BuyResult.FailedNotEnoughCurrency && _notEnoughCurrency)
+				{
+					long cost = currency == Currency.Soft ? _item.SoftCurrencyCost.Value : _item.HardCurrencyCost.Value;
+					_notEnoughCurrency.Show(currency, cost * _quantity, () => Buy(currency));
 				}
 			}, currency, _quantity, null);
 		}
