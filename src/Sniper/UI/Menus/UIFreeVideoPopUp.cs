@@ -1,5 +1,4 @@
 using TelneDor.Menu;
-using TelneDor.Services.AdsModule.Video;
 using TelneDor.Util;
 using System;
 using UnityEngine;
@@ -72,7 +71,7 @@ namespace Sniper.UI.Menus
     /// </summary>
     public void WatchVideo(int index)
     {
-      App.Ads.ShowIncentivizedVideo(VideoLocation.Home, (r) =>
+      App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.Home, (r) =>
       {
 
         if (r)
@@ -126,7 +125,7 @@ namespace Sniper.UI.Menus
         var timeRest = Singleton<WheelManager>.Get().NextSpinBonusDate - AppDateTime.UtcNow;
         if (timeRest.TotalSeconds > 0)
         {
-          _freeSpinText.text = timeRest.FormatTimeSpan2() + Localization.Get(_freeFormat);
+          _freeSpinText.text = TimeUtils.FormatTimeSpan2(timeRest) + Localization.Get(_freeFormat);
         }
         else {
           // Once the time has run out, the wheel manager is asked to re-check the bonus; the text
