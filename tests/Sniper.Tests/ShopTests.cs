@@ -130,20 +130,7 @@ namespace Sniper.Tests
                 Inspector.Set(Window, "_menus", Menus);
                 Inspector.Set(Window, "_packageScreen", Screen = ShopTests.Screen("Packages", Window));
 
-                Friends = Inspector.Prefab("Friends", typeof(UIFriendsMenu)).GetComponent<UIFriendsMenu>();
-                Inspector.Set(Friends, "_grid", Child<RectTransform>(Friends, "Grid"));
-                var cell = Inspector.Prefab("FriendCell", typeof(UIFriendCell)).GetComponent<UIFriendCell>();
-                Inspector.Set(cell, "picture", Child<RawImage>(cell, "Picture"));
-                Inspector.Set(cell, "labelName", Child<Text>(cell, "Name"));
-                foreach (var group in new[] { "sentGiftGroup", "requestGiftGroup" })
-                {
-                    var groupObject = Child(cell, group);
-                    foreach (var item in new[] { "S", "H", "E" }) Child(groupObject.transform, item);
-                    Inspector.Set(cell, group, groupObject);
-                }
-                Inspector.Set(cell, "timeLeftGroup", Child(cell, "TimeLeft"));
-                Inspector.Set(cell, "labelTimeLeft", Child<Text>(cell, "Time"));
-                Inspector.Set(Friends, "_cellPrefab", cell);
+                Friends = SocialTests.FriendsMenu();
                 FriendsScreen = ShopTests.Screen("Friends", Friends);
             }
 

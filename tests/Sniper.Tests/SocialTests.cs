@@ -143,7 +143,7 @@ namespace Sniper.Tests
             Assert.Equal(App.NetworkUser.UserName, name.text);
         }
 
-        static UIFriendsMenu FriendsMenu()
+        internal static UIFriendsMenu FriendsMenu()
         {
             var go = Inspector.Prefab("Friends", typeof(UIFriendsMenu));
             var menu = go.GetComponent<UIFriendsMenu>();
