@@ -4,6 +4,7 @@ using System.IO;
 using Framework;
 using Player.Mod;
 using Sniper.UI.Menus;
+using Store.Offer;
 using Store.Offer.StartupBanner;
 using Store.PiggyBank;
 using TelneDor.Audio.Loader;
@@ -69,6 +70,7 @@ public class App : AppBase<App>, ISaveable
 		CreateModManager();
 		CreateAds();
 		CreateStore();
+		CreateOffers();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -424,6 +426,37 @@ public class App : AppBase<App>, ISaveable
 		_piggyBankIndicator = gameObject.AddComponent<PiggyBankIndicator>();
 		Document.Add("PiggyBank", _piggyBankIndicator);
 		_startupBanners = new StartupBanners();
+	}
+
+	#endregion
+
+	#region Weapons
+
+	private Offers _offers;
+
+	public static Offers Offers
+	{
+		get { return Instance._offers; }
+	}
+
+	/// <summary>
+	/// While on, a weapon shows whether its tier reaches the progress level it is used in.
+	/// </summary>
+	public static bool BlockUseWeaponTiers { get; set; } = true;
+
+	/// <summary>
+	/// While on, a weapon above the player's tier is sold for hard currency only.
+	/// </summary>
+	public static bool BlockBuyWeaponTiers { get; set; } = true;
+
+	/// <summary>
+	/// The weapon info panels' shared choice of view.
+	/// </summary>
+	public bool RecommendSliderType { get; set; }
+
+	private void CreateOffers()
+	{
+		_offers = new Offers();
 	}
 
 	#endregion

@@ -4,7 +4,15 @@ using UnityEngine;
 [Serializable]
 public class ItemData : LongItemData
 {
+    [SerializeField]
+    private Sprite _icon;
+
     public event Action<int, int> AmountChanged;
+
+    public Sprite Icon
+    {
+        get { return _icon; }
+    }
 
     /// <summary>
     /// Reads truncate LongAmount to int; writes widen the int back to long.

@@ -187,3 +187,17 @@ public class RegionData : ScriptableObject
 		return false;
 	}
 }
+
+/// <summary>
+/// A region that RegionForTier may not find reads as not valid.
+/// </summary>
+public static class RegionDataExtensions
+{
+	extension(RegionData region)
+	{
+		public bool IsValid
+		{
+			get { return region != null; }
+		}
+	}
+}

@@ -4,5 +4,6 @@ namespace Store
 	/// Something the store shows by name.
 	/// </summary>
 	public interface INamed {
+		string Title { get; }
 	}
 }

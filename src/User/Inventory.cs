@@ -18,6 +18,11 @@ namespace User
 
 		public event Action<ItemData, int, int> ItemAmountChanged;
 
+		/// <summary>
+		/// An item's part, with its old and new level.
+		/// </summary>
+		public event Action<ItemData, string, int, int> ItemUpgradeChanged;
+
 		public Inventory()
 		{
 			_items = Resources.LoadAll<ItemData>(ItemsPath);
@@ -38,6 +43,14 @@ namespace User
 			if (ItemAmountChanged != null)
 			{
 				ItemAmountChanged(item, oldAmount, newAmount);
+			}
+		}
+
+		internal void OnItemUpgradeChanged(ItemData item, string partName, int oldLevel, int newLevel)
+		{
+			if (ItemUpgradeChanged != null)
+			{
+				ItemUpgradeChanged(item, partName, oldLevel, newLevel);
 			}
 		}
 

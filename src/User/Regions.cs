@@ -116,6 +116,14 @@ namespace User
 			}
 		}
 
+		/// <summary>
+		/// The region where the weapons of the tier are first used; none past the last region.
+		/// </summary>
+		public RegionData RegionForTier(int tier)
+		{
+			return _regions.ElementAtOrDefault(tier - 1);
+		}
+
 		private void OnWinsChanged(LevelData level)
 		{
 			var top = Top;

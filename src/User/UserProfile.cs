@@ -18,7 +18,10 @@ namespace User
 			SelectedWeapon,
 			TotalPlayingTime,
 			CreationDateTime,
-			HasReceivedFacebookGems
+			HasReceivedFacebookGems,
+			Upgrades,
+			SelectedBulletSkin,
+			HasBoughtAnyUpgradeWithDeliveryTime
 		}
 
 		private readonly Inventory _inventory = new Inventory();
@@ -26,10 +29,12 @@ namespace User
 		private readonly ItemData _softCurrency;
 		private readonly ItemData _hardCurrency;
 		private readonly ItemData _energy;
+		private WeaponData _selectedWeapon;
 
 		public event Action<long, long> SoftCurrencyChanged;
 		public event Action<int, int> HardCurrencyChanged;
 		public event Action<int, int> EnergyChanged;
+		public event Action<WeaponData, WeaponData> SelectedWeaponChanged;
 
 		public UserProfile()
 		{
@@ -50,7 +55,46 @@ namespace User
 			get { return _regions; }
 		}
 
-		public WeaponData SelectedWeapon { get; set; }
+		/// <summary>
+		/// Raises SelectedWeaponChanged with the old weapon, then the new one.
+		/// </summary>
+		public WeaponData SelectedWeapon
+		{
+			get { return _selectedWeapon; }
+			set
+			{
+				if (_selectedWeapon == value)
+					return;
+
+				var old = _selectedWeapon;
+				_selectedWeapon = value;
+				if (SelectedWeaponChanged != null)
+				{
+					SelectedWeaponChanged(old, value);
+				}
+			}
+		}
+
+		public BulletSkinData SelectedBulletSkin { get; set; }
+
+		/// <summary>
+		/// The tier of the highest unlocked region: its number from 1.
+		/// </summary>
+		public int CurrentProgressTier
+		{
+			get { return _regions.Top.Number + 1; }
+		}
+
+		/// <summary>
+		/// The selected level is a special mission, which the weapon must meet the requirements of;
+		/// other levels only recommend them.
+		/// </summary>
+		public bool IsUpgradeRequired
+		{
+			get { return _regions.SelectedLevel != null && _regions.SelectedLevel.LevelType == LevelData.Type.Special; }
+		}
+
+		public bool HasBoughtAnyUpgradeWithDeliveryTime { get; set; }
 
 		/// <summary>
 		/// The first weapon that the player owns.
@@ -135,6 +179,16 @@ namespace User
 			{
 				items[item.UniqueId] = item.LongAmount;
 			}
+			var upgrades = new SaveObject();
+			foreach (var weapon in _inventory.OfType<WeaponData>())
+			{
+				var parts = new SaveObject();
+				foreach (var part in weapon.UpgradableParts)
+				{
+					parts[part.PartName] = part.Level;
+				}
+				upgrades[weapon.UniqueId] = parts;
+			}
 			return new SaveObject
 			{
 				[SaveTag.Items] = items,
@@ -142,7 +196,10 @@ namespace User
 				[SaveTag.SelectedWeapon] = SelectedWeapon != null ? new SaveString(SelectedWeapon.UniqueId) : null,
 				[SaveTag.TotalPlayingTime] = TotalPlayingTime.Ticks,
 				[SaveTag.CreationDateTime] = CreationDateTime,
-				[SaveTag.HasReceivedFacebookGems] = HasReceivedFacebookGems
+				[SaveTag.HasReceivedFacebookGems] = HasReceivedFacebookGems,
+				[SaveTag.Upgrades] = upgrades,
+				[SaveTag.SelectedBulletSkin] = SelectedBulletSkin != null ? new SaveString(SelectedBulletSkin.UniqueId) : null,
+				[SaveTag.HasBoughtAnyUpgradeWithDeliveryTime] = HasBoughtAnyUpgradeWithDeliveryTime
 			};
 		}
 
@@ -160,6 +217,17 @@ namespace User
 				CreationDateTime = reader[SaveTag.CreationDateTime];
 			}
 			HasReceivedFacebookGems = reader[SaveTag.HasReceivedFacebookGems];
+			SelectedBulletSkin = _inventory.FindUniqueId(reader[SaveTag.SelectedBulletSkin]) as BulletSkinData;
+			HasBoughtAnyUpgradeWithDeliveryTime = reader[SaveTag.HasBoughtAnyUpgradeWithDeliveryTime];
+			var upgrades = reader[SaveTag.Upgrades] as SaveObject;
+			foreach (var weapon in _inventory.OfType<WeaponData>())
+			{
+				var parts = upgrades != null ? upgrades[weapon.UniqueId] as SaveObject : null;
+				foreach (var part in weapon.UpgradableParts)
+				{
+					part.Level = parts != null ? (int)parts[part.PartName] : 0;
+				}
+			}
 			var items = reader[SaveTag.Items] as SaveObject;
 			if (items == null)
 				return;

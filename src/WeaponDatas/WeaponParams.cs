@@ -142,5 +142,20 @@ namespace WeaponDatas {
 			clone._partPrefabs = new List<PartPrefab>(_partPrefabs);
 			return clone;
 		}
+
+		/// <summary>
+		/// These values with p's added: silenced when either is; p's part prefabs in place of those of
+		/// the same part.
+		/// </summary>
+		public Params Add(IParams p) {
+			return new Params {
+				_level = _level + p.Level, _range = _range + p.Range, _fireRate = _fireRate + p.FireRate, _shotCount = _shotCount + p.ShotCount,
+				_spread = _spread + p.Spread, _silenced = _silenced || p.Silenced, _damage = _damage + p.Damage,
+				_headshotDamageBonus = _headshotDamageBonus + p.HeadshotDamageBonus, _stability = _stability + p.Stability,
+				_clipSize = _clipSize + p.ClipSize, _reloadTime = _reloadTime + p.ReloadTime, _maxZoom = _maxZoom + p.MaxZoom,
+				_zoomLevels = _zoomLevels + p.ZoomLevels,
+				_partPrefabs = _partPrefabs.Where(part => p.GetPrefabForPart(part.Name) == null).Concat(p.PartPrefabs.Cast<PartPrefab>()).ToList()
+			};
+		}
 	}
 }

@@ -2,7 +2,6 @@ namespace Sniper.UI.Menus
 {
     using Facebook.Unity;
     using TelneDor;
-    using TelneDor.Large;
     using TelneDor.Menu;
     using TelneDor.Network;
     using TelneDor.Util;
@@ -30,7 +29,7 @@ namespace Sniper.UI.Menus
         {
             _3dView.ShowWeaponAnimation(weaponData);
             _goToHub = gotoHub;
-            base.Show();
+            base.Show(title, note, dissmissed);
         }
 
         protected override void OnDisable()

@@ -39,13 +39,13 @@ namespace Sniper.UI.Menus
         [SerializeField]
         private Sprite _smallBg;
 
-        private StoreItemPackData.PackItem _itemData;
+        private ItemDataPack _itemData;
 
         /// <summary>
         /// _isLast hides the trailing plus sign so a pack reads as item + item. Weapons get the
         /// wide background and other items the narrow one; height stays 293 either way.
         /// </summary>
-        public void Show(StoreItemPackData.PackItem Item , bool _isLast = false)
+        public void Show(ItemDataPack Item , bool _isLast = false)
         {
             _itemData = Item;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
-using Sniper.WeaponDatas;
+using WeaponDatas;
 using System.Linq;
-using Sniper.Store;
+using Store;
 using TelneDor.Menu;
 using UnityEngine.UI;
 

@@ -1,3 +1,4 @@
+using TelneDor.Util;
 using UnityEngine;
 
 namespace Sniper.UI.Menus
@@ -11,7 +12,7 @@ namespace Sniper.UI.Menus
         public WeaponPageChange OnWeaponPageChanged;
 
         [SerializeField]
-        private ScrollRectCenter _scrollCenter;
+        private UIScrollToMiddle _scrollCenter;
         [SerializeField]
         private float _intervals;
 

@@ -12,6 +12,7 @@ namespace Sniper.UI.Menus
         public System.Action<int> PackagesChoiceMove;
         public System.Action<int> BulletSkinChoiceMove;
         public System.Action<int> DailyTaskChoiceMove;
+        public System.Action OnSalePageChanged;
 
         public ScrollDir Dir;
         public float MoveToCenterSpeed = 20f;
@@ -43,6 +44,24 @@ namespace Sniper.UI.Menus
         {
             get { return _showNum; }
             set { _showNum = value; }
+        }
+
+        public int CurCenterChildIndex
+        {
+            get { return _curCenterChildIndex; }
+        }
+
+        /// <summary>
+        /// Centres the child of that index; past the last it wraps to the first.
+        /// </summary>
+        public void SetTargetIndex(int index)
+        {
+            if (_childrenPos.Count == 0)
+                return;
+
+            _curCenterChildIndex = index % _childrenPos.Count;
+            _targetPos = _childrenPos[_curCenterChildIndex];
+            _isCentering = true;
         }
 
         public void ResetChildPos()
@@ -246,6 +265,10 @@ namespace Sniper.UI.Menus
             if (DailyTaskChoiceMove != null)
             {
                 DailyTaskChoiceMove(_curCenterChildIndex);
+            }
+            if (OnSalePageChanged != null)
+            {
+                OnSalePageChanged();
             }
         }
 

@@ -36,7 +36,7 @@ namespace Sniper.UI.Menus
         private GameObject _weaponTitleItem;
 
         [SerializeField]
-        private ScrollRectCenter _scrollCenter;
+        private UIScrollToMiddle _scrollCenter;
 
         [SerializeField]
         private UISaleWeaponAnimation _weaponAnimation;

@@ -195,7 +195,7 @@ namespace Sniper.UI.Menus
 
             // A panel with no enabled buy options hides the whole buy area, not just an empty
             // panel.
-            if (_buyPanel.EnabledOptions == BuyItemOptions.None)
+            if (_buyPanel.AllowedOptions == UIBuyPanel.Options.None)
             {
                 _buyAreasParent.SetActive(false);
             }

@@ -3,10 +3,8 @@ using System.Collections;
 
 using TelneDor.Util;
 using UnityEngine.EventSystems;
-using Sniper.Owned;
 using Sniper.UI.Menus.Weapon;
 using Sniper.UI.Menus.Arsenal;
-using GameEvent;
 using UnityEngine.UI;
 
 namespace Sniper.UI.Menus

@@ -212,7 +212,7 @@ namespace Sniper.UI.Menus.Buy
             {
                 // The casts assume the buyable is an ITitled and a WeaponData whenever the
                 // matching label is assigned.
-                this._itemTitle.text = (this._buyable as ITitled).Title;
+                this._itemTitle.text = (this._buyable as Store.INamed).Title;
             }
             if (this._softCurrencyCostLabel != null)
             {

@@ -30,11 +30,16 @@ namespace Sniper.UI.Menus.Buy
 		private GameObject _hardCurrencyObject;
 		[SerializeField]
 		private Text _hardCurrencyCostLabel;
+		[SerializeField]
+		private Text _titleLabel;
+		[SerializeField]
+		private Text _upgradeLevelLabel;
 
 		private IBuyable _item;
 		private Action<bool> _result;
 		private int _quantity = 1;
 		private Options _options = Options.All;
+		private int _upgradeLevelNum;
 
 		public event Action Updated;
 
@@ -45,6 +50,33 @@ namespace Sniper.UI.Menus.Buy
 			{
 				_item = value;
 				UpdateUI();
+			}
+		}
+
+		/// <summary>
+		/// A title shown over the costs, such as a warning about the item.
+		/// </summary>
+		public string OverrideTitle
+		{
+			get { return _titleLabel ? _titleLabel.text : null; }
+			set
+			{
+				if (_titleLabel)
+					_titleLabel.text = value;
+			}
+		}
+
+		/// <summary>
+		/// The level that buying the item upgrades to.
+		/// </summary>
+		public int UpgradeLevelNum
+		{
+			get { return _upgradeLevelNum; }
+			set
+			{
+				_upgradeLevelNum = value;
+				if (_upgradeLevelLabel)
+					_upgradeLevelLabel.text = value.ToString();
 			}
 		}
 

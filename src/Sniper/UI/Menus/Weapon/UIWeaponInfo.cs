@@ -252,7 +252,7 @@ namespace Sniper.UI.Menus.Weapon
             {
                 return false;
             }
-            if((selectedLevel.LevelType != LevelData.Type.Level) && (selectedLevel.LevelType != LevelData.Type.Special))
+            if((selectedLevel.LevelType != LevelData.Type.Normal) && (selectedLevel.LevelType != LevelData.Type.Special))
 			{
 				return false;
 			}

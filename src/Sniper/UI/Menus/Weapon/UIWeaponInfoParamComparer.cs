@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 
 using Sniper.UI.Menus.Weapon;
-using Sniper.UI.Menus.Store;
 using TelneDor.Util;
 
 namespace Sniper.UI.Menus.Weapon

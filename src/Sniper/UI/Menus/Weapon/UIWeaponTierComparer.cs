@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using Sniper.UI.Menus.Weapon;
 using TelneDor.Util;
-using Sniper.Owned;
 
 namespace Sniper.UI.Menus.Weapon
 {

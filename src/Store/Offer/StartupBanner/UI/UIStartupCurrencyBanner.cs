@@ -5,6 +5,7 @@ namespace Store.Offer.StartupBanner.UI
 	using UnityEngine.UI;
 	using DG.Tweening;
 	using Sniper.UI.Menus;
+	using TelneDor.Util;
 
 	public class UIStartupCurrencyBanner : UIStartupBanner
 	{
