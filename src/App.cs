@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using Framework;
 using Player.Mod;
 using Sniper.UI.Menus;
@@ -16,6 +17,7 @@ using TelneDor.Services.Analystics;
 using TelneDor.Services.SocialNetworking;
 using UnityEngine;
 using User;
+using WeaponDatas;
 
 /// <summary>
 /// The game's own services on the hub; its own values are saved with the game.
@@ -454,9 +456,24 @@ public class App : AppBase<App>, ISaveable
 	/// </summary>
 	public bool RecommendSliderType { get; set; }
 
+	/// <summary>
+	/// The weapon sales; the pending orders read from the save learn their weapon parts, so the badges
+	/// of delivered upgrades show from the start; the startup banner at each start of the menus.
+	/// </summary>
 	private void CreateOffers()
 	{
 		_offers = new Offers();
+		foreach (var part in _user.Inventory.OfType<WeaponData>().SelectMany(w => w.UpgradableParts))
+		{
+			_store.GetPendingOrderForItem(part);
+		}
+		MenusLoaded += _startupBanners.ShowStartupBanner;
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		MenusLoaded -= _startupBanners.ShowStartupBanner;
 	}
 
 	#endregion

@@ -129,8 +129,12 @@ public class LevelData : ScriptableObject
 		get { return _levelType == Type.Tournament; }
 	}
 
+	/// <summary>
+	/// The level still recommends more than these weapon parameters: they fall short of its
+	/// requirements.
+	/// </summary>
 	public bool HasRecommendedWeaponParams(IParams weaponParams)
 	{
-		return weaponParams.IsBetterThan(_weaponRequirements);
+		return !weaponParams.IsBetterThan(_weaponRequirements);
 	}
 }

@@ -57,8 +57,6 @@ namespace Sniper.UI.Menus
 
         private WeaponParamStatus _status;
 
-        private WeaponDatas.Param _paramType;
-
         private void OnEnable()
         {
             // Cached here so ShowColor and Value do not repeat the lookup; the Toggle property
@@ -80,6 +78,8 @@ namespace Sniper.UI.Menus
         {
 
             _requireObject.SetActive(_status == WeaponParamStatus.Required);
+            _recommendObject.SetActive(_status == WeaponParamStatus.Recommended);
+            _successObject.SetActive(_status == WeaponParamStatus.Success);
         }
 
 
@@ -196,12 +196,12 @@ namespace Sniper.UI.Menus
             {
                 IComparable currentParam = currentParams.GetParamValue(param) as IComparable;
                 IComparable requireParam = requireParams.GetParamValue(param) as IComparable;
-                if (ParamsIsEnough(currentParam, requireParam))
+                if (ParamsIsEnough(param, currentParam, requireParam))
                 {
                     // For parameters where lower is better, the inverse is used. For example, a
                     // requirement of 20 gives 0.05, which counts toward f, while 5 gives 0.2,
                     // which does not.
-                    float a = WeaponDatas.WeaponData.ParamLessIsBetter(_paramType) ? (1 / System.Convert.ToSingle(requireParam)) : System.Convert.ToSingle(requireParam);
+                    float a = WeaponDatas.WeaponData.ParamLessIsBetter(param) ? (1 / System.Convert.ToSingle(requireParam)) : System.Convert.ToSingle(requireParam);
                     if (a < 0.1f)
                     {
                         count++;
@@ -220,9 +220,9 @@ namespace Sniper.UI.Menus
             return result;
         }
 
-        bool ParamsIsEnough(IComparable current, IComparable recommended)
+        bool ParamsIsEnough(WeaponDatas.Param param, IComparable current, IComparable recommended)
         {
-            return WeaponDatas.WeaponData.ParamIsEnough(_paramType, current, recommended);
+            return WeaponDatas.WeaponData.ParamIsEnough(param, current, recommended);
         }
 
         public void ShowLevel(bool ShowAnimation = false)

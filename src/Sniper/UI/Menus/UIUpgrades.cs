@@ -136,8 +136,8 @@ namespace Sniper.UI.Menus
                     if (_togle && part.PartName == _upgradePartName[0].PartName) {
                         _togle.isOn = true;
                     }
-                    // A part is marked recommended only when it is the best part and the mission's
-                    // recommended parameters are met by the weapon's current upgrade parameters.
+                    // A part is marked recommended only when it is the best part and the weapon's
+                    // current upgrade parameters still fall short of the mission's recommended ones.
                     part.Recommended.SetActive(part.PartName == _bestPartName && App.User.Regions.SelectedLevel.HasRecommendedWeaponParams(_selectWeapon.UpgradeParams));
 
 					var order = App.Store.GetPendingOrderForItem(_selectWeapon.GetPartUpgrade(part.PartName));
@@ -339,8 +339,8 @@ namespace Sniper.UI.Menus
 					_rifleView.ShowUpgradeFeedback(name);
 				}
 				GetComponent<AudioSource>().PlayOneShot(_upgradeSound);
-				// If the weapon at full upgrade still cannot meet the mission's recommended
-				// parameters, selection jumps to the best part.
+				// If the weapon at full upgrade can meet the mission's recommended parameters,
+				// selection jumps to the best part.
 				if (_showMissionRecommended)
 				{
 					if (App.User.Regions.SelectedLevel != null && !App.User.Regions.SelectedLevel.HasRecommendedWeaponParams(_selectWeapon.MaxParams) && _bestPartName != null)
@@ -432,8 +432,8 @@ namespace Sniper.UI.Menus
 		}
         
         /// <summary>
-        /// Picks the part to recommend for the mission. Nothing is recommended when the fully
-        /// upgraded weapon already meets the recommended parameters, or when the candidate part has
+        /// Picks the part to recommend for the mission. Nothing is recommended when even the fully
+        /// upgraded weapon can't meet the recommended parameters, or when the candidate part has
         /// no soft or hard currency cost. Without a recommendation, selection falls back to "Body"
         /// if none exists.
         /// </summary>

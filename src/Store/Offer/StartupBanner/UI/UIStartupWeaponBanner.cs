@@ -60,6 +60,11 @@ namespace Store.Offer.StartupBanner.UI
 			get { return _popupsManager; }
 		}
 
+		public override bool CanShow
+		{
+			get { return App.Offers.WeaponSale.GetBestDiscountWeapon() != null; }
+		}
+
 		public override Dictionary<string, object> Parameters
 		{
 			get { return new Dictionary<string, object>() { { "Weapon", _weapon.Name }, { "Discount", _weapon.Discount } }; }
