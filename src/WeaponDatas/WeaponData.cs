@@ -68,6 +68,7 @@ namespace WeaponDatas
 		private List<GameObject> _additionalPrefabStore = new List<GameObject>();
 
 		private PartUpgrades _upgrades;
+		private bool _requested;
 
 		private void OnEnable()
 		{
@@ -213,10 +214,14 @@ namespace WeaponDatas
 			get { return _prefabStore != null; }
 		}
 
+		/// <summary>
+		/// Without bundles there is nothing to load: a weapon without its store model says so once.
+		/// </summary>
 		public void Request()
 		{
-			if (!IsReady)
+			if (!IsReady && !_requested)
 			{
+				_requested = true;
 				Debug.Log("WeaponData: " + name + " has no store model to load");
 			}
 		}

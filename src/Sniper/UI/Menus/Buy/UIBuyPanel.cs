@@ -43,11 +43,17 @@ namespace Sniper.UI.Menus.Buy
 
 		public event Action Updated;
 
+		/// <summary>
+		/// The same item again is left as it is, so a redraw on Updated that sets it ends there.
+		/// </summary>
 		public IBuyable Item
 		{
 			get { return _item; }
 			set
 			{
+				if (_item == value)
+					return;
+
 				_item = value;
 				UpdateUI();
 			}
@@ -107,7 +113,8 @@ namespace Sniper.UI.Menus.Buy
 			_result = result;
 			_quantity = quantity;
 			_options = options;
-			Item = item;
+			_item = item;
+			UpdateUI();
 		}
 
 		public void BuySoft()
