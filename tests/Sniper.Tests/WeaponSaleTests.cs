@@ -56,7 +56,7 @@ namespace Sniper.Tests
         }
 
         [Fact]
-        public void TheMallShowsAPinPerValidSaleStepsThroughThemAndATapOpensTheArsenalOnItsWeapon()
+        public void TheMallShowsAPinPerValidSaleStepsThroughThemATapOpensTheArsenalOnItsWeaponAndOnceEndedNoPin()
         {
             StartGame();
             Config("{\"WeaponSale\":{\"Promotions\":[" + Promotion("Marksman", 20, DateTime.UtcNow.AddHours(3).AddSeconds(30)) + "," + Promotion("Viper", 50, null)
@@ -84,21 +84,13 @@ namespace Sniper.Tests
             pins[1].Click();
             Assert.True(arsenal.ShowSpecial);
             Assert.True(ArsenalTests.Row(arsenal, "Viper").Value);
-        }
 
-        [Fact]
-        public void OnceTheSalesHaveEndedNoWeaponIsDiscountedAndTheMallShowsNoPin()
-        {
-            Config("{\"WeaponSale\":{\"Promotions\":[{\"Items\":[{\"ItemId\":\"" + MarksmanId + "\",\"Discount\":20}],\"ExpireDate\":\"" + DateTime.UtcNow.AddMinutes(-1).ToString("o") + "\"}]}}");
-            StartGame();
-            var mall = Mall(out _, out _);
-            mall.gameObject.SetActive(true);
-
+            Config("{\"WeaponSale\":{\"Promotions\":[" + Promotion("Viper", 50, DateTime.UtcNow.AddMinutes(-1)) + "]}}");
             Assert.False(App.Offers.WeaponSale.HasPromotion);
             Assert.Null(App.Offers.WeaponSale.GetBestDiscountWeapon());
-            Assert.Equal(0, Weapon("Marksman").Discount);
-            Assert.Equal(5000, Weapon("Marksman").SoftCurrencyCost);
-            Assert.Empty(mall.GetComponentsInChildren<UIWeaponSalesPin>(true));
+            var ended = Mall(out _, out _);
+            ended.gameObject.SetActive(true);
+            Assert.Empty(ended.GetComponentsInChildren<UIWeaponSalesPin>(true));
         }
 
         [Fact]

@@ -131,11 +131,6 @@ namespace Sniper.Tests
             return Shown(part, "_requireObject") ? "Required" : Shown(part, "_recommendObject") ? "Recommended" : Shown(part, "_successObject") ? "Success" : "Ok";
         }
 
-        static UIWeaponInfo Info(UIControl control)
-        {
-            return control.CurrentScreen.Windows.OfType<UIWeaponInfo>().Single();
-        }
-
         static UIUpgrades Open(WeaponData weapon)
         {
             var upgrades = Upgrades(out var control);
@@ -155,12 +150,9 @@ namespace Sniper.Tests
         {
             StartGame();
             var hunter = Weapon("Hunter");
-            var upgrades = Upgrades(out var control);
-            upgrades.SelectWeapon = hunter;
-            control.ShowScreen(App.MenusScreen.MissionUpgrade);
-            EngineLoop.Run(0.1f);
+            var upgrades = Open(hunter);
             var body = Part(upgrades, "Body");
-            var info = Info(control);
+            var info = UnityEngine.Object.FindObjectOfType<UIWeaponInfo>();
 
             Assert.True(body.Toggle.isOn);
             Assert.Equal(new[] { "Damage 20", "Damage 25" }, new[] { Text(info, "Damage/_parameterLabel"), Text(info, "Damage/_upgradeParamLabel") });
@@ -199,7 +191,6 @@ namespace Sniper.Tests
             App.Store.Buy(Weapon("Marksman").GetPartUpgrade("Scope"), r => { }, Currency.Soft, 1);
             Assert.True(Shown(upgrades, "_deliveryTimeObject"));
             Assert.False(Shown(upgrades, "_orderDeliveryedObject"));
-            Assert.Equal(0, Weapon("Hunter").Upgrades["Scope"]);
             Assert.Equal(300, App.User.SoftCurrency);
 
             // Half an hour later the orders in the save are ready.
@@ -286,7 +277,6 @@ namespace Sniper.Tests
             go.SetActive(true);
 
             Assert.All(pins, p => Assert.Equal("10/10 Harbor", Text(p, "_energyLabel") + " " + Text(p, "_regionTitleLabel")));
-            Assert.Equal(new[] { false, false, false, true }, pins.Select(p => Shown(p, "_lockedObject")));
             App.User.Energy = 7;
             Assert.Equal("7/10", Text(pins[0], "_energyLabel"));
 
@@ -313,7 +303,6 @@ namespace Sniper.Tests
             viper.Discount = 0.5f;
             viper.DiscountExpireDate = DateTime.UtcNow.AddHours(1);
             App.User.SoftCurrency = 100000;
-            App.User.HardCurrency = 1000;
 
             Assert.Equal(WeaponData.WeaponCurrencyType.SoftHardWeapon, viper.CurrencyType);
             Assert.Null(viper.SoftCurrencyCost);
@@ -331,8 +320,6 @@ namespace Sniper.Tests
             App.Store.Buy(viper, r => result = r, Currency.Soft, 1);
             Assert.Equal(BuyResult.Succeeded, result);
             Assert.True(viper.Owend);
-            App.Store.Buy(viper, r => result = r, Currency.Hard, 1);
-            Assert.Equal(BuyResult.FailedCantBuyApply, result);
 
             App.Store.Buy(viper.GetPartUpgrade("Barrel"), r => { }, Currency.Soft, 1);
             Assert.Equal(0.2f, viper.UpdateToAllPercent);

@@ -210,7 +210,7 @@ namespace Sniper.UI.Menus.Buy
         {
             if (this._itemTitle != null)
             {
-                // The casts assume the buyable is an ITitled and a WeaponData whenever the
+                // The casts assume the buyable is an INamed and a WeaponData whenever the
                 // matching label is assigned.
                 this._itemTitle.text = (this._buyable as Store.INamed).Title;
             }
