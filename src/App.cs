@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using Framework;
 using Player.Mod;
 using Sniper.UI.Menus;
+using Store.Offer;
 using Store.Offer.StartupBanner;
 using Store.PiggyBank;
 using TelneDor.Audio.Loader;
@@ -16,6 +18,7 @@ using TelneDor.Services.SocialNetworking;
 using TelneDor.Services.Promotion;
 using UnityEngine;
 using User;
+using WeaponDatas;
 
 /// <summary>
 /// The game's own services on the hub; its own values are saved with the game.
@@ -71,6 +74,7 @@ public class App : AppBase<App>, ISaveable
 		CreateAds();
 		CreateStore();
 		gameObject.AddComponent<Crosspromotion>();
+		CreateOffers();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -426,6 +430,52 @@ public class App : AppBase<App>, ISaveable
 		_piggyBankIndicator = gameObject.AddComponent<PiggyBankIndicator>();
 		Document.Add("PiggyBank", _piggyBankIndicator);
 		_startupBanners = new StartupBanners();
+	}
+
+	#endregion
+
+	#region Weapons
+
+	private Offers _offers;
+
+	public static Offers Offers
+	{
+		get { return Instance._offers; }
+	}
+
+	/// <summary>
+	/// While on, a weapon shows whether its tier reaches the progress level it is used in.
+	/// </summary>
+	public static bool BlockUseWeaponTiers { get; set; } = true;
+
+	/// <summary>
+	/// While on, a weapon above the player's tier is sold for hard currency only.
+	/// </summary>
+	public static bool BlockBuyWeaponTiers { get; set; } = true;
+
+	/// <summary>
+	/// The weapon info panels' shared choice of view.
+	/// </summary>
+	public bool RecommendSliderType { get; set; }
+
+	/// <summary>
+	/// The weapon sales; the pending orders read from the save learn their weapon parts, so the badges
+	/// of delivered upgrades show from the start; the startup banner at each start of the menus.
+	/// </summary>
+	private void CreateOffers()
+	{
+		_offers = new Offers();
+		foreach (var part in _user.Inventory.OfType<WeaponData>().SelectMany(w => w.UpgradableParts))
+		{
+			_store.GetPendingOrderForItem(part);
+		}
+		MenusLoaded += _startupBanners.ShowStartupBanner;
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		MenusLoaded -= _startupBanners.ShowStartupBanner;
 	}
 
 	#endregion
