@@ -15,6 +15,7 @@ using TelneDor.Services.AdsModule;
 using TelneDor.Services.Analystics;
 using TelneDor.Services.SocialNetworking;
 using TelneDor.Services.Promotion;
+using TelneDor.Services.Wheel;
 using UnityEngine;
 using User;
 
@@ -73,6 +74,7 @@ public class App : AppBase<App>, ISaveable
 		CreateStore();
 		gameObject.AddComponent<Crosspromotion>();
 		CreateOffers();
+		CreateDailyBonus();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -459,6 +461,24 @@ public class App : AppBase<App>, ISaveable
 	private void CreateOffers()
 	{
 		_offers = new Offers();
+	}
+
+	#endregion
+
+	#region Daily bonus and wheel
+
+	private DailyBonus _dailyBonus;
+
+	public static DailyBonus DailyBonus
+	{
+		get { return Instance._dailyBonus; }
+	}
+
+	private void CreateDailyBonus()
+	{
+		_dailyBonus = new DailyBonus();
+		Document.Add("DailyBonus", _dailyBonus);
+		Document.Add("Wheel", gameObject.AddComponent<WheelManager>());
 	}
 
 	#endregion

@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, InSine }
+    public enum Ease { Linear, OutQuad, InSine, InOutQuad }
     public enum LoopType { Restart, Yoyo }
 
     public abstract class Tween
@@ -64,10 +64,11 @@ namespace DG.Tweening
                 fraction = Mathf.Clamp01((position - loop * Duration) / Duration);
                 if (LoopType == LoopType.Yoyo && loop % 2 == 1) fraction = 1f - fraction;
             }
-            Apply(Ease == Ease.Linear ? fraction : Ease == Ease.InSine ? 1f - MathF.Cos(fraction * MathF.PI / 2f) : -fraction * (fraction - 2f));
+            Apply(Ease == Ease.Linear ? fraction : Ease == Ease.InSine ? 1f - MathF.Cos(fraction * MathF.PI / 2f)
+                : Ease == Ease.InOutQuad ? (fraction < 0.5f ? 2f * fraction * fraction : 1f - 2f * (1f - fraction) * (1f - fraction)) : -fraction * (fraction - 2f));
         }
 
-        internal void Rewind(bool includeDelay)
+        public void Rewind(bool includeDelay)
         {
             Playing = Backwards = false;
             if (includeDelay) DelayElapsed = 0;

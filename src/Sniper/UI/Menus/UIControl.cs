@@ -30,6 +30,9 @@ namespace Sniper.UI.Menus
         [SerializeField]
         private UIQuitGamePopup _quitPopup;
 
+        [SerializeField]
+        private UIDailyBonusPopup _dailyBonusPopup;
+
         private readonly List<UIScreen> _stack = new List<UIScreen>();
         private UIScreen _currentScreen;
 
@@ -45,11 +48,18 @@ namespace Sniper.UI.Menus
             get { return _currentScreen; }
         }
 
+        /// <summary>
+        /// With a daily prize to take, the menus open on the daily bonus popup.
+        /// </summary>
         private void Start()
         {
             if (_mainScreen && !_currentScreen)
             {
                 ShowScreen(_mainScreen);
+            }
+            if (_dailyBonusPopup && App.DailyBonus.CanGetPrize)
+            {
+                _dailyBonusPopup.Show();
             }
         }
 
