@@ -16,6 +16,7 @@ using TelneDor.Services.AdsModule;
 using TelneDor.Services.Analystics;
 using TelneDor.Services.SocialNetworking;
 using TelneDor.Services.Promotion;
+using TelneDor.Services.Wheel;
 using UnityEngine;
 using User;
 using WeaponDatas;
@@ -75,6 +76,7 @@ public class App : AppBase<App>, ISaveable
 		CreateStore();
 		gameObject.AddComponent<Crosspromotion>();
 		CreateOffers();
+		CreateDailyBonus();
 		if (string.IsNullOrEmpty(UserId))
 		{
 			UserId = Guid.NewGuid().ToString("N");
@@ -476,6 +478,24 @@ public class App : AppBase<App>, ISaveable
 	{
 		base.OnDestroy();
 		MenusLoaded -= _startupBanners.ShowStartupBanner;
+	}
+
+	#endregion
+
+	#region Daily bonus and wheel
+
+	private DailyBonus _dailyBonus;
+
+	public static DailyBonus DailyBonus
+	{
+		get { return Instance._dailyBonus; }
+	}
+
+	private void CreateDailyBonus()
+	{
+		_dailyBonus = new DailyBonus();
+		Document.Add("DailyBonus", _dailyBonus);
+		Document.Add("Wheel", gameObject.AddComponent<WheelManager>());
 	}
 
 	#endregion
