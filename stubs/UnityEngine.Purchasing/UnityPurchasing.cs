@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { ProductUnavailable = 2, PaymentDeclined = 5 }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }

@@ -8,8 +8,6 @@ namespace UnityEngine
         internal string Name;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public int shortNameHash { get { return Animator.StringToHash(Name ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (Name ?? "")); } }
         public bool IsName(string name) { return name == Name || name == "Base Layer." + Name; }
     }
 
@@ -56,8 +54,6 @@ namespace UnityEngine
             foreach (var b in state.behaviours) b.OnStateEnter(this, _state, 0);
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return _state; }
-
         (float length, StateMachineBehaviour[] behaviours) State(string name)
         {
             var controller = runtimeAnimatorController;
@@ -68,7 +64,6 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }
