@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> Listeners = new List<Delegate>();
-
-        public void RemoveAllListeners() { Listeners.Clear(); }
     }
 
     [Serializable]
