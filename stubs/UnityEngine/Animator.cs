@@ -8,7 +8,6 @@ namespace UnityEngine
         internal string Name;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string name) { return name == Name || name == "Base Layer." + Name; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -27,24 +26,10 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int hash = 23;
-                foreach (char c in name) hash = hash * 31 + c;
-                return hash;
-            }
-        }
-
-        public void SetBool(string name, bool value) { _parameters[name] = value; }
         public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
-        public void SetInteger(string name, int value) { _parameters[name] = value; }
-        public int GetInteger(string name) { return _parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public float GetFloat(string name) { return _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
         public void SetTrigger(string name) { _parameters[name] = true; }
-        public void ResetTrigger(string name) { _parameters.Remove(name); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {

@@ -78,12 +78,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        /// <summary>Sends OnApplicationPause to every active behaviour.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (var mb in Behaviours()) if (mb.isActiveAndEnabled) Messages.Invoke(mb, "OnApplicationPause", paused);
-        }
-
         /// <summary>Destroys every object and starts time, scenes and the save folder's caches anew (for tests).</summary>
         public static void Reset()
         {
@@ -147,7 +141,6 @@ namespace UnityEngine
 
         internal static void Stop(Coroutine handle) { if (handle != null) Finish(Routines.FirstOrDefault(r => r.Handle == handle)); }
         internal static void Stop(MonoBehaviour owner, IEnumerator routine) { Finish(Routines.FirstOrDefault(r => r.Owner == owner && r.Stack.Contains(routine))); }
-        internal static void Stop(MonoBehaviour owner, string method) { foreach (var r in Routines.Where(r => r.Owner == owner && r.Stack.Last().GetType().Name.Contains("<" + method + ">")).ToList()) Finish(r); }
 
         internal static void StopCoroutinesOf(Object owner)
         {
@@ -214,7 +207,6 @@ namespace UnityEngine
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) { Invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return Invokes.Any(i => i.Owner == owner && (method == null || i.Method == method)); }
 
         static void RunInvokes()
         {
@@ -266,13 +258,6 @@ namespace UnityEngine
         readonly Func<bool> _predicate;
         public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
         public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return _predicate(); } }
     }
 
     public class AsyncOperation : YieldInstruction

@@ -21,8 +21,6 @@ namespace UnityEngine
             return Cache[(type, name)] = found;
         }
 
-        internal static bool Has(Component c, string name) { return Find(c.GetType(), name) != null; }
-
         internal static object Invoke(object c, string name, object value)
         {
             var m = Find(c.GetType(), name);

@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -28,13 +27,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> listener in Listeners.ToArray()) listener(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Listeners.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> listener in Listeners.ToArray()) listener(arg0, arg1); }
     }
 }
