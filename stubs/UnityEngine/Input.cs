@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, C = 99, H = 104, V = 118 }
+    public enum KeyCode { Escape = 27, C = 99, H = 104, V = 118 }
 
     public static class Input
     {
@@ -33,8 +33,6 @@ namespace UnityEngine
 
         /// <summary>The player presses a mouse button: down during the next frame, held until released.</summary>
         public static void PressMouseButton(int button) { ButtonDownFrames[button] = Time.frameCount + 1; ButtonsHeld.Add(button); }
-
-        public static void ReleaseMouseButton(int button) { ButtonsHeld.Remove(button); }
 
         internal static void Reset() { UpFrames.Clear(); DownFrames.Clear(); ButtonDownFrames.Clear(); ButtonsHeld.Clear(); mousePosition = Vector3.zero; }
     }

@@ -10,8 +10,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler
     {
         public virtual bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 
         public virtual bool IsInteractable()
         {
@@ -99,17 +97,6 @@ namespace UnityEngine.UI
             foreach (var other in Toggles.ToArray())
                 if (other != toggle) { if (sendCallback) other.isOn = false; else other.SetIsOnWithoutNotify(false); }
         }
-
-        public bool AnyTogglesOn() { return Toggles.Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return Toggles.Where(t => t.isOn); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool allow = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in Toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            allowSwitchOff = allow;
-        }
     }
 
     public class Slider : Selectable
@@ -135,12 +122,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
     }
 
     public class Scrollbar : Selectable
@@ -148,26 +129,4 @@ namespace UnityEngine.UI
         public float value { get; set; }
     }
 
-    public class InputField : Selectable
-    {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-
-        string _text = "";
-
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public int characterLimit { get; set; }
-
-        public string text
-        {
-            get { return _text; }
-            set
-            {
-                var v = value ?? "";
-                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-                if (v == _text) return;
-                _text = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-    }
-}
+    public class InputField : Selectable { }}
