@@ -24,7 +24,9 @@ namespace UnityEngine
     }
 
     public sealed class Sprite : Object { }
+
     public class Shader : Object { }
+
     public class Material : Object
     {
         public Shader shader { get; set; }

@@ -38,7 +38,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);            var component = (Component)Activator.CreateInstance(type, true);
+                if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);
+            var component = (Component)Activator.CreateInstance(type, true);
             component.Attach(this);
             if (component is Transform replacement)
             {

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Edge { Left, Right, Top, Bottom }
         public enum Axis { Horizontal, Vertical }
 
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
@@ -16,8 +15,6 @@ namespace UnityEngine
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 
         Vector2 ParentSize { get { return parent is RectTransform p ? p.rect.size : Vector2.zero; } }
 

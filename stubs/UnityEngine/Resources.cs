@@ -24,8 +24,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
     }
 
@@ -34,7 +32,6 @@ namespace UnityEngine
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
 
@@ -73,9 +70,6 @@ namespace UnityEngine
             if (!Directory.Exists(folder)) return new T[0];
             return Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).ToArray();
         }
-
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 
         /// <summary>A built-in asset of the engine (a font, a mesh): a blank placeholder of that name.</summary>
         public static Object GetBuiltinResource(Type type, string path)

@@ -13,12 +13,7 @@ namespace UnityEngine.SceneManagement
         public string path { get { return name; } }
         public int buildIndex { get; internal set; }
         public bool isLoaded { get; internal set; }
-        public bool IsValid() { return name != null; }
-        public int rootCount { get { return GameObject.All.Count(g => g.transform.parent == null); } }
-        public GameObject[] GetRootGameObjects() { return GameObject.All.Where(g => g.transform.parent == null).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) { return a.name == b.name; }
-        public static bool operator !=(Scene a, Scene b) { return a.name != b.name; }
-        public override bool Equals(object o) { return o is Scene s && s == this; }
+        public override bool Equals(object o) { return o is Scene s && s.name == name; }
         public override int GetHashCode() { return name?.GetHashCode() ?? 0; }
     }
 
@@ -32,8 +27,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return Loaded.Count + 1; } }
-
         public static Scene GetActiveScene() { return _active; }
 
         public static bool SetActiveScene(Scene scene)
@@ -45,18 +38,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(sceneName, -1, mode); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Queue("Scene" + sceneBuildIndex, sceneBuildIndex, mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneName, -1, mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Queue("Scene" + sceneBuildIndex, sceneBuildIndex, mode); }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            var scene = Loaded.FirstOrDefault(s => s.name == sceneName);
-            if (scene.IsValid()) { Loaded.Remove(scene); sceneUnloaded?.Invoke(scene); }
-            op.Complete();
-            return op;
-        }
 
         static AsyncOperation Queue(string name, int index, LoadSceneMode mode)
         {
@@ -80,7 +62,6 @@ namespace UnityEngine.SceneManagement
                     Loaded.Clear();
                     var old = _active;
                     _active = scene;
-                    Time.LevelLoaded();
                     activeSceneChanged?.Invoke(old, scene);
                 }
                 else Loaded.Add(scene);

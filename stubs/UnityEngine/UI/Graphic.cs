@@ -11,6 +11,7 @@ namespace UnityEngine.UI
     }
 
     public abstract class MaskableGraphic : Graphic { }
+
     public class Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";

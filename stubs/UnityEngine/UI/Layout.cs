@@ -37,6 +37,7 @@ namespace UnityEngine.UI
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
+
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 

@@ -129,4 +129,5 @@ namespace UnityEngine.UI
         public float value { get; set; }
     }
 
-    public class InputField : Selectable { }}
+    public class InputField : Selectable { }
+}
