@@ -30,8 +30,7 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        public Product purchasedProduct { get; private set; }
-        internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
+        internal PurchaseEventArgs() { }
     }
 
     public class StandardPurchasingModule : IPurchasingModule
@@ -68,7 +67,7 @@ namespace UnityEngine.Purchasing
                 if (!Products.Contains(productId))
                     Listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
                 else if (_paying)
-                    Listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    Listener.ProcessPurchase(new PurchaseEventArgs());
                 else
                     Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string Name;
-        public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
     }
 
@@ -35,7 +34,7 @@ namespace UnityEngine
         {
             foreach (var b in State(_state.Name).behaviours) b.OnStateExit(this, _state, 0);
             var state = State(stateName);
-            _state = new AnimatorStateInfo { Name = stateName, normalizedTime = normalizedTime, length = state.length };
+            _state = new AnimatorStateInfo { Name = stateName, length = state.length };
             foreach (var b in state.behaviours) b.OnStateEnter(this, _state, 0);
         }
 

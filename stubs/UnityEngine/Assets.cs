@@ -1,15 +1,11 @@
 // Stand-in for UnityEngine's art assets: blank placeholders that keep their values (no pixels, no sound).
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
 
         byte[] _image;
 
@@ -20,7 +16,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     public sealed class Sprite : Object { }
@@ -29,8 +25,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader { get; set; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public readonly System.Collections.Generic.Dictionary<string, float> Floats = new System.Collections.Generic.Dictionary<string, float>();
         public void SetFloat(string name, float value) { Floats[name] = value; }
     }

@@ -8,14 +8,13 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
         public bool isPlaying { get; private set; }
 
         /// <summary>The clips given to PlayOneShot, oldest first.</summary>
         public System.Collections.Generic.List<AudioClip> OneShots { get; } = new System.Collections.Generic.List<AudioClip>();
 
-        public void Play() { isPlaying = clip != null; time = 0; }
-        public void Stop() { isPlaying = false; time = 0; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }

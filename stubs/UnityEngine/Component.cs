@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour: the messages that Unity calls by name, coroutines and Invoke.
-using System;
 using System.Collections;
 using System.Linq;
 

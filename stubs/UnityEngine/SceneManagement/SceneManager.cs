@@ -11,8 +11,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public string path { get { return name; } }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get; internal set; }
         public override bool Equals(object o) { return o is Scene s && s.name == name; }
         public override int GetHashCode() { return name?.GetHashCode() ?? 0; }
     }
@@ -21,7 +19,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly List<(Scene scene, LoadSceneMode mode, AsyncOperation op)> Pending = new List<(Scene, LoadSceneMode, AsyncOperation)>();
         static readonly List<Scene> Loaded = new List<Scene>();
-        static Scene _active = new Scene { name = "Start", buildIndex = 0, isLoaded = true };
+        static Scene _active = new Scene { name = "Start" };
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
@@ -37,14 +35,14 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(sceneName, -1, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneName, -1, mode); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(sceneName, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneName, mode); }
 
-        static AsyncOperation Queue(string name, int index, LoadSceneMode mode)
+        static AsyncOperation Queue(string name, LoadSceneMode mode)
         {
             Debug.Log("SceneManager: loading scene " + name);
             var op = new AsyncOperation();
-            Pending.Add((new Scene { name = name, buildIndex = index, isLoaded = true }, mode, op));
+            Pending.Add((new Scene { name = name }, mode, op));
             return op;
         }
 
@@ -74,7 +72,7 @@ namespace UnityEngine.SceneManagement
         {
             Pending.Clear();
             Loaded.Clear();
-            _active = new Scene { name = "Start", buildIndex = 0, isLoaded = true };
+            _active = new Scene { name = "Start" };
         }
     }
 }

@@ -16,13 +16,11 @@ namespace UnityEngine.UI
         public Scrollbar horizontalScrollbar { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
-        public Vector2 normalizedPosition
+        public float verticalNormalizedPosition
         {
-            get { return _normalizedPosition; }
-            set { _normalizedPosition = value; onValueChanged.Invoke(value); }
+            get { return _normalizedPosition.y; }
+            set { _normalizedPosition = new Vector2(_normalizedPosition.x, value); onValueChanged.Invoke(_normalizedPosition); }
         }
-
-        public float verticalNormalizedPosition { get { return _normalizedPosition.y; } set { normalizedPosition = new Vector2(_normalizedPosition.x, value); } }
 
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
