@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's controls: their events fire when a test or the host acts as the player (a click, a drag, a value set).
+// Stand-in for UnityEngine.UI's controls: their events fire when a test or the host acts as the player (a click, a value set).
 using System;
 using System.Collections.Generic;
 using System.Linq;
