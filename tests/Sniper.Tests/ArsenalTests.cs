@@ -1,10 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using DG.Tweening;
 using Player.Mod.UI;
 using Sniper.UI.Menus;
 using Sniper.UI.Menus.Arsenal;
 using Sniper.UI.Menus.BulletSkin;
+using Sniper.UI.Menus.Buy;
 using Store;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,13 +21,27 @@ namespace Sniper.Tests
     /// <summary>The arsenal, the hub, the bullet skins' rows and the mall's pack pins as the menus scene holds them.</summary>
     public class ArsenalTests : EngineTest
     {
-        /// <summary>The arsenal window with its row template: a toggle with the weapon's labels, badges, progress and discount.</summary>
+        /// <summary>The arsenal window with its row template (a toggle with the weapon's labels, badges, progress and discount),
+        /// its buy panel holding the buy confirmation, and the weapon's thanks with its 3D view.</summary>
         internal static UIArsenal Arsenal()
         {
             var row = Inspector.Prefab("Row", typeof(UIArsenalWeaponToggle)).GetComponent<UIArsenalWeaponToggle>();
             Fields(row, "_toggle", row.GetComponent<Toggle>(), "_discountText", "DiscountPercentFormat");
             var arsenal = Inspector.Prefab("Arsenal", typeof(UIArsenal)).GetComponent<UIArsenal>();
-            return Wire(Inspector.Set(arsenal, "_weaponToggle", Wire(row)));
+            var notEnough = Inspector.Prefab("NotEnoughCurrency", typeof(UIBuyNotEnoughCurrency));
+            notEnough.transform.SetParent(arsenal.transform);
+            var panel = Fields(BuyPanel(arsenal.transform), "_titleLabel", Child<Text>("Title", arsenal.transform), "_notEnoughCurrency", Wire(notEnough.GetComponent<UIBuyNotEnoughCurrency>()));
+            Wire(Inspector.Prefab("Confirmation", typeof(UIBuyConfirmation)).GetComponent<UIBuyConfirmation>()).transform.SetParent(panel.transform);
+            var thanks = Wire(Inspector.Prefab("WeaponThanks", typeof(UIBuyWeaponThanks)).GetComponent<UIBuyWeaponThanks>());
+            var view = Inspector.Prefab("Weapon3DView", typeof(Weapon3DView));
+            view.transform.SetParent(thanks.transform);
+            Fields(thanks, "_titleAim", Child<DOTweenAnimation>("TitleAim", thanks.transform), "_3dView", Fields(Wire(view.GetComponent<Weapon3DView>()), "_weaponThanks", thanks, "_arsenal", arsenal));
+            return Wire(Fields(arsenal, "_weaponToggle", Wire(row), "_buyPanel", panel, "_buyWeaponThanks", thanks));
+        }
+
+        static UIBuyConfirmation Confirmation(UIArsenal arsenal)
+        {
+            return arsenal.GetComponentInChildren<UIBuyConfirmation>(true);
         }
 
         internal static UIArsenalWeaponToggle Row(UIArsenal arsenal, string weapon)
@@ -80,6 +97,63 @@ namespace Sniper.Tests
             EngineLoop.Reset();
             StartGame();
             Assert.Same(Weapon("Hunter"), App.User.SelectedWeapon);
+        }
+
+        [Fact]
+        public void ASoftBuyAsksFirstThenPaysTheDiscountedCostOwnsTheWeaponAndItsThanksEquipsItReadBackAfterARestart()
+        {
+            StartGame();
+            App.User.SoftCurrency = 5000;
+            var arsenal = Arsenal();
+            arsenal.gameObject.SetActive(true);
+            arsenal.SelectWeapon = Weapon("Marksman");
+            var panel = arsenal.GetComponentInChildren<UIBuyPanel>();
+
+            panel.BuySoft();
+            Assert.Equal("Marksman 4000", Text(Confirmation(arsenal), "_itemTitle") + " " + Text(Confirmation(arsenal), "_softCurrencyCostLabel"));
+            Assert.Equal(5000, App.User.SoftCurrency);
+            Confirmation(arsenal).ConfirmPurchase();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(1000, App.User.SoftCurrency);
+            Assert.True(Shown(Row(arsenal, "Marksman"), "_ownedObject"));
+            Assert.False(panel.gameObject.activeSelf);
+            var thanks = (UIBuyWeaponThanks)typeof(UIArsenal).GetField("_buyWeaponThanks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(arsenal);
+            Assert.Equal("Marksman", Text(thanks, "_itemTitleLabel"));
+            thanks.GetComponentInChildren<Weapon3DView>().OnEquiped();
+            Assert.Same(Weapon("Marksman"), App.User.SelectedWeapon);
+
+            EngineLoop.Quit();
+            EngineLoop.Reset();
+            StartGame();
+            Assert.Same(Weapon("Marksman"), App.User.SelectedWeapon);
+        }
+
+        [Fact]
+        public void ACancelledBuyPaysNothingOneShortOfCoinsOpensNotEnoughCurrencyAndAWeaponAboveTheTierIsWarnedOf()
+        {
+            StartGame();
+            App.User.SoftCurrency = 6000;
+            var arsenal = Arsenal();
+            arsenal.gameObject.SetActive(true);
+            arsenal.SelectWeapon = Weapon("Marksman");
+            var panel = arsenal.GetComponentInChildren<UIBuyPanel>();
+            var notEnough = arsenal.GetComponentInChildren<UIBuyNotEnoughCurrency>(true);
+
+            panel.BuySoft();
+            Confirmation(arsenal).CancelPurchase();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(6000, App.User.SoftCurrency);
+            App.User.SoftCurrency = 3999;
+            panel.BuySoft();
+            Confirmation(arsenal).ConfirmPurchase();
+            EngineLoop.Run(0.5f);
+            Assert.True(notEnough.gameObject.activeSelf);
+            Assert.Equal(3999, App.User.SoftCurrency);
+            Assert.False(Weapon("Marksman").Owend);
+
+            arsenal.SelectWeapon = Weapon("Viper");
+            panel.BuyHard();
+            Assert.Equal("Viper is used from Old Town on, which you haven't reached yet", panel.OverrideTitle);
         }
 
         [Fact]

@@ -93,6 +93,32 @@ namespace Sniper.Tests
             Assert.Empty(ended.GetComponentsInChildren<UIWeaponSalesPin>(true));
         }
 
+        /// <summary>The startup popup's weapon banner, whose accept opens the arsenal screen.</summary>
+        static UIStartupWeaponBanner WeaponBanner(UIStartupBannerPopup popup, out UIControl control, out UIArsenal arsenal)
+        {
+            arsenal = ArsenalTests.Arsenal();
+            control = Control(Screen("Arsenal", arsenal));
+            var weapon = Wire(Inspector.Set(Child<UIStartupWeaponBanner>("Weapon", popup.transform), "_parentPopup", popup));
+            return Fields(weapon, "_popupsManager", popup.GetComponentInParent<UIWindowManager>(), "_control", control, "_arsenal", arsenal,
+                "_weaponDownloadStatus", Wire(Child<UIWeaponDownloadStatus>("Download", weapon.transform)));
+        }
+
+        [Fact]
+        public void TheWeaponBannersAcceptOnASpecialWeaponOpensTheArsenalOnTheSpecialListWithItsRowOn()
+        {
+            StartGame();
+            Config("{\"WeaponSale\":{\"Promotions\":[" + Promotion("Viper", 50, null) + "]}}");
+            var popup = Inspector.Prefab("StartupBannerPopup", typeof(UIStartupBannerPopup)).GetComponent<UIStartupBannerPopup>();
+            popup.transform.SetParent(new GameObject("Popups").AddComponent<UIWindowManager>().transform);
+            var weapon = WeaponBanner(popup, out var control, out var arsenal);
+
+            weapon.Show();
+            weapon.OnAccept();
+            Assert.Equal("Arsenal", control.CurrentScreen.name);
+            Assert.True(arsenal.ShowSpecial);
+            Assert.True(ArsenalTests.Row(arsenal, "Viper").Value);
+        }
+
         [Fact]
         public void AtTheStartTheFirstBannerInOrderShowsUntilDeclinedEnoughThenTheWeaponOnSaleWhoseAcceptOpensTheArsenal()
         {
@@ -109,10 +135,7 @@ namespace Sniper.Tests
                 popup.transform.SetParent(popups.transform);
                 currency = Wire(Inspector.Set(Child<UIStartupCurrencyBanner>("Currency", popup.transform), "_parentPopup", popup));
                 Inspector.Set(currency, "_offers", new[] { new UIStartupBannerOfferElement { PackData = Resources.Load<StoreItemPackData>("Store/CoinPack1"), Thumbnail = Child<Transform>("Thumbnail", currency.transform).gameObject } });
-                arsenal = ArsenalTests.Arsenal();
-                control = Control(Screen("Arsenal", arsenal));
-                weapon = Wire(Inspector.Set(Child<UIStartupWeaponBanner>("Weapon", popup.transform), "_parentPopup", popup));
-                Fields(weapon, "_popupsManager", popups, "_control", control, "_arsenal", arsenal, "_weaponDownloadStatus", Wire(Child<UIWeaponDownloadStatus>("Download", weapon.transform)));
+                weapon = WeaponBanner(popup, out control, out arsenal);
                 currency.gameObject.SetActive(false);
                 weapon.gameObject.SetActive(false);
             };
@@ -216,7 +239,7 @@ namespace Sniper.Tests
             answer(UIBuyPanel.Options.Soft, () => panel.Set(marksman, null, 1, UIBuyPanel.Options.None));
             panel.Set(marksman, null, 1, UIBuyPanel.Options.All);
             App.User.SoftCurrency = 4000;
-            answer(UIBuyPanel.Options.Soft, panel.BuySoft);
+            answer(UIBuyPanel.Options.Soft, () => App.Store.Buy(marksman, r => { }, Currency.Soft, 1));
             Assert.True(marksman.Owend);
             Assert.Equal(new[] { true, false, false, false }, answers);
 

@@ -212,8 +212,7 @@ namespace Sniper.Tests
             Assert.True(Shown(upgrades, "_orderDeliveryedObject"));
             Assert.False(Shown(upgrades, "_deliveryTimeObject"));
             var confirmation = Wire(Inspector.Prefab("Confirmation", typeof(UIBuyConfirmation)).GetComponent<UIBuyConfirmation>());
-            Fields(confirmation, "_softCurrencyCostLabel", null, "_hardCurrencyCostLabel", null);
-            confirmation.transform.SetParent(Panel(upgrades).transform);
+            Fields(confirmation, "_softCurrencyCostLabel", null, "_hardCurrencyCostLabel", null, "_buyPanel", Panel(upgrades));
             var answers = new System.Collections.Generic.List<bool>();
             confirmation.Show(Weapon("Hunter").GetPartUpgrade("Scope"), 1, UIBuyPanel.Options.Soft, answers.Add);
 

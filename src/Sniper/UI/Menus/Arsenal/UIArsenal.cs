@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Sniper.UI.Menus.Buy;
 using TelneDor.Menu;
 using TelneDor.Util;
 using UnityEngine;
@@ -9,7 +10,8 @@ namespace Sniper.UI.Menus.Arsenal
 {
 	/// <summary>
 	/// The arsenal: a row per weapon of the selected category, or per special weapon; a row switched
-	/// on selects its weapon, which Equip gives the player when owned.
+	/// on selects its weapon, which Equip gives the player when owned. The buy panel sells the selected
+	/// weapon while it isn't owned; a buy shows the weapon's thanks, whose 3D view equips it.
 	/// </summary>
 	public class UIArsenal : UIWindow
 	{
@@ -17,6 +19,10 @@ namespace Sniper.UI.Menus.Arsenal
 		private UIArsenalWeaponToggle _weaponToggle;
 		[SerializeField]
 		private Transform _weaponGrid;
+		[SerializeField]
+		private UIBuyPanel _buyPanel;
+		[SerializeField]
+		private UIBuyWeaponThanks _buyWeaponThanks;
 
 		private readonly List<UIArsenalWeaponToggle> _toggles = new List<UIArsenalWeaponToggle>();
 		private Category _selecetedCategory = Category.SniperRifle;
@@ -47,12 +53,18 @@ namespace Sniper.UI.Menus.Arsenal
 			}
 		}
 
+		/// <summary>
+		/// Shows the weapon's own list: the special weapons, or its category.
+		/// </summary>
 		public WeaponData SelectWeapon
 		{
 			get { return _selectWeapon; }
 			set
 			{
 				_selectWeapon = value;
+				_showSpecial = value.IsSpecial;
+				if (!_showSpecial)
+					_selecetedCategory = value.WeaponCatagory;
 				UpdateUI();
 			}
 		}
@@ -101,6 +113,19 @@ namespace Sniper.UI.Menus.Arsenal
 					_toggles[i].Data = weapons[i];
 					_toggles[i].Value = weapons[i] == _selectWeapon;
 				}
+			}
+			bool sold = _selectWeapon != null && !_selectWeapon.Owend;
+			_buyPanel.gameObject.SetActiveFast(sold);
+			if (sold)
+				_buyPanel.Set(_selectWeapon, OnBought, 1, UIBuyPanel.Options.Soft | UIBuyPanel.Options.Hard);
+		}
+
+		private void OnBought(bool success)
+		{
+			if (success)
+			{
+				UpdateUI();
+				_buyWeaponThanks.Show(_selectWeapon, _selectWeapon.Title);
 			}
 		}
 	}

@@ -139,7 +139,25 @@ namespace Sniper.UI.Menus.Buy
 			}, Currency.Iap, _quantity, null);
 		}
 
+		/// <summary>
+		/// A confirmation under the panel asks first; without one the item is bought at once.
+		/// </summary>
 		private void Buy(Currency currency)
+		{
+			var confirmation = GetComponentInChildren<UIBuyConfirmation>(true);
+			if (confirmation)
+			{
+				confirmation.Show(_item, _quantity, currency == Currency.Soft ? Options.Soft : Options.Hard, confirmed =>
+				{
+					if (confirmed)
+						Purchase(currency);
+				});
+				return;
+			}
+			Purchase(currency);
+		}
+
+		private void Purchase(Currency currency)
 		{
 			App.Store.Buy(_item, result =>
 			{
@@ -151,7 +169,7 @@ namespace Sniper.UI.Menus.Buy
 				if (result == BuyResult.FailedNotEnoughCurrency && _notEnoughCurrency)
 				{
 					long cost = currency == Currency.Soft ? _item.SoftCurrencyCost.Value : _item.HardCurrencyCost.Value;
-					_notEnoughCurrency.Show(currency, cost * _quantity, () => Buy(currency));
+					_notEnoughCurrency.Show(currency, cost * _quantity, () => Purchase(currency));
 				}
 			}, currency, _quantity, null);
 		}
