@@ -115,7 +115,7 @@ namespace Sniper.Tests
         [Fact]
         public void TheInfoPopupShowsTheOwnedModAtItsLevelAndItsTutorialBlocksBackUntilAnEquip()
         {
-            StartWith(Mod(2));
+            StartWith(Mod(3));
             BuildMenus();
             var main = new GameObject("Main").AddComponent<UIScreen>();
             var arsenal = new GameObject("Arsenal").AddComponent<UIScreen>();
@@ -125,10 +125,10 @@ namespace Sniper.Tests
             Open(App.ModManager.OwnedMods[0], true);
             Assert.Equal("Rapid Fire", Label(_popup, "_modNameLbl"));
             Assert.Equal("Temporary", Label(_popup, "_modTypeLbl"));
-            Assert.Equal("LVL 2", Label(_popup, "_modLvlLbl"));
-            Assert.Equal("Fire rate +40%, reload time -9%", Label(_popup, "_modDescLbl"));
+            Assert.Equal("LVL 3", Label(_popup, "_modLvlLbl"));
+            Assert.Equal("Fire rate +60%, reload time -13.5%", Label(_popup, "_modDescLbl"));
             Assert.Equal("Max: Fire rate +100%, reload time -22.5%", Label(_popup, "_modMaxDescLbl"));
-            Assert.Equal("0H 45M 0S", Label(_popup, "_tempModDuration"));
+            Assert.Equal("1H 0M 0S", Label(_popup, "_tempModDuration"));
             Assert.Equal("EQUIP", Label(_popup, "_equipBtnLbl"));
             Assert.True(Panel("_tutorial").activeSelf);
 

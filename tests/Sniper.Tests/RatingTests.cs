@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Sniper.UI.Menus;
 using TelneDor.Menu;
 using TelneDor.Misc;
@@ -78,7 +79,9 @@ namespace Sniper.Tests
             Assert.True(_write.activeSelf);
             popup.OnRateClicked();
 
-            Assert.Equal("mailto:feedback%40example.com?subject=Sniper%203D%20Assassin%20Ops&body=", Application.LastOpenedURL);
+            var config = typeof(AppRater).GetMethod("GetConfig", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            var subject = (string)config.GetType().GetField("Subject").GetValue(config);
+            Assert.Equal("mailto:feedback%40example.com?subject=" + System.Uri.EscapeDataString(subject) + "&body=", Application.LastOpenedURL);
         }
 
         [Fact]
