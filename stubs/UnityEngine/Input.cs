@@ -34,6 +34,9 @@ namespace UnityEngine
         /// <summary>The player presses a mouse button: down during the next frame, held until released.</summary>
         public static void PressMouseButton(int button) { ButtonDownFrames[button] = Time.frameCount + 1; ButtonsHeld.Add(button); }
 
+        /// <summary>The player lets go of a mouse button: no longer held from now on.</summary>
+        public static void ReleaseMouseButton(int button) { ButtonsHeld.Remove(button); }
+
         internal static void Reset() { UpFrames.Clear(); DownFrames.Clear(); ButtonDownFrames.Clear(); ButtonsHeld.Clear(); mousePosition = Vector3.zero; }
     }
 }

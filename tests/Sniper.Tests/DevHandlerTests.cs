@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -22,7 +23,8 @@ namespace Sniper.Tests
         {
             var scroll = new GameObject("Scroll").AddComponent<ScrollRect>();
             scroll.viewport = Rect("Viewport", null, 200);
-            var item = Rect("Item");
+            scroll.content = Rect("Content", null, 400);
+            var item = Rect("Item", scroll.content);
             var marker = Rect("Marker");
             var test = new GameObject("Test").AddComponent<ScrollViewTest>();
             test.scroll = scroll;
@@ -32,23 +34,21 @@ namespace Sniper.Tests
             EngineLoop.Frame(0.1f);
             Assert.False(marker.gameObject.activeSelf);
 
-            item.position = new Vector3(0, -150, 0);
-            scroll.verticalNormalizedPosition = 0.2f;
+            void Drag(float y) => scroll.OnDrag(new PointerEventData(null) { delta = new Vector2(0, y) });
+            Drag(-150);
             Assert.True(marker.gameObject.activeSelf);
             Assert.Equal(Vector2.zero, marker.anchorMin);
 
-            item.position = new Vector3(0, 150, 0);
-            scroll.verticalNormalizedPosition = 0.8f;
+            Drag(300);
             Assert.Equal(Vector2.up, marker.anchorMin);
             Assert.Equal(Vector2.up, marker.pivot);
 
-            item.position = Vector3.zero;
-            scroll.verticalNormalizedPosition = 0.5f;
+            Drag(-150);
             Assert.False(marker.gameObject.activeSelf);
         }
 
         [Fact]
-        public void ADragTurnsTheCameraAroundItsTargetAndWithoutOneItCirclesSlowly()
+        public void ADragTurnsTheCameraAroundItsTargetAndWithoutOrAfterOneItCirclesSlowly()
         {
             var target = new GameObject("Target").transform;
             var camera = new GameObject("Camera").AddComponent<QuatetionTest>();
@@ -72,6 +72,11 @@ namespace Sniper.Tests
 
             EngineLoop.Frame(0.1f);
             Assert.Equal(after, camera.transform.position);
+
+            Input.ReleaseMouseButton(0);
+            EngineLoop.Frame(0.1f);
+            Assert.NotEqual(after, camera.transform.position);
+            Assert.Equal(after.y, camera.transform.position.y, 3);
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's scroll view and layout components: they hold their settings; nothing is laid out.
+// Stand-in for UnityEngine.UI's scroll view and layout components: they hold their settings; nothing is laid out, and a drag on a scroll view moves its content.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -9,21 +9,26 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-        Vector2 _normalizedPosition;
-
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
         public Scrollbar horizontalScrollbar { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
-        public float verticalNormalizedPosition
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+
+        /// <summary>Moves the content by the pointer's delta along the axes it scrolls on, then reports where the viewport sits in it (0 to 1 from the bottom left).</summary>
+        public virtual void OnDrag(PointerEventData eventData)
         {
-            get { return _normalizedPosition.y; }
-            set { _normalizedPosition = new Vector2(_normalizedPosition.x, value); onValueChanged.Invoke(_normalizedPosition); }
+            content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+            Vector3[] view = new Vector3[4], inner = new Vector3[4];
+            viewport.GetWorldCorners(view);
+            content.GetWorldCorners(inner);
+            Vector2 hidden = inner[2] - inner[0] - (view[2] - view[0]);
+            onValueChanged.Invoke(new Vector2(hidden.x > 0 ? (view[0].x - inner[0].x) / hidden.x : 0, hidden.y > 0 ? (view[0].y - inner[0].y) / hidden.y : 0));
         }
 
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnEndDrag(PointerEventData eventData) { }
     }
 
