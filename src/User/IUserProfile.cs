@@ -2,13 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using System;
-using User.Progression;
-using Peak.EncryptedData;
-using User.Multiplayer;
-using Weapon;
-using GameLobbyScene;
 using WeaponDatas;
-using User.Single;
 
 namespace User {
   public interface IUserProfile {

@@ -1,15 +1,3 @@
-using DevToDev.Analytics;
-using I2.Loc;
-using TelneDor.UI;
-using Sniper.Constants;
-using Sniper.Levels;
-using Sniper.Player;
-using Sniper.Skins;
-using Sniper.Tutorials;
-using Sniper.Tutorials.Data;
-using Sniper.UI.Components.Mission;
-using Sniper.UI.Evo;
-using Sniper.UI.Tutorial;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
