@@ -2,6 +2,7 @@ using System.Linq;
 using Facebook.Unity;
 using Framework;
 using Sniper.UI.Menus;
+using TelneDor.Core;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -123,6 +124,7 @@ namespace Sniper.Tests
             Assert.Equal("Your progress has been backed up.", toast.text);
 
             window.Audio.isOn = false;
+            CustomPrefs.SetInt("OptionAct", 1);
             App.SaveGame();
             window.Options.OnRestoreClicked();
             Assert.Equal("Progress restored, restarting in 3...", toast.text);
@@ -134,6 +136,7 @@ namespace Sniper.Tests
             Assert.NotSame(app, App.Instance);
             Assert.Equal(App.AppState.Menus, App.State);
             Assert.True(App.AudioEnabled);
+            Assert.Equal(0, CustomPrefs.GetInt("OptionAct"));
             Assert.Equal(app.UserId, App.Instance.UserId);
         }
 

@@ -45,6 +45,7 @@ namespace TelneDor.Core
 			if (reader == null)
 				return;
 
+			_ints.Clear();
 			foreach (var key in reader.Tags)
 			{
 				_ints[key] = reader[key];
