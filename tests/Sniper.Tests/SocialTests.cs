@@ -221,6 +221,29 @@ namespace Sniper.Tests
             Assert.Equal(3, FB.SentRequests.Count);
         }
 
+        [Fact]
+        public void AfterAnAskTheFriendButtonOpensTheFriendsOnGiftRowsAgain()
+        {
+            FB.LogInTestUser();
+            FB.AddTestFriend("1", "Ann");
+            StartGame();
+            var control = new GameObject("Menus").AddComponent<UIControl>();
+            control.ShowScreen(Screen("Main"));
+            var menu = FriendsMenu();
+            var friendButton = new GameObject("FriendButton").AddComponent<UIFriendButton>();
+            Inspector.Set(friendButton, "_friendWindow", Screen("Friends", menu));
+            Inspector.Set(friendButton, "_menu", control);
+
+            menu.AskForFriend(UIFriendRequestType.AskFor, UIFreiendRequestObjectType.Energy);
+            friendButton.OnFriendButtonClicked();
+            EngineLoop.Frame(0.1f);
+            Assert.Equal("Ann ask --E", Row(Cell(menu, 0)));
+            control.BackAction();
+            friendButton.OnFriendButtonClicked();
+            EngineLoop.Frame(0.1f);
+            Assert.Equal("Ann sent SHE", Row(Cell(menu, 0)));
+        }
+
         /// <summary>The mail window in its screen, the mail button that opens it, and the gift popup.</summary>
         class Mail
         {

@@ -5,7 +5,7 @@ namespace Sniper.UI.Menus
 {
     /// <summary>
     /// The friends screen: a row per Facebook friend, to send gifts to or to ask for them. It lists
-    /// again each time it opens, as last asked.
+    /// again each time it opens, as asked before it opened; once closed it goes back to gift rows of all objects.
     /// </summary>
     public class UIFriendsMenu : TelneDor.Menu.UIWindow
     {
@@ -21,6 +21,13 @@ namespace Sniper.UI.Menus
         {
             base.OnLateEnable();
             AskForFriend(_requestType, _objectType);
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            _requestType = UIFriendRequestType.Sent;
+            _objectType = UIFreiendRequestObjectType.All;
         }
 
         /// <summary>
