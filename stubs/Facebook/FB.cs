@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): no one is logged in until a test's own call logs a user in; the Graph API and app requests answer from that user.
+// Stand-in for the Facebook SDK (Facebook.Unity): no one is logged in until a test's own call logs a user in or readies one for the game's login; the Graph API and app requests answer from that user.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -53,6 +53,7 @@ namespace Facebook.Unity
         {
             IsInitialized = false;
             IsLoggedIn = false;
+            _user = null;
             AppEvents.Clear();
             Friends.Clear();
             Requests.Clear();
@@ -77,10 +78,16 @@ namespace Facebook.Unity
             UnityEngine.Debug.Log("FB: logged out");
         }
 
-        /// <summary>Logs a user in, as the player would in Facebook's own dialog.</summary>
-        public static void LogInTestUser(string id = "100", string name = "Player")
+        /// <summary>Readies the user that the game's login logs in, as the player would in Facebook's own dialog.</summary>
+        public static void ReadyTestUser(string id = "100", string name = "Player")
         {
             _user = User(id, name);
+        }
+
+        /// <summary>Logs a readied user in at once (before the start, a resumed session).</summary>
+        public static void LogInTestUser(string id = "100", string name = "Player")
+        {
+            ReadyTestUser(id, name);
             IsLoggedIn = true;
             UnityEngine.Debug.Log("FB: logged in");
         }
@@ -111,8 +118,9 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            UnityEngine.Debug.Log("FB: login cancelled");
-            if (callback != null) callback(new Result { Cancelled = true });
+            IsLoggedIn |= _user != null;
+            UnityEngine.Debug.Log("FB: login " + (IsLoggedIn ? "succeeded" : "cancelled"));
+            if (callback != null) callback(new Result { Cancelled = !IsLoggedIn });
         }
 
         /// <summary>The Graph API paths that the game asks: me, me/friends, me/apprequests, a user's picture, and a request's delete.</summary>

@@ -91,26 +91,28 @@ namespace Sniper.Tests
         }
 
         [Fact]
-        public void TheFacebookButtonGivesTenDiamondsOnceForASessionAndHidesWhenLoggedInOrDisabled()
+        public void TheFacebookButtonLogsTheReadiedUserInGivesTenDiamondsOnceAndHidesWhenLoggedInOrDisabled()
         {
             StartGame();
             Config("{\"Facebook\": {\"Enabled\": false}}");
-            Assert.False(FacebookButton(GiftPopup(), out _).gameObject.activeSelf);
-            Config("{}");
             var gift = GiftPopup();
+            Assert.False(FacebookButton(gift, out _).gameObject.activeSelf);
+            Config("{}");
+            var toast = Toast();
             var button = FacebookButton(gift, out var reward);
             int hard = App.User.HardCurrency;
 
             button.GetComponent<Button>().onClick.Invoke();
             Assert.True(button.gameObject.activeSelf && reward.activeSelf);
-            Assert.False(gift.gameObject.activeSelf);
+            Assert.False(gift.gameObject.activeSelf || App.Facebook.IsLoggedIn);
             Assert.Equal(hard, App.User.HardCurrency);
+            Assert.Empty(toast.text);
 
-            FB.LogInTestUser();
-            App.Restart(0);
-            EngineLoop.Run(0.5f);
-            gift = GiftPopup();
-            Assert.False(FacebookButton(gift, out reward).gameObject.activeSelf);
+            FB.ReadyTestUser("100", "Player");
+            button.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Player", App.Facebook.LocalUser.Name);
+            Assert.Equal("Login Succeeded!", toast.text);
+            Assert.False(button.gameObject.activeSelf || reward.activeSelf);
             Assert.Equal(hard + 10, App.User.HardCurrency);
             Assert.Equal("_iconDiamonds 10", Gift(gift));
             var variation = FB.AppEvents.Single(e => e.Key == "CurrencyVariation").Value;
