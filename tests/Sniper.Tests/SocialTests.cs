@@ -91,26 +91,28 @@ namespace Sniper.Tests
         }
 
         [Fact]
-        public void TheFacebookButtonGivesTenDiamondsOnceForASessionAndHidesWhenLoggedInOrDisabled()
+        public void TheFacebookButtonLogsTheReadiedUserInGivesTenDiamondsOnceAndHidesWhenLoggedInOrDisabled()
         {
             StartGame();
             Config("{\"Facebook\": {\"Enabled\": false}}");
-            Assert.False(FacebookButton(GiftPopup(), out _).gameObject.activeSelf);
-            Config("{}");
             var gift = GiftPopup();
+            Assert.False(FacebookButton(gift, out _).gameObject.activeSelf);
+            Config("{}");
+            var toast = Toast();
             var button = FacebookButton(gift, out var reward);
             int hard = App.User.HardCurrency;
 
             button.GetComponent<Button>().onClick.Invoke();
             Assert.True(button.gameObject.activeSelf && reward.activeSelf);
-            Assert.False(gift.gameObject.activeSelf);
+            Assert.False(gift.gameObject.activeSelf || App.Facebook.IsLoggedIn);
             Assert.Equal(hard, App.User.HardCurrency);
+            Assert.Empty(toast.text);
 
-            FB.LogInTestUser();
-            App.Restart(0);
-            EngineLoop.Run(0.5f);
-            gift = GiftPopup();
-            Assert.False(FacebookButton(gift, out reward).gameObject.activeSelf);
+            FB.ReadyTestUser("100", "Player");
+            button.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Player", App.Facebook.LocalUser.Name);
+            Assert.Equal("Login Succeeded!", toast.text);
+            Assert.False(button.gameObject.activeSelf || reward.activeSelf);
             Assert.Equal(hard + 10, App.User.HardCurrency);
             Assert.Equal("_iconDiamonds 10", Gift(gift));
             var variation = FB.AppEvents.Single(e => e.Key == "CurrencyVariation").Value;
@@ -219,6 +221,29 @@ namespace Sniper.Tests
             Cell(menu, 1).OnSendEnergy();
             Assert.Equal("You can't send this friend a gift now.", toast.text);
             Assert.Equal(3, FB.SentRequests.Count);
+        }
+
+        [Fact]
+        public void AfterAnAskTheFriendButtonOpensTheFriendsOnGiftRowsAgain()
+        {
+            FB.LogInTestUser();
+            FB.AddTestFriend("1", "Ann");
+            StartGame();
+            var control = new GameObject("Menus").AddComponent<UIControl>();
+            control.ShowScreen(Screen("Main"));
+            var menu = FriendsMenu();
+            var friendButton = new GameObject("FriendButton").AddComponent<UIFriendButton>();
+            Inspector.Set(friendButton, "_friendWindow", Screen("Friends", menu));
+            Inspector.Set(friendButton, "_menu", control);
+
+            menu.AskForFriend(UIFriendRequestType.AskFor, UIFreiendRequestObjectType.Energy);
+            friendButton.OnFriendButtonClicked();
+            EngineLoop.Frame(0.1f);
+            Assert.Equal("Ann ask --E", Row(Cell(menu, 0)));
+            control.BackAction();
+            friendButton.OnFriendButtonClicked();
+            EngineLoop.Frame(0.1f);
+            Assert.Equal("Ann sent SHE", Row(Cell(menu, 0)));
         }
 
         /// <summary>The mail window in its screen, the mail button that opens it, and the gift popup.</summary>
