@@ -429,6 +429,7 @@ public class App : AppBase<App>, ISaveable
 	{
 		_store = new Store.Store();
 		Document.Add("Store", _store);
+		_store.ItemBought += (item, quantity, currency) => _ads.PayingUser |= currency == global::Store.Currency.Iap;
 		_piggyBankIndicator = gameObject.AddComponent<PiggyBankIndicator>();
 		Document.Add("PiggyBank", _piggyBankIndicator);
 		_startupBanners = new StartupBanners();

@@ -3,7 +3,9 @@ using System.IO;
 using Ads;
 using AudienceNetwork;
 using Framework;
+using Sniper.UI.Menus;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,12 +14,6 @@ namespace Sniper.Tests
     /// <summary>App.Ads: rewarded videos and interstitials from AppLovin, the AppLovin receiver.</summary>
     public class AdsTests : EngineTest
     {
-        public override void Dispose()
-        {
-            TelneDor.Services.Ads.PayingUser = false;
-            base.Dispose();
-        }
-
         static AudioSource MenuMusic()
         {
             return Object.FindObjectOfType<Music>().GetComponent<AudioSource>();
@@ -87,6 +83,37 @@ namespace Sniper.Tests
             EngineLoop.Frame(0.1f);
             App.Ads.TryShowInterstitial(Interstitial.Location.HUB);
             Assert.Equal(1, App.Ads.InterstitialShowedTimes);
+        }
+
+        [Fact]
+        public void TheNoAdsPackPaidByIapMakesThePlayerPayingAfterARestartWithNoInterstitialButDeclinedByBillingNot()
+        {
+            System.Func<int> shown = () =>
+            {
+                AppLovin.CompleteLoads(true);
+                EngineLoop.Frame(0.1f);
+                App.Ads.TryShowInterstitial(Interstitial.Location.HUB);
+                return App.Ads.InterstitialShowedTimes;
+            };
+            StartGame();
+            var go = Inspector.Prefab("NoAdsPopup", typeof(UINoAdsPopup));
+            var popup = Inspector.Set(go.GetComponent<UINoAdsPopup>(), "_buyPanel", ShopTests.Card(go.transform, "Store/NoAdsPack"));
+            popup.Show();
+            popup.OnAccept();
+            EngineLoop.Run(0.5f);
+            Assert.False(App.Ads.PayingUser);
+            Assert.Equal(1, shown());
+
+            UnityPurchasing.PayPurchases();
+            popup.Show();
+            popup.OnAccept();
+            EngineLoop.Run(0.5f);
+            EngineLoop.Quit();
+            EngineLoop.Reset();
+            TelneDor.Services.Ads.PayingUser = false;
+            StartGame();
+            Assert.True(App.Ads.PayingUser);
+            Assert.Equal(1, shown());
         }
 
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Sniper.Tests
 {
-    /// <summary>Each test starts on an empty engine with its own save folder.</summary>
+    /// <summary>Each test starts on an empty engine with its own save folder and no paying user.</summary>
     public abstract class EngineTest : IDisposable
     {
         protected readonly string DataPath;
@@ -30,6 +30,7 @@ namespace Sniper.Tests
         public virtual void Dispose()
         {
             EngineLoop.Reset();
+            TelneDor.Services.Ads.PayingUser = false;
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
     }

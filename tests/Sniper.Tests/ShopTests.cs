@@ -50,7 +50,7 @@ namespace Sniper.Tests
         }
 
         /// <summary>A pack's card with its buy panel.</summary>
-        static UIBuyPanel Card(Component parent, string pack)
+        internal static UIBuyPanel Card(Component parent, string pack)
         {
             var card = Child<UIStoreItemPack>(parent, pack);
             var panel = StoreTests.BuyPanel(card.transform);
@@ -214,6 +214,27 @@ namespace Sniper.Tests
             EngineLoop.Frame(0.1f);
             Assert.Equal(soft + 500, App.User.SoftCurrency);
             Assert.Equal(hard + 1, App.User.HardCurrency);
+        }
+
+        [Fact]
+        public void TheVideoButtonFollowsAVideoLoadedEachTimeTheShopOpens()
+        {
+            StartGame();
+            var shop = new Shop();
+            shop.Window.OpenGoldPackage();
+            Assert.False(shop.Video.interactable);
+            for (int i = 0; i < 2; i++)
+            {
+                AppLovin.CompleteLoads(true);
+                EngineLoop.Frame(0.1f);
+                Assert.False(shop.Video.interactable);
+                shop.Menus.ShowScreen(shop.FriendsScreen);
+                shop.Window.OpenGoldPackage();
+                Assert.True(shop.Video.interactable);
+                shop.Window.WatchVideo();
+                EngineLoop.Frame(0.1f);
+                Assert.False(shop.Video.interactable);
+            }
         }
 
         [Fact]

@@ -116,6 +116,7 @@ namespace Sniper.UI.Menus
         protected virtual void OnEnable()
         {
             UpdateUI();
+            UpdateVideoBtn();
             if(_scroller)
                 _scroller.PackagesChoiceMove += OnTogglePackageOn;
             _powerUpDoubleHurt.AmountChanged += HandleAmountChanged;
