@@ -39,6 +39,16 @@ namespace Sniper.Tests
             return Wire(Fields(arsenal, "_weaponToggle", Wire(row), "_buyPanel", panel, "_buyWeaponThanks", thanks));
         }
 
+        /// <summary>The game started and the arsenal open on the weapon.</summary>
+        static UIArsenal OpenOn(string weapon)
+        {
+            StartGame();
+            var arsenal = Arsenal();
+            arsenal.gameObject.SetActive(true);
+            arsenal.SelectWeapon = Weapon(weapon);
+            return arsenal;
+        }
+
         static UIBuyConfirmation Confirmation(UIArsenal arsenal)
         {
             return arsenal.GetComponentInChildren<UIBuyConfirmation>(true);
@@ -102,11 +112,8 @@ namespace Sniper.Tests
         [Fact]
         public void ASoftBuyAsksFirstThenPaysTheDiscountedCostOwnsTheWeaponAndItsThanksEquipsItReadBackAfterARestart()
         {
-            StartGame();
+            var arsenal = OpenOn("Marksman");
             App.User.SoftCurrency = 5000;
-            var arsenal = Arsenal();
-            arsenal.gameObject.SetActive(true);
-            arsenal.SelectWeapon = Weapon("Marksman");
             var panel = arsenal.GetComponentInChildren<UIBuyPanel>();
 
             panel.BuySoft();
@@ -131,11 +138,8 @@ namespace Sniper.Tests
         [Fact]
         public void ACancelledBuyPaysNothingOneShortOfCoinsOpensNotEnoughCurrencyAndAWeaponAboveTheTierIsWarnedOf()
         {
-            StartGame();
+            var arsenal = OpenOn("Marksman");
             App.User.SoftCurrency = 6000;
-            var arsenal = Arsenal();
-            arsenal.gameObject.SetActive(true);
-            arsenal.SelectWeapon = Weapon("Marksman");
             var panel = arsenal.GetComponentInChildren<UIBuyPanel>();
             var notEnough = arsenal.GetComponentInChildren<UIBuyNotEnoughCurrency>(true);
 
