@@ -33,7 +33,8 @@ public class BlobShadow : MonoBehaviour {
 	}
 
 	public void OnEnable() {
-        _allBlobs.Add(this);
+        // Static shadows are never snapped, so they take no turn in the round-robin.
+        if (!gameObject.isStatic) _allBlobs.Add(this);
     }
 
     public void OnDisable() {

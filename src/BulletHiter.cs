@@ -56,6 +56,8 @@ public class BulletHiter : MonoBehaviour {
                 // Cycles the index through the sound list, wrapping at its length.
                 _currentSoundIndex = (_currentSoundIndex + 1) % HitSounds.Length;
                 source.PlayOneShot(HitSounds, 1);
+                // The source goes back to the pool after 3 seconds, as the effect does.
+                LeanPool.Despawn(source.gameObject, 3);
             }
         }
     }

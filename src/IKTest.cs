@@ -23,11 +23,6 @@ public class IKTest : MonoBehaviour
     /// </summary>
     private void OnAnimatorMove()
     {
-        if (ikActive)
-        {           
-            animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, 1);                   
-            animator.SetIKPosition(AvatarIKGoal.LeftHand,transformCam.position);        
-        }   
     }
     void OnAnimatorIK(int layerIndex)
     {
@@ -40,6 +35,9 @@ public class IKTest : MonoBehaviour
                // Runs only when an animator layer has IK Pass enabled, since Unity calls
                // OnAnimatorIK only then.
                head.LookAt(transformCam);
+               // IK goals count only when set in the IK pass.
+               animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, 1);
+               animator.SetIKPosition(AvatarIKGoal.LeftHand,transformCam.position);
             }  
         }
     }

@@ -10,8 +10,10 @@ public class LoadBunlde : MonoBehaviour
     private AssetBundle assetBundle;
     private void Awake()
     {
-        // Subscribed in Awake so the handler is in place before Start triggers the load.
+        // Subscribed in Awake so the handler is in place before Start triggers the load; kept
+        // through the load, which would destroy it first, until the bundle is unloaded.
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
+        DontDestroyOnLoad(gameObject);
     }
 
     private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
@@ -21,6 +23,7 @@ public class LoadBunlde : MonoBehaviour
             // false keeps objects already loaded from the bundle alive while releasing the bundle
             // itself.
             assetBundle.Unload(false);
+            Destroy(gameObject);
         }
     }
 

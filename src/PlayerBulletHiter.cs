@@ -40,9 +40,8 @@ public class PlayerBulletHiter : MonoBehaviour {
 
     private void OnPlayerHited() {
         if (_player != null) {
-            // The comparison binds first, so the shake is ±1 and _shakeFoce only sets the odds of
-            // the sign.
-            _player.Shake(_shakeFoce * Random.value > 0.5f ? 1 : -1);
+            // The shake has the size of _shakeFoce and a random sign.
+            _player.Shake(_shakeFoce * (Random.value > 0.5f ? 1 : -1));
         }
         // Skips the sound while one is still playing, so a burst of hits does not stack sounds.
         if (_audioSource != null && !_audioSource.isPlaying && _hitSound != null && _hitSound.Length > 0) {

@@ -47,4 +47,9 @@ public class TestBundles : MonoBehaviour
         App.Bundles.BundleReady -= OnBundleReady;
         LoadTexture();
     }
+
+    void OnDestroy() {
+        // A retry still waiting for a bundle is dropped with this object.
+        App.Bundles.BundleReady -= OnBundleReady;
+    }
 }

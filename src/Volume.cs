@@ -12,7 +12,7 @@ public class Volume : MonoBehaviour
 
     public Vector3 Center
     {
-        get { return _bounds.center - transform.position; }
+        get { return transform.TransformPoint(_bounds.center); }
     }
 
     public Bounds RawBounds
@@ -21,11 +21,11 @@ public class Volume : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns a point between the bound's min and max corners.
+    /// Returns a point anywhere between the bound's min and max corners, each axis drawn apart.
     /// </summary>
     public Vector3 RandomPoint
     {
-        get { return RawBounds.min + Random.value * (RawBounds.max - RawBounds.min); }
+        get { return RawBounds.min + Vector3.Scale(new Vector3(Random.value, Random.value, Random.value), RawBounds.max - RawBounds.min); }
     }
 
     public Bounds TransformedBound

@@ -14,8 +14,17 @@ namespace Person
             _person = GetComponent<Person>();
 
             // Needs the level controller and its player to exist by Start; the handler is detached
-            // in OnDisable.
+            // in OnDisable and attached again in OnEnable.
             LevelController.Instance.Player.ShotMiss += HandleShothit;
+        }
+
+        public void OnEnable()
+        {
+            // Before Start (no _person yet) Start attaches the handler.
+            if (_person != null)
+            {
+                LevelController.Instance.Player.ShotMiss += HandleShothit;
+            }
         }
 
         public void OnDisable()

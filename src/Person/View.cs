@@ -152,16 +152,20 @@ public class View : MonoBehaviour {
         }
 
         GameObject[] newList = new GameObject[_viewList.Length - 1];
+        bool[] newDone = new bool[newList.Length];
         int skip = 0;
         for (int i = 0; i < _viewList.Length; i++) {
             if (_viewList[i] == toRemove) {
-                // Each removed entry shifts every later entry one slot left in the shorter array.
+                // Each removed entry shifts every later entry, and its flag, one slot left in the
+                // shorter arrays.
                 skip--;
             } else {
                 newList[i + skip] = _viewList[i];
+                newDone[i + skip] = _viewDone != null && _viewDone[i];
             }
         }
         _viewList = newList;
+        _viewDone = newDone;
     }
 
     void OnDrawGizmos() {

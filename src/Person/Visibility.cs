@@ -2,10 +2,10 @@ using UnityEngine;
 
 namespace Person {
     public class Visibility : MonoBehaviour {
-        private LayerMask _visilityRayMask;
-        private float _lostSightTime;
-        private Mission.Action _onLostSight;
-        private EventManager.Event[] _requiredEvents;
+        [SerializeField] private LayerMask _visilityRayMask;
+        [SerializeField] private float _lostSightTime;
+        [SerializeField] private Mission.Action _onLostSight;
+        [SerializeField] private EventManager.Event[] _requiredEvents;
 
         private bool[] _eventFired;
         private float _timerLostSight;
@@ -34,7 +34,7 @@ namespace Person {
 
         // Update is called once per frame
         void Update() {
-            if (_running) {
+            if (!_running) {
                 return;
             }
             Vector3 origin = _player.position;

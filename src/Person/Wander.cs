@@ -75,9 +75,9 @@ namespace Person
 
         private IEnumerator Movement()
         {
-            // Picks one new direction or a stop after a random delay between the min and max
-            // times.
-            if (_enabled)
+            // While enabled, picks a new direction or a stop after each random delay between the
+            // min and max times.
+            while (_enabled)
             {
                 yield return new WaitForSeconds(Random.Range(_changeMinTime, _changeMaxTime));
                 if (Random.value < _stopChance)

@@ -70,6 +70,7 @@ namespace Person {
 
         public override void Disable() {
             _running = false;
+            _waiting = false;
         }
 
         protected override IEnumerator DelayEnable(float delay) {
@@ -211,6 +212,8 @@ namespace Person {
                                          _waitInterval.Max);
             _waiting = true;
             yield return new WaitForSeconds(waitTime);
+            // A Disable during the pause cleared _waiting, so the character stays still.
+            if (!_waiting) yield break;
             _waiting = false;
             // After the pause the next waypoint is chosen and the path rebuilt on the following
             // FixedUpdate.

@@ -118,6 +118,7 @@ namespace Person {
                 // next frame.
                 StartCoroutine(Shooting());
                 _shoot = false;
+                _shooting = true;
             }
         }
 

@@ -64,10 +64,10 @@ namespace RandomMission
 				{
 					LevelController.Instance.HUD.OnScreenInfo2Content = Utils.ConvertToTimer(_timer);
 				}
-				// This runs on every frame while the timer is at or below zero, because nothing
-				// here clears _running.
+				// The timer ends once: clearing _running stops the count.
 				if( _timer <= 0 )
 				{
+					_running = false;
 					_onTimerEnded.PerformAction(gameObject);
 					return;
 				}

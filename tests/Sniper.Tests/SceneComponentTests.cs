@@ -156,8 +156,14 @@ namespace Sniper.Tests
             Assert.False(volume.Contains(new Vector3(12.5f, 0, 0)));
             Assert.False(volume.Contains(new Vector3(10, 1.5f, 0)));
 
+            Assert.Equal(new Vector3(10, 0, 0), volume.Center);
+            Assert.Equal(new Vector3(10, 0, 0), volume.TransformedBound.center);
+
             Random.InitState(7);
-            for (int i = 0; i < 20; i++) Assert.True(volume.RawBounds.Contains(volume.RandomPoint));
+            var points = new List<Vector3>();
+            for (int i = 0; i < 20; i++) points.Add(volume.RandomPoint);
+            Assert.All(points, p => Assert.True(volume.RawBounds.Contains(p)));
+            Assert.Contains(points, p => p.x != p.y);
         }
 
         [Fact]

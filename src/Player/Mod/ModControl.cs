@@ -88,7 +88,7 @@ namespace Player.Mod
             if(App.ModManager.EquippedMods == null)return;
             foreach (var mod in App.ModManager.EquippedMods)
             {
-                if (mod.ModInfo.IsExcutingInLevel)
+                if (mod != null && mod.ModInfo.IsExcutingInLevel)
                 {
                     mod.Execute(this);
                 }

@@ -72,6 +72,12 @@ namespace Player.Mod
             LevelController.Instance.HeadshotScored -= RollSlowdownChance;
 
             _mustSlowDown = false;
+            GameTime.TimeScale = 1;
+            if (_isShowingFeedback)
+            {
+                DismissGameUIFeedback(false);
+                _isShowingFeedback = false;
+            }
         }
 
         private void RollSlowdownChance()
@@ -154,6 +160,7 @@ namespace Player.Mod
                     }
                 }
 
+                yield return null;
             }
         }
     }
