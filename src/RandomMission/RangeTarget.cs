@@ -90,6 +90,9 @@ namespace RandomMission
 
 		void OnHeadHit()
 		{
+			// A head hit on a target already down is no headshot.
+			if( _disabled )
+				return;
 			LevelController.Instance.ComputeHeadshot();
 			Disable();
 		}
