@@ -75,8 +75,11 @@ public class LayoutGroupDemo : MonoBehaviour
                 // cell 100 gives 4.
                 var cellCountX =Mathf.FloorToInt((parentWidth - (tf.padding.left + tf.padding.right)) / (tf.cellSize.x));
                 // Spreads the leftover width over the gaps between cells: (500-20-400)/3 is about
-                // 26.7. With one cell the divisor is zero.
-                tf.spacing = new Vector2((parentWidth - tf.padding.left - tf.padding.right - (tf.cellSize.x * cellCountX)) / (cellCountX - 1), tf.spacing.y);
+                // 26.7. With one cell or none there is no gap, and the spacing stays.
+                if (cellCountX > 1)
+                {
+                    tf.spacing = new Vector2((parentWidth - tf.padding.left - tf.padding.right - (tf.cellSize.x * cellCountX)) / (cellCountX - 1), tf.spacing.y);
+                }
                 tf.CalculateLayoutInputHorizontal();
             }
         }

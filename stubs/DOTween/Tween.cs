@@ -75,6 +75,8 @@ namespace DG.Tweening
             Goto(0);
         }
 
+        public void Kill() { TweenManager.Tweens.Remove(this); }
+
         public void PlayForward() { Backwards = false; Playing = Position < End; }
         internal void PlayBackwards() { Backwards = true; Playing = Position > 0; }
     }

@@ -92,6 +92,9 @@ namespace Sniper.Tests
             }
             var demo = new GameObject("Demo").AddComponent<LayoutGroupDemo>();
             demo.rect = rect;
+            var grid = rect.GetChild(0).Find("A").gameObject.AddComponent<GridLayoutGroup>();
+            grid.cellSize = new Vector2(150, 30);
+            grid.spacing = new Vector2(5, 5);
 
             Input.PressKey(KeyCode.C);
             EngineLoop.Frame(0.1f);
@@ -99,6 +102,7 @@ namespace Sniper.Tests
             Assert.Equal(80f, ((RectTransform)rect.GetChild(1)).sizeDelta.y);
             Assert.Equal(10f, ((RectTransform)rect.GetChild(2)).sizeDelta.y);
             Assert.Equal(160f, rect.sizeDelta.y);
+            Assert.Equal(new Vector2(5, 5), grid.spacing);
         }
     }
 }

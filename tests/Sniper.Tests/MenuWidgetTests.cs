@@ -45,6 +45,10 @@ namespace Sniper.Tests
 
             Assert.Equal(1, chosen);
             Assert.Equal(-200, scroll.content.localPosition.x, 1);
+
+            middle.Click(3);
+            EngineLoop.Run(1);
+            Assert.Equal(-400, scroll.content.localPosition.x, 1);
         }
 
         [Fact]
@@ -104,6 +108,11 @@ namespace Sniper.Tests
             Assert.Equal(20, text.fontSize);
 
             text.text = "1\n2\n3\n4\n5\n6\n7";
+            EngineLoop.Run(1);
+            Assert.Equal(17, text.fontSize);
+
+            go.SetActive(false);
+            go.SetActive(true);
             EngineLoop.Run(1);
             Assert.Equal(17, text.fontSize);
         }

@@ -195,7 +195,12 @@ namespace Sniper.Tests
             Assert.False(banner.gameObject.activeSelf);
             Assert.True(win.ClaimedNotified && kill.ClaimedNotified);
 
-            banner.ShowDailyObjectiveBanner(new List<DailyObjectiveItem> { win });
+            var pending = new List<DailyObjectiveItem> { win };
+            banner.ShowDailyObjectiveBanner(pending);
+            banner.ShowDailyObjectiveBanner(pending);
+            EngineLoop.Run(1f);
+            Assert.Single(pending);
+            Assert.Equal("Win 3 missions", text.text);
             banner.OpenScreen();
             Assert.Same(objectives, menus.CurrentScreen);
             Assert.False(banner.gameObject.activeSelf);

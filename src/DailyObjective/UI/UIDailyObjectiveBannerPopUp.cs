@@ -65,17 +65,16 @@ namespace DailyObjective.UI
             // Activating first matters, because a coroutine cannot be started on an inactive
             // object.
             gameObject.SetActive(true);
-            // This clears the previous list object before the reference is replaced; if the caller
-            // passes that same list again, it is emptied and no message shows.
+            // A call while a banner is already running stops that sequence before its list is
+            // refilled.
+            StopAllCoroutines();
+            // Copies the caller's list into the banner's own, so the caller's list is never
+            // emptied and later changes to it do not reach the running banner.
             _list.Clear();
-            // Stores the caller's list itself, not a copy, so changes the caller makes later show
-            // up while the banner loops over it.
-            _list = list;
+            _list.AddRange(list);
             // If a parent is inactive the banner stays enabled but nothing plays.
             if (gameObject.activeInHierarchy)
             {
-                // A call while a banner is already running starts a second coroutine next to the
-                // first.
                 StartCoroutine(ChangeBanner());
             }
         }

@@ -39,6 +39,7 @@ namespace Sniper.UI.Menus
             {
                 CustomPrefs.SetInt("OptionAct", 1);
                 App.SaveGame();
+                UpdateUI();
             }
             _socialWindow.OpenOptionsWindow();
         }

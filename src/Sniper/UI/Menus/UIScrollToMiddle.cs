@@ -102,9 +102,9 @@ namespace Sniper.UI.Menus
 
         public void Click(int num)
         {
-            // num is 1-based and maps to (num - 1) * stride, a value of zero or more. With a
-            // stride of 200, num 3 gives 400.
-            _targetPos = (float)(ToMiddleFloat(num));
+            // num is 1-based and maps to (num - 1) * stride, negated when horizontal to match the
+            // snap positions. With a stride of 200, num 3 gives 400 vertical and -400 horizontal.
+            _targetPos = (float)(Dir == ScrollDir.Horizontal ? -ToMiddleFloat(num) : ToMiddleFloat(num));
             _isCentering = true;
         }
 

@@ -40,6 +40,8 @@ namespace Sniper.UI.Menus.Mission
             }
 
             _text.fontSize = _size;
+            // The size starts over, so the text is fitted again even when it has not changed.
+            _strText = null;
         }
 
         void Update()

@@ -56,16 +56,19 @@ namespace Sniper.UI.Menus.Wheel
             if(!tween) _clickEffect.DOFade(isShow ? 1f : 0, _tweenTime).SetEase(Ease.InOutQuad);
 
             // Earlier pulse loops are rewound so alpha and scale (up to 1.2x) return to their
-            // start values.
+            // start values, then killed.
             if (tweens != null && tweens2 != null)
             {
                 tweens.Rewind(true);
                 tweens2.Rewind(true);
+                tweens.Kill();
+                tweens2.Kill();
+                tweens = tweens2 = null;
             }
 
             if (tween)
             {
-                // These loops repeat until the next ShowLight call rewinds them.
+                // These loops repeat until the next ShowLight call rewinds and kills them.
                 tweens = _clickEffect.DOFade(1f, 0.5f).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);
                 tweens2 = _clickEffect.transform.DOScale(1.2f, 0.5f).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);
             }
