@@ -72,8 +72,8 @@ namespace Sniper.UI.Menus
         }
 
         /// <summary>
-        /// Fades out but never pauses or stops the track, so a later Play of the same music resumes
-        /// smoothly.
+        /// Fades out but never pauses or stops the track; the track is marked stopped, so a later
+        /// Play starts the music again from the beginning.
         /// </summary>
         public void Stop()
         {
