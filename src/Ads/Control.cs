@@ -95,7 +95,7 @@ namespace Ads
             // Only interstitials the service reports as shown count toward the value CanShowNoAds
             // checks.
             if (shown) InterstitialShowedTimes++;
-            return true;
+            return shown;
         }
 
         private void UpdateOneTimeAd()

@@ -55,12 +55,12 @@ namespace Sniper.Tests
         public void AnInterstitialShownAtTheHubIsCountedAndKeptAfterARestartButNotForAPayingUser()
         {
             StartGame();
-            App.Ads.TryShowInterstitial(Interstitial.Location.HUB);
+            Assert.False(App.Ads.TryShowInterstitial(Interstitial.Location.HUB));
             Assert.Equal(0, App.Ads.InterstitialShowedTimes);
 
             AppLovin.CompleteLoads(true);
             EngineLoop.Frame(0.1f);
-            App.Ads.TryShowInterstitial(Interstitial.Location.HUB);
+            Assert.True(App.Ads.TryShowInterstitial(Interstitial.Location.HUB));
             Assert.Equal(1, App.Ads.InterstitialShowedTimes);
             EngineLoop.Frame(0.1f);
             Assert.False(App.Ads.CanShowNoAdBanner());

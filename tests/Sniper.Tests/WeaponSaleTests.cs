@@ -107,12 +107,25 @@ namespace Sniper.Tests
         public void TheWeaponBannersAcceptOnASpecialWeaponOpensTheArsenalOnTheSpecialListWithItsRowOn()
         {
             StartGame();
-            Config("{\"WeaponSale\":{\"Promotions\":[" + Promotion("Viper", 50, null) + "]}}");
+            Config("{\"WeaponSale\":{\"Promotions\":[" + Promotion("Viper", 50, DateTime.UtcNow.AddHours(3).AddSeconds(30)) + "]}}");
             var popup = Inspector.Prefab("StartupBannerPopup", typeof(UIStartupBannerPopup)).GetComponent<UIStartupBannerPopup>();
             popup.transform.SetParent(new GameObject("Popups").AddComponent<UIWindowManager>().transform);
             var weapon = WeaponBanner(popup, out var control, out var arsenal);
 
-            weapon.Show();
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                popup.gameObject.SetActive(true);
+                weapon.Show();
+                EngineLoop.Frame(0.1f);
+                Assert.Equal("3h", Text(weapon, "_timeText"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", null);
+                TimeZoneInfo.ClearCachedData();
+            }
             weapon.OnAccept();
             Assert.Equal("Arsenal", control.CurrentScreen.name);
             Assert.True(arsenal.ShowSpecial);

@@ -149,9 +149,7 @@ namespace Store.Offer.StartupBanner.UI
 				else if (_weapon.DiscountExpireDate != DateTime.MinValue && _weapon.DiscountExpireDate != DateTime.MaxValue && _weapon.DiscountExpireDate.Ticks != 0 && _weapon.DiscountExpireDate > AppDateTime.UtcNow)
 				{
 					_timeObject.SetActive(true);
-					// The expiry check uses UTC but the remaining time is computed from local
-					// time.
-					_timeText.text = TimeUtils.FormatTimeSpanShorter(_weapon.DiscountExpireDate - AppDateTime.LocalNow);
+					_timeText.text = TimeUtils.FormatTimeSpanShorter(_weapon.DiscountExpireDate - AppDateTime.UtcNow);
 				}
 				else
 				{
