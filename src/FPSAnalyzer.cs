@@ -122,12 +122,18 @@ public class FPSAnalyzer : MonoBehaviour
 
     void BeginRecordKillCam()
     {
-        BeginRecord(RecordType.KillCam);
+        if (Config.RecordKillCam)
+        {
+            BeginRecord(RecordType.KillCam);
+        }
     }
 
     void BeginRecordLevel()
     {
-        BeginRecord(RecordType.Level, Config.RecordLevelDuration);
+        if (Config.RecordLevel)
+        {
+            BeginRecord(RecordType.Level, Config.RecordLevelDuration);
+        }
     }
 
     void BeginRecord(RecordType type, float duration = -1f)

@@ -49,7 +49,8 @@ public class UINativeBanner : MonoBehaviour
         _isShowing = false;
 
         // The zone is hidden even when the ad was never shown.
-        App.NativeBannerAd.Hide(_nativeZone);
+        if (Singleton<App>.IsVaild)
+            App.NativeBannerAd.Hide(_nativeZone);
 
         _nativeZone.gameObject.SetActive(false);
     }

@@ -102,8 +102,10 @@ public class VedioBonus : IOffer, ISaveable
 		get
 		{
 			var powerups = App.User.Inventory.OfType<PowerupData>().ToList();
-			// The last given powerup is left out so the same one is not offered twice in a row.
-			powerups.Remove(_lastGivenItem as PowerupData);
+			// The last given powerup is left out so the same one is not offered twice in a row,
+			// unless it is the only one owned.
+			if (powerups.Count > 1)
+				powerups.Remove(_lastGivenItem as PowerupData);
 			// This picks and stores a new item on every read, so each access can give a different
 			// gift and overwrite what Save writes.
 			_currentGiftItem = powerups[Random.Range(0, powerups.Count)];

@@ -12,7 +12,7 @@ namespace Store
         {
             DateTime time = DateTime.Now.ToLocalTime();
             int currentDayOfWeek = Convert.ToInt32(time.DayOfWeek);
-            DateTime nextSunday = time.AddDays(8 - currentDayOfWeek == 0 ? 7 : currentDayOfWeek);
+            DateTime nextSunday = time.AddDays(7 - currentDayOfWeek);
             // Keeps only the date, so the pack opens at local midnight of that day.
             _nextAvailableDate = new DateTime(nextSunday.Year, nextSunday.Month, nextSunday.Day, 0, 0, 0, DateTimeKind.Local);
 

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update, delay, completion; scale, local x, anchored position, colour and fade tweens; rewind).
+// Stand-in for DOTween's settings and shortcut extensions (loops, ease, unscaled update, delay, completion; scale, local x, anchored position, colour and fade tweens; rewind, kill).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -83,6 +83,12 @@ namespace DG.Tweening
             var tweens = TweenManager.Tweens.FindAll(t => t.Target == (object)target);
             foreach (var t in tweens) t.Rewind(includeDelay);
             return tweens.Count;
+        }
+
+        /// <summary>Stops the tweens of this target and drops them; gives how many.</summary>
+        public static int DOKill(this Component target)
+        {
+            return TweenManager.Tweens.RemoveAll(t => t.Target == (object)target);
         }
     }
 }

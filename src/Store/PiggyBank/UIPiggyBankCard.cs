@@ -129,6 +129,9 @@ namespace Store.PiggyBank
 
             if(this._piggyBankIndicator.IsFull)
             {
+                // An earlier pulse is rewound and dropped first, so refreshes never stack pulses.
+                this._piggyIsFullAnimator.DORewind(true);
+                this._piggyIsFullAnimator.DOKill();
                 // SetUpdate(true) keeps the full-bank pulse running while time scale is zero, such
                 // as in a paused menu; -1 loops forever.
                 this._piggyIsFullAnimator.DOColor(this._fullColor, 0.5f)

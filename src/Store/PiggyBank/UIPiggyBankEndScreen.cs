@@ -207,7 +207,7 @@ namespace Store.PiggyBank
 
             if(this._expireTimeLabel)
             {
-                if(this._piggyBankIndicator.AmountExpireDate < AppDateTime.UtcNow)
+                if(this._piggyBankIndicator.AmountExpireDate != DateTime.MinValue && this._piggyBankIndicator.AmountExpireDate < AppDateTime.UtcNow)
                 {
                     this._expireTimeLabel.text = Localization.Get ("PiggyBankLastChance").ToUpper();
                     this._expireTimeLabel.color = Color.red;

@@ -139,6 +139,8 @@ namespace Store.PiggyBank
 
             if(this._piggyBankIndicator.IsFull)
             {
+                this._piggyIsFullAnimator.DORewind(true);
+                this._piggyIsFullAnimator.DOKill();
                 this._piggyIsFullAnimator.DOColor(this._fullColor, 0.5f).SetUpdate(true)
                     .SetLoops(-1,LoopType.Yoyo);
             }
@@ -165,7 +167,7 @@ namespace Store.PiggyBank
 
             // The last-chance check comes first, so an expired date shows the notice even if the
             // label was hidden earlier.
-            if(this._piggyBankIndicator.AmountExpireDate < AppDateTime.UtcNow)
+            if(this._piggyBankIndicator.AmountExpireDate != DateTime.MinValue && this._piggyBankIndicator.AmountExpireDate < AppDateTime.UtcNow)
             {
                 this._expireTimeLabel.text = Localization.Get ("PiggyBankLastChance").ToUpper();
                 this._expireTimeLabel.color = Color.red;

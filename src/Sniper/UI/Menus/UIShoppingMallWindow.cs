@@ -98,12 +98,13 @@ namespace Sniper.UI.Menus
         protected override void OnDisable()
         {
             // The App singleton may already be gone during teardown, so the inventory unsubscribe
-            // is guarded. The page-changed handler added in OnEnable is not removed here.
+            // is guarded.
             if (Singleton<App>.IsVaild)
             {
                 App.User.Inventory.ItemAmountChanged -= HandleItemAmountChanged;
             }
 
+            _scrollCenter.OnSalePageChanged -= UpdateTitleUI;
             _weaponAnimation.OnWeaponPageChanged -= HandleWeaponChanged;
         }
 
@@ -198,6 +199,7 @@ namespace Sniper.UI.Menus
                     {
                         // The marker is on only when its position equals the centred child index.
                         t.GetComponent<UIRegionSmallItem>().SetValue(_scrollCenter.CurCenterChildIndex == cPosition);
+                        t.gameObject.SetActiveFast(true);
                         cPosition++;
                     }
                 }

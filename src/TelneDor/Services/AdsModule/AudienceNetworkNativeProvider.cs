@@ -101,11 +101,11 @@ namespace TelneDor.Services.AdsModule {
                     // at once.
                     if (_instances[i].IsReady && !_showingList.ContainsValue(_instances[i]))
                     {
+                        // Showing again in the same zone first releases the zone's earlier instance.
+                        DestroyNative(nativeZone);
                         // The instance's own result is ignored; IsReady was checked just before,
                         // so the show is expected to succeed.
                         _instances[i].Show(nativeZone);
-                        // Showing again in the same zone overwrites the mapping, and the earlier
-                        // instance stays marked as showing.
                         _showingList[nativeZone] = _instances[i];
                         return true;
                     }
