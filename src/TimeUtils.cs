@@ -33,14 +33,12 @@ public class TimeUtils
 	{
 		DateTime dateTime = DateTime.UtcNow;
 
-		// On failure TryParse overwrites the UtcNow value, so the fallback below starts from its
-		// default DateTime, not from the current time.
-		if ( DateTime.TryParse( date, out dateTime ) )
+		if ( DateTime.TryParse( date, out DateTime parsed ) )
 		{
-			return dateTime;
+			return parsed;
 		}
 
-		// 100000 hours is about 11.4 years past that start.
+		// 100000 hours is about 11.4 years past the current time.
 		dateTime += new TimeSpan( (int)( 100000 ), 0, 0 );
 
 		return dateTime;
@@ -82,7 +80,7 @@ public class TimeUtils
 		if ( time.TotalDays < 1 )
 			return string.Format("{0:D2}:{1:D2}:{2:D2}",time.Hours, time.Minutes, time.Seconds);
 
-		// The time passed on already has 999 ms added, and FormatTimeSpanShorter adds them again.
-		return FormatTimeSpanShorter( time );
+		// FormatTimeSpanShorter adds the 999 ms itself, so they are taken off the time passed on.
+		return FormatTimeSpanShorter( time - TimeSpan.FromMilliseconds( 999 ) );
 	}
 }

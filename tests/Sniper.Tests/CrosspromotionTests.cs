@@ -281,13 +281,28 @@ namespace Sniper.Tests
         }
 
         [Fact]
+        public void ANewerManifestKeepsTheShownIconsUntilItIsComplete()
+        {
+            StartWithTwoIcons("com.a", "com.b");
+            EngineLoop.Reset();
+            _server.Holding = "/manifest";
+            _server.Manifest = Manifest(3, "com.a", "com.b", "com.c");
+            StartGame();
+            RunUntil(() => _server.Requests.Count(r => r.Method == "POST") == 2);
+            int fewest = 2;
+            _server.Holding = null;
+            RunUntil(() => { fewest = Math.Min(fewest, Service.GetPromotionIcons().Count); return Service.Version == 3; });
+            Assert.Equal(2, fewest);
+        }
+
+        [Fact]
         public void AnItemWithoutABundleIdTakesItFromTheStoreUrl()
         {
             var manifest = new CrosspromotionManifest((Dictionary<string, object>)Json.Deserialize(
-                "{\"version\": \"3\", \"itemlist\": [{\"url\": \"https://play.google.com/store/apps/details?id=com.x&hl=en\", \"iconurl\": \"http://h/i/x.png\"}, {\"url\": \"com.y\"}, 5]}"));
+                "{\"version\": \"3\", \"itemlist\": [{\"url\": \"https://play.google.com/store/apps/details?id=com.x&hl=en\", \"iconurl\": \"http://h/i/x.png\"}, {\"url\": \"com.y\"}, {\"url\": \"https://store/details?ref&id=com.z\"}, 5]}"));
 
             Assert.Equal(3, manifest.Version);
-            Assert.Equal(new[] { "com.x", "com.y" }, manifest.Items.Select(i => i.BundleId));
+            Assert.Equal(new[] { "com.x", "com.y", "com.z" }, manifest.Items.Select(i => i.BundleId));
             Assert.Equal("x.png", manifest.Items[0].IconFileName);
         }
 

@@ -29,7 +29,9 @@ namespace Sniper.Tests
         public void AnUnreadableDateFallsFarInTheFuture()
         {
             Assert.Equal(new DateTime(2020, 1, 2), TimeUtils.DateTimeParse("2020-01-02"));
-            Assert.Equal(default(DateTime).AddHours(100000), TimeUtils.DateTimeParse("soon"));
+            var earliest = DateTime.UtcNow.AddHours(100000);
+            Assert.InRange(TimeUtils.DateTimeParse("soon"), earliest, DateTime.UtcNow.AddHours(100000));
+            Assert.InRange(TimeUtils.DateTimeParse(""), earliest, DateTime.UtcNow.AddHours(100000));
         }
     }
 }

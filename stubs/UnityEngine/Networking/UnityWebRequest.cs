@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient();
 
@@ -26,6 +26,8 @@ namespace UnityEngine.Networking
             Send(operation);
             return operation;
         }
+
+        public void Dispose() { Data = null; }
 
         async void Send(UnityWebRequestAsyncOperation operation)
         {

@@ -128,7 +128,7 @@ namespace TelneDor.Services.Promotion
                 {
                     // Items with a request in flight or inside their retry back-off after an error
                     // are skipped.
-                    var items = _queue.Where(b => null == b.WebRequest && !b.Waiting).Take(count);
+                    var items = _queue.Where(b => null == b.WebRequest && !b.Waiting).Take(count).ToList();
                     foreach (var item in items)
                     {
                         StartCoroutine(DoDownload(item));
@@ -196,6 +196,7 @@ namespace TelneDor.Services.Promotion
             {
                 item.WebRequest = null;
             }
+            www.Dispose();
         }
 
         /// <summary>
@@ -206,9 +207,9 @@ namespace TelneDor.Services.Promotion
         {
             if (manifest != null)
             {
-                _bundles.Clear();
-                _queue.Clear();
-                // Invalid items are still added to _bundles; GetPromotionIcons filters them out.
+                var bundles = new List<CrosspromotionManifestItemState>();
+                var queue = new List<CrosspromotionQueueItem>();
+                // Invalid items are still added to the bundle list; GetPromotionIcons filters them out.
                 for (int i = 0; i < manifest.Items.Count; i++)
                 {
                     CrosspromotionManifestItemState state = new CrosspromotionManifestItemState(manifest.Items[i]);
@@ -233,6 +234,7 @@ namespace TelneDor.Services.Promotion
                                     texture = DownloadHandlerTexture.GetContent(www);
                                 }
                             }
+                            www.Dispose();
                         }
 
 
@@ -243,18 +245,20 @@ namespace TelneDor.Services.Promotion
 
                         if(texture == null)
                         {
-                            _queue.Add(new CrosspromotionQueueItem(state, CrosspromotionResType.Icon));
+                            queue.Add(new CrosspromotionQueueItem(state, CrosspromotionResType.Icon));
                         }
                         else
                         {
                             state.SetReady(CrosspromotionResType.Icon, texture);
                         }
                     }
-                    _bundles.Add(state);
+                    bundles.Add(state);
                 }
 
-                // _manifest is assigned only after all icon lookups finish, so Update starts no
-                // downloads until the list is complete.
+                // The lists and _manifest are replaced only after all icon lookups finish, so Update
+                // and GetPromotionIcons keep to the old ones until the new list is complete.
+                _bundles = bundles;
+                _queue = queue;
                 _manifest = manifest;
                 _manifest.Setup();
 

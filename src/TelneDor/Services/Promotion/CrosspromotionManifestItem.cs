@@ -41,7 +41,10 @@ namespace TelneDor.Services.Promotion
                 {
                     _iconFileName = _iconUrl.Substring(iconLast);
                 }
+            }
 
+            if (!string.IsNullOrEmpty(_promotionImageUrl))
+            {
                 int promotionLast = _promotionImageUrl.LastIndexOf("/") + 1;
                 if (promotionLast > -1)
                 {
@@ -50,7 +53,7 @@ namespace TelneDor.Services.Promotion
             }
 
             // With no explicit bundleid, the id comes from the store URL: a non-http value is used
-            // as is, otherwise the text between the first "=" and the first "&" is used.
+            // as is, otherwise the text between the first "=" and the next "&" is used.
             if (string.IsNullOrEmpty(_bundleId) && !string.IsNullOrEmpty(_storeUrl))
             {
                 if (!_storeUrl.StartsWith("http"))
@@ -60,9 +63,9 @@ namespace TelneDor.Services.Promotion
                 else
                 {
                     var start = _storeUrl.IndexOf('=') + 1;
-                    var end = _storeUrl.IndexOf("&");
+                    var end = _storeUrl.IndexOf("&", start);
                     var len = _storeUrl.Length;
-                    if (start != -1)
+                    if (start != 0)
                     {
                         _bundleId = _storeUrl.Substring(start, end == -1 ? len - start : end - start);
                     }

@@ -73,7 +73,7 @@ namespace TelneDor.Services.Promotion
             {
                 // A failed item waits 5 seconds from its last error before Update may pick it
                 // again.
-                return Time.time < _lastErrorTime + 5;
+                return _lastError != null && Time.time < _lastErrorTime + 5;
             }
         }
 
