@@ -102,6 +102,10 @@ namespace Sniper.Tests
             Assert.Equal("Hunter owned equipped R1 usable 0.2 - selected", shown(Row(arsenal, "Hunter")));
             arsenal.ShowSpecial = true;
             Assert.Equal(new[] { "Viper - - R2 - 0 - -" }, arsenal.GetComponentsInChildren<UIArsenalWeaponToggle>().Select(shown));
+            UnityEngine.Object.Destroy(arsenal.gameObject);
+            EngineLoop.Run(0.1f);
+            var orderUpdated = (Delegate)typeof(Store.Store).GetField("OrderUpdated", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.Store);
+            Assert.DoesNotContain(orderUpdated?.GetInvocationList() ?? new Delegate[0], d => d.Target is UIArsenalWeaponToggle);
 
             EngineLoop.Quit();
             EngineLoop.Reset();

@@ -66,7 +66,7 @@ namespace Sniper.Tests
             EngineLoop.Run(0.1f);
             var pins = mall.GetComponentsInChildren<UIWeaponSalesPin>();
             Func<UIWeaponSalesPin, string> shown = p => string.Join(" ", Text(p, "_titleName"), Shown(p, "_timeObject") ? Text(p, "_timeText") : "-", Text(p, "_discountText"),
-                Shown(p, "_rmbTextObject") ? Text(p, "_offRmbText") + ">" + Text(p, "_rmbText") : "-", Shown(p, "_goldTextObject") ? Text(p, "_offGoldText") + ">" + Text(p, "_goldText") : "-",
+                Shown(p, "_rmbTextObject") ? Text(p, "_offRmbText") + ">" + Text(p, "_rmbText") : "-", Shown(p, "_goldTextObject") ? (Shown(p, "_offGoldText") ? Text(p, "_offGoldText") + ">" : "") + Text(p, "_goldText") : "-",
                 Shown(p, "_specialObject") ? "special" : "-", Shown(p, "Download/_downloadingObject") ? "loading" : "-");
             var markers = mall.transform.Find("_weaponTitleGrid");
             Func<string> marked = () => string.Concat(markers.Cast<Transform>().Select(t => Shown(t, "_onItem") ? "o" : "-"));
@@ -77,6 +77,17 @@ namespace Sniper.Tests
             Assert.Equal("-o", marked());
             EngineLoop.Run(3f);
             Assert.Equal("o-", marked());
+            EngineLoop.Run(3f);
+            Assert.Equal("-o", marked());
+
+            // The pins are reused when the mall opens again, for a sale without then with a discount.
+            foreach (var discount in new[] { 0, 20 })
+            {
+                Config("{\"WeaponSale\":{\"Promotions\":[" + Promotion("Marksman", discount, null) + "]}}");
+                mall.gameObject.SetActive(false);
+                mall.gameObject.SetActive(true);
+            }
+            Assert.Equal("Marksman - -20% 5,000>4,000 50>40 - loading", shown(pins[0]));
 
             pins[0].Click();
             Assert.Equal("Arsenal", control.CurrentScreen.name);

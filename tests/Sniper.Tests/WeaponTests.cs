@@ -274,6 +274,14 @@ namespace Sniper.Tests
                 Wire(Fields(Child<UIMainMissionTypePin>(type.ToString(), go.transform), "_nowType", type, "_locked", type == TaskType.PvE))).ToList();
             Fields(window, "_menu", control, "_pvpScreen", screens[2], "_pveScreen", screens[3], "_missionTypeList", pins, "_uiUpdateWindow", upgrades);
             go.SetActive(true);
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            control.ShowScreen(App.MenusScreen.MissionUpgrade);
+            Console.SetOut(console);
+            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.DoesNotContain(PartNames, n => Part(upgrades, n).OrderReady.activeSelf || Part(upgrades, n).Recommended.activeSelf);
+            Assert.False(Shown(upgrades, "_buyAreasParent"));
 
             Assert.All(pins, p => Assert.Equal("10/10 Harbor", Text(p, "_energyLabel") + " " + Text(p, "_regionTitleLabel")));
             App.User.Energy = 7;
@@ -289,6 +297,10 @@ namespace Sniper.Tests
             window.ShowUpdateUI();
             Assert.Equal("MissionUpgrade", control.CurrentScreen.name);
             Assert.Same(Weapon("Hunter"), upgrades.SelectWeapon);
+            var info = UnityEngine.Object.FindObjectOfType<UIWeaponInfo>();
+            Assert.True(Shown(info, "Recommend"));
+            upgrades.ShowMissionRecommended = false;
+            Assert.False(Shown(info, "Recommend"));
             App.User.SelectedWeapon = Weapon("Marksman");
             window.ShowUpdateUI();
             Assert.Same(Weapon("Marksman"), upgrades.SelectWeapon);

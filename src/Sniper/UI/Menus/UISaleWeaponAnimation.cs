@@ -93,8 +93,8 @@ namespace Sniper.UI.Menus
         }
 
         /// <summary>
-        /// Wraps an index at or past _mount. With _mount 3, index 3 becomes 0 and _currentIndex
-        /// becomes -1, so the next step goes to 0. When _mount is 1 or less, no wrapping happens.
+        /// Wraps an index at or past _mount and keeps it as the current one. With _mount 3, index 3
+        /// becomes 0, so the next step goes to 1. When _mount is 1 or less, no wrapping happens.
         /// </summary>
         void ChangeToNext(int nextIndex)
         {
@@ -103,8 +103,8 @@ namespace Sniper.UI.Menus
                 while(nextIndex>=_mount)
                 {
                     nextIndex -= _mount;
-                    _currentIndex = nextIndex - 1; 
                 }
+                _currentIndex = nextIndex;
             }                       
         }
 

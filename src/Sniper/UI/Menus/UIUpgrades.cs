@@ -138,9 +138,9 @@ namespace Sniper.UI.Menus
                     }
                     // A part is marked recommended only when it is the best part and the weapon's
                     // current upgrade parameters still fall short of the mission's recommended ones.
-                    part.Recommended.SetActive(part.PartName == _bestPartName && App.User.Regions.SelectedLevel.HasRecommendedWeaponParams(_selectWeapon.UpgradeParams));
+                    part.Recommended.SetActive(part.PartName == _bestPartName && _selectWeapon != null && App.User.Regions.SelectedLevel.HasRecommendedWeaponParams(_selectWeapon.UpgradeParams));
 
-					var order = App.Store.GetPendingOrderForItem(_selectWeapon.GetPartUpgrade(part.PartName));
+					var order = _selectWeapon != null ? App.Store.GetPendingOrderForItem(_selectWeapon.GetPartUpgrade(part.PartName)) : null;
 					part.OrderReady.SetActive(order != null && (order.IsReady));
                 }
 
@@ -148,7 +148,7 @@ namespace Sniper.UI.Menus
             }
             
 			_weaponInfo.SelectedUpgradePartName = _selectedPartName;
-			_weaponInfo.ShowMissionRecommended = true;
+			_weaponInfo.ShowMissionRecommended = _showMissionRecommended;
 			_weaponInfo.ShowMaxUpgrades = false;
 
             // A part name the weapon cannot upgrade leaves the buy area hidden and stops the
@@ -375,9 +375,8 @@ namespace Sniper.UI.Menus
 			 _weaponInfo.SelectedWeapon = _selectWeapon;
 			 UpdateUI(); 
 			 
-			 // UpgradableParts is read before the null check below, so _selectWeapon must be set
-			 // before the window is enabled.
-			 IEnumerable<UpgradablePart> tempParts = _selectWeapon.UpgradableParts;
+			 // With no weapon yet, the part buttons are left as they are.
+			 IEnumerable<UpgradablePart> tempParts = _selectWeapon != null ? _selectWeapon.UpgradableParts : null;
             if(_selectWeapon != null)
             {                
                 foreach (UIUpgradePartName part in _upgradePartName)

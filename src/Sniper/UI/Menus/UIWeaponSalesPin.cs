@@ -194,13 +194,13 @@ namespace Sniper.UI.Menus
                 {
                     if (buyable.Discount > 0)
                     {
+                        _rmbTextObject.SetActiveFast(true);
                         _offRmbText.text = buyable.IntegralSoftCurrencyCost.Value.FormattedString();
                         _rmbText.text = _weapon.SoftCurrencyCost.Value.FormattedString();
                     }
                     else
                     {
-                        // With no discount the row is hidden. Nothing in this method shows it
-                        // again if the entry is later reused for a discounted weapon.
+                        // With no discount the row is hidden; a discounted weapon shows it again.
                         _rmbTextObject.SetActiveFast(false);
                     }
                 }
@@ -208,6 +208,7 @@ namespace Sniper.UI.Menus
                 {
                     if (buyable.Discount > 0)
                     {
+                        _rmbTextObject.SetActiveFast(true);
                         _offRmbText.text = _weapon.IntegralSoftCurrencyCostValueEvenIfLocked.Value.FormattedString();
                         _rmbText.text = _weapon.SoftCurrencyCostEvenIfLocked.Value.FormattedString();
                     }
@@ -232,6 +233,7 @@ namespace Sniper.UI.Menus
 
                 if (buyable.Discount > 0)
                 {
+                    _offGoldText.gameObject.SetActiveFast(true);
                     _offGoldText.text = buyable.integralHardCurrencyCost.ToString();
                 }
                 else

@@ -58,7 +58,7 @@ namespace Sniper.UI.Menus.Arsenal
             App.Store.OrderUpdated += StoreOnOrderUpdated;
         }
 
-        protected void OnDestory()
+        protected void OnDestroy()
         {
             if (Singleton<App>.IsVaild)
             {

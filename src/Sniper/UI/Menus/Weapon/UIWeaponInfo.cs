@@ -197,9 +197,9 @@ namespace Sniper.UI.Menus.Weapon
                 return;
 			}
             
-			// The recommendation block shows only on the upgrade screen, and only for Level or
-			// Special missions.
-			if(_menu.CurrentScreen == _updateScreen && CanShowDifference ())
+			// The recommendation block shows only when asked for, on the upgrade screen, and only
+			// for Level or Special missions.
+			if(_showMissionRecommended && _menu.CurrentScreen == _updateScreen && CanShowDifference ())
 			{
 				_recommend.SelectedUpgreadePartName = _selectedUpgradePartName;
 				Utils.SetActiveFast(_recommend.gameObject, true);
@@ -220,7 +220,7 @@ namespace Sniper.UI.Menus.Weapon
                 upgradeParams = _selectedWeapon.GetUpgradeParamsForPart(_selectedUpgradePartName);
             }
             WeaponDatas.IParams maxedParams = null;
-            if (ShowMaxUpgrades)
+            if (ShowMaxUpgrades && upgradeParams == null)
             {
                 maxedParams = _selectedWeapon.MaxParams;
                 _infoTitle.text = Localization.Get(_maxKey, true);

@@ -62,6 +62,7 @@ namespace Sniper.UI.Menus.Weapon
 				string str2 = string.Format(Localization.Get(_parameterText), maxedValueObj);
 				_parameterLabel.text =_parameterLabel.text;
 				_upgradeParamLabel.text = str2;
+				_upgradeParamLabel.gameObject.SetActive(true);
 				IComparable comparable2 = maxedValueObj as IComparable;                        
 				if(((currentComparable != null) && (comparable2 != null)) && (currentComparable.CompareTo(comparable2) == 0))
 				{
