@@ -88,6 +88,7 @@ namespace Sniper.Tests
             App.User.SoftCurrency = 500;
             App.Store.Buy(Weapon("Hunter").GetPartUpgrade("Body"), r => { }, Currency.Soft, 1);
             var arsenal = Arsenal();
+            LocalTimeZone("Asia/Tokyo");
             arsenal.gameObject.SetActive(true);
             Func<UIArsenalWeaponToggle, string> shown = r => string.Join(" ", Text(r, "_titleLabel"), Shown(r, "_ownedObject") ? "owned" : "-", Shown(r, "_equipIcon") ? "equipped" : "-",
                 Text(r, "_regionText"), Shown(r, "_regionCanPlayObject") ? "usable" : "-", r.transform.Find("_upgradesNum").GetComponent<Slider>().value,
@@ -186,15 +187,16 @@ namespace Sniper.Tests
             StartGame();
             var skin = (BulletSkinData)App.User.Inventory.Single(i => i is BulletSkinData);
             skin.Discount = 0.25f;
-            skin.DiscountExpireDate = DateTime.MaxValue;
+            skin.DiscountExpireDate = DateTime.UtcNow.AddHours(3).AddSeconds(30);
+            LocalTimeZone("Asia/Tokyo");
             var go = Inspector.Prefab("SkinRow", typeof(Toggle), typeof(UIBulletSkinToggle));
             var row = Wire(Fields(go.GetComponent<UIBulletSkinToggle>(), "_toggle", go.GetComponent<Toggle>(), "_discountText", "DiscountPercentFormat"));
             go.SetActive(true);
             Func<string> shown = () => string.Join(" ", Text(row, "_bulletSkinName"), Shown(row, "_ownObject") ? "owned" : "-", Shown(row, "_equipIcon") ? "equipped" : "-",
-                Shown(row, "_discountObject") ? Text(row, "_discountLabel") : "-");
+                Shown(row, "_discountObject") ? Text(row, "_discountLabel") + " " + Text(row, "_discountTime") : "-");
 
             row.Data = skin;
-            Assert.Equal("Gold bullets - - 25% OFF", shown());
+            Assert.Equal("Gold bullets - - 25% OFF 3h", shown());
             App.User.SoftCurrency = 2000;
             App.Store.Buy(skin, r => { }, Currency.Soft, 1);
             App.User.SelectedBulletSkin = skin;

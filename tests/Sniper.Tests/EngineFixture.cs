@@ -11,6 +11,7 @@ namespace Sniper.Tests
     public abstract class EngineTest : IDisposable
     {
         protected readonly string DataPath;
+        static readonly string TimeZoneAtStart = Environment.GetEnvironmentVariable("TZ");
 
         protected EngineTest()
         {
@@ -27,9 +28,17 @@ namespace Sniper.Tests
             EngineLoop.Run(seconds);
         }
 
+        /// <summary>Sets the local time zone, as a player's phone abroad has it, until the test ends.</summary>
+        protected static void LocalTimeZone(string id)
+        {
+            Environment.SetEnvironmentVariable("TZ", id);
+            TimeZoneInfo.ClearCachedData();
+        }
+
         public virtual void Dispose()
         {
             EngineLoop.Reset();
+            LocalTimeZone(TimeZoneAtStart);
             TelneDor.Services.Ads.PayingUser = false;
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }

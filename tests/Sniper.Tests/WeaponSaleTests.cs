@@ -123,20 +123,11 @@ namespace Sniper.Tests
             popup.transform.SetParent(new GameObject("Popups").AddComponent<UIWindowManager>().transform);
             var weapon = WeaponBanner(popup, out var control, out var arsenal);
 
-            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
-            TimeZoneInfo.ClearCachedData();
-            try
-            {
-                popup.gameObject.SetActive(true);
-                weapon.Show();
-                EngineLoop.Frame(0.1f);
-                Assert.Equal("3h", Text(weapon, "_timeText"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("TZ", null);
-                TimeZoneInfo.ClearCachedData();
-            }
+            LocalTimeZone("Asia/Tokyo");
+            popup.gameObject.SetActive(true);
+            weapon.Show();
+            EngineLoop.Frame(0.1f);
+            Assert.Equal("3h", Text(weapon, "_timeText"));
             weapon.OnAccept();
             Assert.Equal("Arsenal", control.CurrentScreen.name);
             Assert.True(arsenal.ShowSpecial);

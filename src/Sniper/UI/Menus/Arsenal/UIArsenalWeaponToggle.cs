@@ -187,8 +187,8 @@ namespace Sniper.UI.Menus.Arsenal
             }
 
             // This runs even without an expiry, so the countdown text is still written while
-            // hidden. Both the expiry date and the current time are treated as local time.
-            _discountTime.text = TimeUtils.FormatTimeSpanShorter(_data.DiscountExpireDate - AppDateTime.UtcNow.ToLocalTime());
+            // hidden. The expiry date is in UTC, as the discount's own check reads it.
+            _discountTime.text = TimeUtils.FormatTimeSpanShorter(_data.DiscountExpireDate - AppDateTime.UtcNow);
         }
     }
 }

@@ -116,9 +116,8 @@ namespace Sniper.UI.Menus.BulletSkin
                     TelneDor.Util.Utils.SetActiveFast(this._discountLabel.gameObject, true);
                 }
             }
-            // Remaining time is expiry minus the current app time in local time, so expiry is
-            // treated as local.
-            this._discountTime.text = TimeUtils.FormatTimeSpanShorter(this._data.DiscountExpireDate - TelneDor.Core.AppDateTime.UtcNow.ToLocalTime());
+            // Remaining time is expiry minus the current app time, both in UTC.
+            this._discountTime.text = TimeUtils.FormatTimeSpanShorter(this._data.DiscountExpireDate - TelneDor.Core.AppDateTime.UtcNow);
         }
     }
 }
