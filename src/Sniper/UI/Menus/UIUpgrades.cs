@@ -376,9 +376,9 @@ namespace Sniper.UI.Menus
 			 UpdateUI(); 
 			 
 			 // With no weapon yet, the part buttons are left as they are.
-			 IEnumerable<UpgradablePart> tempParts = _selectWeapon != null ? _selectWeapon.UpgradableParts : null;
             if(_selectWeapon != null)
             {                
+                IEnumerable<UpgradablePart> tempParts = _selectWeapon.UpgradableParts;
                 foreach (UIUpgradePartName part in _upgradePartName)
                 {                    
                     // Each part button is shown only if the weapon has an upgradable part with the
