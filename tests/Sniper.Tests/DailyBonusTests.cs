@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Sniper.Tests
 {
-    /// <summary>Part 10: the daily bonus popup with its seven cards as the menus scene holds it, the gift and weapon thanks it opens, its days read from the save.</summary>
+    /// <summary>The daily bonus popup with its seven cards as the menus scene holds it, the gift and weapon thanks it opens, its days read from the save.</summary>
     public class DailyBonusTests : EngineTest
     {
         static readonly string[] Prizes = { "_softPrize", "_hardPrize", "_weaponPrize" };

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Sniper.Tests
 {
-    /// <summary>Part 8b: the shop with its tabs, pages and cards, and the screens that pay by video: no ads, not enough currency, not enough energy.</summary>
+    /// <summary>The shop with its tabs, pages and cards, and the screens that pay by video: no ads, not enough currency, not enough energy.</summary>
     public class ShopTests : EngineTest
     {
         static readonly string[] Icons = { "_iconCoin", "_iconDiamonds", "_iconEnergy", "_iconSpin", "_iconPowerSlowMotion", "_iconPowerPrecision", "_iconPowerSpotter", "_iconWeapon" };

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Sniper.Tests
 {
-    /// <summary>Part 9: the Facebook button and user, the friends screen, mail, the social panel and the player's name.</summary>
+    /// <summary>The Facebook button and user, the friends screen, mail, the social panel and the player's name.</summary>
     public class SocialTests : EngineTest
     {
         static readonly string[] Icons = { "_iconCoin", "_iconDiamonds", "_iconEnergy", "_iconSpin", "_iconPowerSlowMotion", "_iconPowerPrecision", "_iconPowerSpotter", "_iconWeapon" };

@@ -18,7 +18,7 @@ using static Sniper.Tests.DailyBonusTests;
 
 namespace Sniper.Tests
 {
-    /// <summary>Part 10: the wheel's spin button, prize slot and no-more-spins popup, the free spin, the objective banner; the free video popup's countdown.</summary>
+    /// <summary>The wheel's spin button, prize slot and no-more-spins popup, the free spin, the objective banner; the free video popup's countdown.</summary>
     public class WheelTests : EngineTest
     {
         static WheelManager Wheel
