@@ -60,7 +60,7 @@ namespace Store.PiggyBank
             attributes.Add("AmountAwarded", awardedAmount);
             // Awarded over max, clamped to 0..1, e.g. 150 of 300 gives 0.5; a zero max gives
             // infinity or NaN before clamping.
-            attributes.Add("FillRatio", Mathf.Clamp01((float)awardedAmount/ (float) maxAmount));
+            attributes.Add("FillRatio", Mathf.Clamp01((float)awardedAmount/ maxAmount));
             attributes.Add("TimesBroken", indicator.TimesBroken);
             Singleton<AnalysticManager>.Instance.LogEvent(EventType.BrokePiggyBank.ToString(), attributes, false);
         }

@@ -35,7 +35,7 @@ namespace Store.Offer.StartupBanner.UI
 			{
 				// Two regions map to one offer: top region 5 gives tier 2; the clamp keeps regions
 				// past the last offer on the final entry.
-				return Mathf.Clamp (Mathf.FloorToInt(((int)App.User.Regions.Top.Number) / 2), (int)0, (int)_offers.Length - 1);
+				return Mathf.Clamp (Mathf.FloorToInt(App.User.Regions.Top.Number / 2), 0, _offers.Length - 1);
 			}
 		}
 
