@@ -37,7 +37,7 @@ namespace Store.Offer.StartupBanner
             Singleton<AnalysticManager>.Instance.LogEvent("PopupPromo_Show", parameters, false);
         }
 
-        internal static void PromoBannerCancel(string v, Dictionary<string, object> parameters)
+        internal static void PromoBannerCancel(string type, Dictionary<string, object> parameters)
         {
             // Reads without incrementing, so accept and cancel share the seq of the last show.
             var bannerSeq = PlayerPrefs.GetInt("BannerSeq");
@@ -46,16 +46,16 @@ namespace Store.Offer.StartupBanner
             if (parameters == null) parameters = new Dictionary<string, object>();
             // Lower-case "product" here versus "Product" in the show event; both keys go to
             // analytics as spelled.
-            parameters["product"] = v;
+            parameters["product"] = type;
             parameters["seq"] = bannerSeq;
             Singleton<AnalysticManager>.Instance.LogEvent("PopupPromo_Cancel", parameters, false);
         }
 
-        internal static void PromoBannerAccept(string v, Dictionary<string, object> parameters)
+        internal static void PromoBannerAccept(string type, Dictionary<string, object> parameters)
         {
             var bannerSeq = PlayerPrefs.GetInt("BannerSeq");
             if (parameters == null) parameters = new Dictionary<string, object>();
-            parameters["product"] = v;
+            parameters["product"] = type;
             parameters["seq"] = bannerSeq;
             Singleton<AnalysticManager>.Instance.LogEvent("PopupPromo_Accept", parameters, false);
         }
