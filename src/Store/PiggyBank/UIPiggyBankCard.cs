@@ -94,7 +94,7 @@ namespace Store.PiggyBank
             }
         }
 
-        private void OnAmountExpirationChanged(DateTime obj)
+        private void OnAmountExpirationChanged(DateTime expireDate)
         {
             this.UpdateUI ();
         }
@@ -104,7 +104,7 @@ namespace Store.PiggyBank
             this.UpdateUI ();
         }
 
-        private void OnStoreAmountChanged(int arg1, int arg2)
+        private void OnStoreAmountChanged(int oldAmount, int newAmount)
         {
             this.UpdateUI ();
         }

@@ -107,12 +107,12 @@ namespace Store.PiggyBank
             base.OnDisable ();
         }
 
-        private void OnAmountExpirationChanged(DateTime obj)
+        private void OnAmountExpirationChanged(DateTime expireDate)
         {
             this.UpdateUI ();
         }
 
-        private void OnStoreAmountChanged(int arg1, int arg2)
+        private void OnStoreAmountChanged(int oldAmount, int newAmount)
         {
             this.UpdateUI ();
         }
