@@ -114,7 +114,7 @@ namespace DailyObjective
             // The same OnWin event drives WantedLevelWinObjective, which checks for index 1
             // instead, so one win advances at most one of the two.
             if (App.SelectedLevel && (App.SelectedLevel.LevelType == LevelData.Type.Repetition)
-                && ((int)App.User.Regions.Selected.SelectedRepetitionIndex == 0))
+                && (App.User.Regions.Selected.SelectedRepetitionIndex == 0))
             {
                 NotifyCompleted();
             }

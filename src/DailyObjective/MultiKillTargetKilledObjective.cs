@@ -113,7 +113,7 @@ namespace DailyObjective
             // Counts only in a Repetition level at repetition index 0, the same filter as
             // MultiKillLevelWinObjective.
             if (App.SelectedLevel && (App.SelectedLevel.LevelType == LevelData.Type.Repetition)
-                && ((int)App.User.Regions.Selected.SelectedRepetitionIndex == 0))
+                && (App.User.Regions.Selected.SelectedRepetitionIndex == 0))
             {
                 NotifyCompleted();
             }

@@ -108,7 +108,7 @@ namespace DailyObjective
         public void OnWinCallBack()
         {
             if (App.SelectedLevel && (App.SelectedLevel.LevelType == LevelData.Type.Repetition)
-                && ((int) App.User.Regions.Selected.SelectedRepetitionIndex == 1))
+                && (App.User.Regions.Selected.SelectedRepetitionIndex == 1))
             {
                 NotifyCompleted();
             }
