@@ -90,10 +90,10 @@ namespace DailyObjective
         }
 
         /// <summary>
-        /// Each elimination event adds exactly one, whatever num carries, and only while a level is
+        /// Each elimination event adds exactly one, whatever count carries, and only while a level is
         /// selected.
         /// </summary>
-        public void OnTargetEliminatedCallBack(GameObject target, int num)
+        public void OnTargetEliminatedCallBack(GameObject target, int count)
         {
             if (App.SelectedLevel)
             {

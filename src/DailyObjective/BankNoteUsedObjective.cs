@@ -86,11 +86,11 @@ namespace DailyObjective
         /// Only decreases count as spending; gains are ignored. Example: 500 -&gt; 320 reports 180.
         /// The long difference is cast to int, so a drop larger than int.MaxValue would wrap.
         /// </summary>
-        private void OnSoftCurrencyChanged(long old, long news)
+        private void OnSoftCurrencyChanged(long oldAmount, long newAmount)
         {
-            if (old > news)
+            if (oldAmount > newAmount)
             {
-                NotifyCompleted((int) (old - news));
+                NotifyCompleted((int) (oldAmount - newAmount));
             }
         }
 

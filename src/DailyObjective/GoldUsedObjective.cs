@@ -87,11 +87,11 @@ namespace DailyObjective
         /// Progress is the amount spent, and only drops count. Example: 40 -&gt; 25 adds 15, while
         /// 25 -&gt; 40 adds nothing.
         /// </summary>
-        private void OnHardCurrencyChanged(int old, int news)
+        private void OnHardCurrencyChanged(int oldAmount, int newAmount)
         {
-            if (old > news)
+            if (oldAmount > newAmount)
             {
-                NotifyCompleted(old - news);
+                NotifyCompleted(oldAmount - newAmount);
             }
         }
 

@@ -104,7 +104,7 @@ namespace DailyObjective
         /// <summary>
         /// The item and the quantity bought are ignored; one purchase is one step.
         /// </summary>
-        void OnItemBought(Store.IBuyable Item, int num, Store.Currency currency)
+        void OnItemBought(Store.IBuyable item, int quantity, Store.Currency currency)
         {
             // Only real-money purchases count; items bought with in-game currency are ignored.
             if (currency == Store.Currency.RealMoney)

@@ -108,7 +108,7 @@ namespace DailyObjective
         /// Each eliminated target is one step; the target object and the count passed in are not
         /// used.
         /// </summary>
-        public void OnTargetEliminatedCallBack(GameObject target, int num)
+        public void OnTargetEliminatedCallBack(GameObject target, int count)
         {
             // Counts only in a Repetition level at repetition index 0, the same filter as
             // MultiKillLevelWinObjective.

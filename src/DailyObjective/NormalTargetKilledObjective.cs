@@ -107,7 +107,7 @@ namespace DailyObjective
         /// Counts every target eliminated in a Normal level, one step per event; the count passed
         /// in is ignored.
         /// </summary>
-        public void OnTargetEliminatedCallBack(GameObject target,int num)
+        public void OnTargetEliminatedCallBack(GameObject target,int count)
         {
             if (App.SelectedLevel && App.SelectedLevel.LevelType == LevelData.Type.Normal)
             {

@@ -105,7 +105,7 @@ namespace DailyObjective
         /// Any change in a weapon's amount counts, whatever the old and new values are, so a
         /// decrease counts too.
         /// </summary>
-        void OnItemAmountChanged(ItemData item, int old, int news)
+        void OnItemAmountChanged(ItemData item, int oldAmount, int newAmount)
         {
             if (item is WeaponData)
             {

@@ -104,7 +104,7 @@ namespace DailyObjective
         /// <summary>
         /// Only BulletSkinData items count; any amount change on one, up or down, is one step.
         /// </summary>
-        void OnItemAmountChanged(ItemData item, int old, int news)
+        void OnItemAmountChanged(ItemData item, int oldAmount, int newAmount)
         {
             if (item is BulletSkinData)
             {

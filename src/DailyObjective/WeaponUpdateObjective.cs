@@ -104,7 +104,7 @@ namespace DailyObjective
         /// <summary>
         /// Every upgrade change counts, whatever the item type or level values.
         /// </summary>
-        void OnItemUpgradeChanged(ItemData item, string name, int old, int news)
+        void OnItemUpgradeChanged(ItemData item, string partName, int oldLevel, int newLevel)
         {
             NotifyCompleted();
         }
