@@ -76,7 +76,7 @@ namespace DailyObjective
                 {
                     // Unsubscribe only while the level controller still exists; if it has gone,
                     // its event list goes with it, and the flags below are reset either way.
-                    LevelController.Instance.HeadshotScored -= OnWinCallBack;
+                    LevelController.Instance.HeadshotScored -= OnHeadshotScored;
                 }
 
                 _initialzed = false;
@@ -102,16 +102,16 @@ namespace DailyObjective
             {
                 // Each headshot counts as one step toward the objective, with no filter on level
                 // type.
-                LevelController.Instance.HeadshotScored += OnWinCallBack;
+                LevelController.Instance.HeadshotScored += OnHeadshotScored;
                 _initialzed = true;
                 _isExcutingInLevelAction = true;
             }
         }
 
         /// <summary>
-        /// Named as a win callback but hooked to HeadshotScored, so it fires once per headshot.
+        /// Hooked to HeadshotScored, so it fires once per headshot.
         /// </summary>
-        public void OnWinCallBack()
+        public void OnHeadshotScored()
         {
             NotifyCompleted();
         }
