@@ -133,11 +133,11 @@ namespace DailyObjective.UI
         /// <summary>
         /// Play the animation of the banner.
         /// </summary>
-        /// <param name="an">The animator that plays the move animation.</param>
-        public void PlayAnimation(Animator an)
+        /// <param name="animator">The animator that plays the move animation.</param>
+        public void PlayAnimation(Animator animator)
         {
             // Expects the animator to have a trigger parameter named "Move".
-            an.SetTrigger("Move");
+            animator.SetTrigger("Move");
 
         }
 
