@@ -108,12 +108,12 @@ namespace DailyObjective
         /// Each eliminated target is one step; the target object and the count passed in are not
         /// used.
         /// </summary>
-        public void OnTargetEliminatedCallBack(GameObject target, int num)
+        public void OnTargetEliminatedCallBack(GameObject target, int count)
         {
             // Counts only in a Repetition level at repetition index 0, the same filter as
             // MultiKillLevelWinObjective.
             if (App.SelectedLevel && (App.SelectedLevel.LevelType == LevelData.Type.Repetition)
-                && ((int)App.User.Regions.Selected.SelectedRepetitionIndex == 0))
+                && (App.User.Regions.Selected.SelectedRepetitionIndex == 0))
             {
                 NotifyCompleted();
             }
