@@ -16,7 +16,7 @@ public class BulletHiter : MonoBehaviour {
             if (_hiterAsset != null) {
                 return _hiterAsset.HitSounds;
             }
-            return default(AudioClipInfo[]);
+            return null;
         }
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class GenericItemData : ItemData
 {
     [SerializeField]
-    private int _maxQuantity = 2147483647;
+    private int _maxQuantity = int.MaxValue;
 
     public override long LongMaxQuantity
     {

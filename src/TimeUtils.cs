@@ -39,7 +39,7 @@ public class TimeUtils
 		}
 
 		// 100000 hours is about 11.4 years past the current time.
-		dateTime += new TimeSpan( (int)( 100000 ), 0, 0 );
+		dateTime += new TimeSpan( 100000, 0, 0 );
 
 		return dateTime;
 	}
