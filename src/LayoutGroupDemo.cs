@@ -69,18 +69,18 @@ public class LayoutGroupDemo : MonoBehaviour
             }
             if (child.GetComponent<GridLayoutGroup>() != null)
             {
-                GridLayoutGroup tf = child.GetComponent<GridLayoutGroup>();
+                GridLayoutGroup grid = child.GetComponent<GridLayoutGroup>();
                 var parentWidth = child.rect.width;
                 // How many whole cells fit across the inner width, e.g. width 500, padding 10+10,
                 // cell 100 gives 4.
-                var cellCountX =Mathf.FloorToInt((parentWidth - (tf.padding.left + tf.padding.right)) / (tf.cellSize.x));
+                var cellCountX =Mathf.FloorToInt((parentWidth - (grid.padding.left + grid.padding.right)) / (grid.cellSize.x));
                 // Spreads the leftover width over the gaps between cells: (500-20-400)/3 is about
                 // 26.7. With one cell or none there is no gap, and the spacing stays.
                 if (cellCountX > 1)
                 {
-                    tf.spacing = new Vector2((parentWidth - tf.padding.left - tf.padding.right - (tf.cellSize.x * cellCountX)) / (cellCountX - 1), tf.spacing.y);
+                    grid.spacing = new Vector2((parentWidth - grid.padding.left - grid.padding.right - (grid.cellSize.x * cellCountX)) / (cellCountX - 1), grid.spacing.y);
                 }
-                tf.CalculateLayoutInputHorizontal();
+                grid.CalculateLayoutInputHorizontal();
             }
         }
         return height;

@@ -16,7 +16,7 @@ public class LoadBunlde : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (assetBundle != null)
         {

@@ -11,12 +11,12 @@ public class PersonRifleReloadBehaviour : StateMachineBehaviour
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		oldSpeed = animator.speed;
-		float @float = animator.GetFloat("ReloadDuration");
+		float reloadDuration = animator.GetFloat("ReloadDuration");
 		// A zero or negative duration or clip length leaves the speed as it is and avoids dividing
 		// by zero.
-		if (@float > 0f && stateInfo.length > 0f)
+		if (reloadDuration > 0f && stateInfo.length > 0f)
 		{
-			animator.speed = stateInfo.length / @float;
+			animator.speed = stateInfo.length / reloadDuration;
 		}
 	}
 

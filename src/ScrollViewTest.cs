@@ -21,21 +21,21 @@ public class ScrollViewTest : MonoBehaviour, IScrollHandler, IBeginDragHandler, 
         scroll.onValueChanged.AddListener(OnValueChanged);
     }
 
-    private void OnValueChanged(Vector2 arg0)
+    private void OnValueChanged(Vector2 normalizedPosition)
     {
-        Vector3[] v = new Vector3[4];
+        Vector3[] corners = new Vector3[4];
 
         // World corners come back in order bottom-left, top-left, top-right, bottom-right.
-        scroll.viewport.GetWorldCorners(v);
-        Vector3 left = v[0];
-        Vector3 right = v[1];
+        scroll.viewport.GetWorldCorners(corners);
+        Vector3 bottomLeft = corners[0];
+        Vector3 topLeft = corners[1];
         // Item is above the viewport's bottom edge? No: bottom edge above item means it is below
         // view.
-        if (left.y > myTransform.position.y)
+        if (bottomLeft.y > myTransform.position.y)
         {
             SetDisplay(bottom  );
         }
-        else if (right.y < myTransform.position.y)
+        else if (topLeft.y < myTransform.position.y)
         {
             SetDisplay(top);
         }

@@ -78,7 +78,7 @@ public class UICrosspromotionIcon : MonoBehaviour
     /// <summary>
     /// Every finished icon download refreshes the list, so newly ready items join the rotation.
     /// </summary>
-    void OnCrosspromotionBundleChanged(CrosspromotionManifestItemState s, CrosspromotionResType resType)
+    void OnCrosspromotionBundleChanged(CrosspromotionManifestItemState item, CrosspromotionResType resType)
     {
         OnCrosspromotionChanged();
     }

@@ -77,9 +77,9 @@ public class UIMainMissionTypeNativeAdPin : MonoBehaviour
         _nativeAd.LoadAd();
     }
 
-    void Log(string v)
+    void Log(string message)
     {
-        Debug.Log(v);
+        Debug.Log(message);
     }
 
     void OnDisable()

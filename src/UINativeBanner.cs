@@ -72,10 +72,10 @@ public class UINativeBanner : MonoBehaviour
         App.NativeBannerAd.OnNativeBannerDisposed += OnNativeBannerDisposed;
     }
 
-    private void OnNativeBannerDisposed(INativeZone obj)
+    private void OnNativeBannerDisposed(INativeZone zone)
     {
         // The banner service raises this for every zone, so only this banner's own zone reacts.
-        if(obj as UINativeZone == _nativeZone)
+        if(zone as UINativeZone == _nativeZone)
         {
             _nativeZone.gameObject.SetActive(false);
             _isShowing = false;

@@ -14,9 +14,9 @@ public class UIRegionSmallItem : MonoBehaviour
     /// Exactly one of the two objects is active after this call, so the on and off states never
     /// show together.
     /// </summary>
-    public void SetValue(bool Ison)
+    public void SetValue(bool isOn)
     {
-        _onItem.SetActive(Ison);
-        _offItem.SetActive(!Ison);
+        _onItem.SetActive(isOn);
+        _offItem.SetActive(!isOn);
     }
 }
