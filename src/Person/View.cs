@@ -27,14 +27,14 @@ public class View : MonoBehaviour {
         // An empty list in the inspector means "watch every PersonTarget in the scene except this
         // one".
         if (_viewList.Length == 0) {
-            var objs = new List<GameObject>();
+            var others = new List<GameObject>();
             var targets = FindObjectsOfType<PersonTarget>();
             for (int i = 0; i < targets.Length; i++) {
                 if (targets[i].gameObject != gameObject) {
-                    objs.Add(targets[i].gameObject);
+                    others.Add(targets[i].gameObject);
                 }
             }
-            _viewList = objs.ToArray();
+            _viewList = others.ToArray();
         }
         // One flag per entry, so each dead body is reported at most once.
         _viewDone = new bool[_viewList.Length];
@@ -141,13 +141,13 @@ public class View : MonoBehaviour {
 
     public void RemoveFromViewList(GameObject toRemove) {
         // The flag stays true only when toRemove is absent, and then the list is left unchanged.
-        bool contains = true;
+        bool absent = true;
         for (int i = 0; i < _viewList.Length; i++) {
             if (_viewList[i] == toRemove) {
-                contains = false;
+                absent = false;
             }
         }
-        if (contains) {
+        if (absent) {
             return;
         }
 

@@ -51,10 +51,10 @@ namespace Person
 
             // Only horizontal velocity sets the facing. The zero check keeps LookRotation from
             // getting a zero vector.
-            Vector3 dir1 = new Vector3(GetComponent<Rigidbody>().velocity.x, 0, GetComponent<Rigidbody>().velocity.z);
-            if (dir1 != Vector3.zero)
+            Vector3 horizontalVelocity = new Vector3(GetComponent<Rigidbody>().velocity.x, 0, GetComponent<Rigidbody>().velocity.z);
+            if (horizontalVelocity != Vector3.zero)
             {
-                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(dir1), _rotationSpeed * Time.deltaTime);
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(horizontalVelocity), _rotationSpeed * Time.deltaTime);
             }
         }
 

@@ -132,12 +132,12 @@ namespace Person {
                     _currentBrust--;
                     if (_currentBrust <= 0) {
                         float switchBulletTime = _burstInterval.RandomValue;
-                        var an = GetComponentInParent<Animator>();
-                        if (an) {
+                        var animator = GetComponentInParent<Animator>();
+                        if (animator) {
                             // The reload animation is given the same length as the pause so both
                             // end together.
-                            an.SetFloat("ReloadDuration", switchBulletTime);
-                            an.SetTrigger("ReloadBullet");
+                            animator.SetFloat("ReloadDuration", switchBulletTime);
+                            animator.SetTrigger("ReloadBullet");
                         }
                         Utils.SetActiveFast(_shootFX, false);
                         yield return new WaitForSeconds(switchBulletTime);
@@ -155,10 +155,10 @@ namespace Person {
         }
 
         void ShootProjectile() {
-            Transform p = InstantiateProjectile().transform;
-            p.position = _muzzle.position;
-            p.rotation = _muzzle.rotation;
-            p.gameObject.SetActive(true);
+            Transform projectile = InstantiateProjectile().transform;
+            projectile.position = _muzzle.position;
+            projectile.rotation = _muzzle.rotation;
+            projectile.gameObject.SetActive(true);
 
             float lifetime = _projectileLifeTime;
             float targetDistance = (_target - _muzzle.position).magnitude;
@@ -166,7 +166,7 @@ namespace Person {
             // moves up to 1 m, since insideUnitSphere stays within radius 1.
             Vector3 inaccurateTarget = _target + targetDistance * UnityEngine.Random.insideUnitSphere * _shootInaccuracy;
             Vector3 aim = (inaccurateTarget - _muzzle.position).normalized;
-            p.forward = aim;
+            projectile.forward = aim;
             if (_currentShotSound.Clip != null) {
                 GetComponent<AudioSource>().PlayOneShot(_currentShotSound);
             }
@@ -180,9 +180,9 @@ namespace Person {
             if ( _queue.Count < 10) {
                 projectile.transform.parent = null;
 
-                var tr = projectile.GetComponent<TrailRenderer>();
-                if (tr) {
-                    tr.enabled = false;
+                var trail = projectile.GetComponent<TrailRenderer>();
+                if (trail) {
+                    trail.enabled = false;
                 }
 
                 projectile.gameObject.SetActive(false);

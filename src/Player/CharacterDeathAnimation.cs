@@ -85,10 +85,10 @@ namespace Player
                     break;
                 }
 
-                float z = _cameraDeathZCure.Evaluate(state.normalizedTime);
+                float roll = _cameraDeathZCure.Evaluate(state.normalizedTime);
                 // Keeps the pitch and yaw captured at death and drives only roll. For example, at
                 // normalizedTime 0.5 the roll is the curve's value at 0.5, in degrees.
-                _player.CameraMovement.transform.localRotation = Quaternion.Euler(playerRotation.eulerAngles.x, playerRotation.eulerAngles.y, z);
+                _player.CameraMovement.transform.localRotation = Quaternion.Euler(playerRotation.eulerAngles.x, playerRotation.eulerAngles.y, roll);
                 yield return null;
             }
         }
