@@ -45,7 +45,7 @@ namespace Player.Mod
         public abstract bool UseInLevelAction { get; }
 
         /// <summary>
-        /// Set while the level's mod control runs the mod; that control is not in this build.
+        /// Set while the level's mod control runs the mod.
         /// </summary>
         public bool IsExcutingInLevel { get; private set; }
 
