@@ -37,11 +37,11 @@ namespace RandomMission
         public override GameObject Place()
         {
             var objectToSpawn = _gameobjectList[RandomLevelController.Random.Range(0, _gameobjectList.Length)];
-            var tmpObject = Instantiate(objectToSpawn, transform.position, transform.rotation);
+            var spawned = Instantiate(objectToSpawn, transform.position, transform.rotation);
             _inPlayerSight = false;
             // Deactivating the spot after one spawn keeps it from being used again.
             gameObject.SetActive(false);
-            return tmpObject;
+            return spawned;
         }
     }
 

@@ -38,7 +38,7 @@ namespace RandomMission
 				// Range with int bounds excludes the upper value, so any index from 0 to Length -
 				// 1 can be picked.
 				Person.Person person = people[RandomLevelController.Random.Range( 0, people.Length )];
-				gameObjectToPlace = Instantiate( person.gameObject, GetSpawnPosition(), transform.rotation ) as GameObject;
+				gameObjectToPlace = Instantiate( person.gameObject, GetSpawnPosition(), transform.rotation );
 			}
 
 			return gameObjectToPlace;
