@@ -112,11 +112,11 @@ namespace Player.Mod
                         // Special Mod for Jetpack Man
                         if (targetType == TournamentTargetType.JetpackMan)
                         {
-                            explosionGo = Instantiate(_explosionAirPrefab, _targetHit.transform.position, Quaternion.identity) as GameObject;
+                            explosionGo = Instantiate(_explosionAirPrefab, _targetHit.transform.position, Quaternion.identity);
                         }
                         else
                         {
-                            explosionGo = Instantiate(_explosionGroundPrefab, _targetHit.transform.position, Quaternion.identity) as GameObject;
+                            explosionGo = Instantiate(_explosionGroundPrefab, _targetHit.transform.position, Quaternion.identity);
                         }
                         explosionGo.transform.localScale = Vector3.one;
 

@@ -22,7 +22,7 @@ namespace Player.Mod
         /// <summary>
         /// Any miss breaks the streak, and the streak UI is swapped only if a bonus had been shown.
         /// </summary>
-        private void ResetFrenzy(Vector3 obj)
+        private void ResetFrenzy(Vector3 hitPoint)
         {
             _frenzyCounter = 0;
 

@@ -30,14 +30,14 @@ namespace Player.Mod
             get
             {
                 // Remaining seconds after carrying whole minutes.
-                int totalSeconds = _durationSeconds % 60;                           // 초 초기화       
-                int totalMinutes = _durationMinutes + (int)(_durationSeconds / 60); // 분에 초를 더해준다.
+                int seconds = _durationSeconds % 60;                                // 초 초기화       
+                int totalMinutes = _durationMinutes + _durationSeconds / 60;        // 분에 초를 더해준다.
                 int minutes = totalMinutes % 60;                                      // 분 초기화       
                 // Hours are not wrapped, so 30 hours shows as 30.
-                int totalHours = _durationHours + (int)(totalMinutes / 60);         // 시간에 분을 더해준다.
+                int totalHours = _durationHours + totalMinutes / 60;                // 시간에 분을 더해준다.
 
                 string strFormat = Localization.Get("ModDuration", true).ToUpper();
-                return String.Format(strFormat, totalHours, minutes, totalSeconds);
+                return String.Format(strFormat, totalHours, minutes, seconds);
             }
         }
 
@@ -45,25 +45,25 @@ namespace Player.Mod
         /// Expiry is recomputed only when the item is flagged dirty; otherwise the stored expiry is
         /// kept and only the watcher restarts.
         /// </summary>
-        public override void InitExpireTimer(ModItem _modItem, MonoBehaviour _modManagerObj)
+        public override void InitExpireTimer(ModItem modItem, MonoBehaviour modManagerObj)
         {
-            if (_modItem.ExpireTimeDirty == true)
+            if (modItem.ExpireTimeDirty == true)
             {
-                _modItem.UpdateStat();
+                modItem.UpdateStat();
 
                 // 만료 일시 계산 : 현재 시간을 기준으로 연장
-                _modItem.ExpireTime = AppDateTime.UtcNow.AddHours(_durationHours);
-                _modItem.ExpireTime = _modItem.ExpireTime.AddMinutes(_durationMinutes);
-                _modItem.ExpireTime = _modItem.ExpireTime.AddSeconds(_durationSeconds);
+                modItem.ExpireTime = AppDateTime.UtcNow.AddHours(_durationHours);
+                modItem.ExpireTime = modItem.ExpireTime.AddMinutes(_durationMinutes);
+                modItem.ExpireTime = modItem.ExpireTime.AddSeconds(_durationSeconds);
 
-                _modItem.ExpireTimeDirty = false;
+                modItem.ExpireTimeDirty = false;
                 // Listeners are attached only when a new expiry is set.
-                _modItem.SetupEventListeners();
+                modItem.SetupEventListeners();
             }
 
             // Runs on the manager's MonoBehaviour, so the watch stops if that object is disabled
             // or destroyed.
-            _modManagerObj.StartCoroutine(StartExpirationTimer(_modItem));
+            modManagerObj.StartCoroutine(StartExpirationTimer(modItem));
         }
 
         /// <summary>

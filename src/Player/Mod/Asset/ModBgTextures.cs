@@ -10,16 +10,16 @@ namespace Player.Mod.Asset
     {
         [SerializeField, UnityObjectPicker(typeof(Texture2D))] private List<string> _modIconBgNames;
 
-        public void SetModUIIcon(RawImage texture, ModItem mod)
+        public void SetModUIIcon(RawImage image, ModItem mod)
         {
-            App.ModManager.StartCoroutine(LoadModUIIcon(texture, mod));
+            App.ModManager.StartCoroutine(LoadModUIIcon(image, mod));
         }
 
         /// <summary>
         /// The enum value is used as a list index; a value past the list or an empty entry leaves
         /// the image as it is.
         /// </summary>
-        public void SetModUIBg(RawImage texture, AllModModelBgs modModelBgs)
+        public void SetModUIBg(RawImage image, AllModModelBgs modModelBgs)
         {
             if ((int)modModelBgs >= _modIconBgNames.Count ||
                 string.IsNullOrEmpty(_modIconBgNames[(int)modModelBgs]))
@@ -27,7 +27,7 @@ namespace Player.Mod.Asset
                 return;
             }
 
-            App.ModManager.StartCoroutine(LoadModUIBg(texture, (int)modModelBgs));
+            App.ModManager.StartCoroutine(LoadModUIBg(image, (int)modModelBgs));
         }
 
         public void SetModModelIcon(Material material, ModItem mod)
@@ -52,9 +52,9 @@ namespace Player.Mod.Asset
         /// A null target ends the load at once. Otherwise it polls the bundle each frame and
         /// assigns only a non-null texture.
         /// </summary>
-        private IEnumerator LoadModUIIcon(RawImage texture, ModItem mod)
+        private IEnumerator LoadModUIIcon(RawImage image, ModItem mod)
         {
-            if (texture != null)
+            if (image != null)
             {
                 Texture2D loadedTex = null;
 
@@ -66,7 +66,7 @@ namespace Player.Mod.Asset
                     yield return null;
                 }
 
-                texture.texture = loadedTex;
+                image.texture = loadedTex;
             }
         }
 
@@ -74,9 +74,9 @@ namespace Player.Mod.Asset
         /// The index was checked by the caller, but the list can still change before a later frame
         /// reads it.
         /// </summary>
-        private IEnumerator LoadModUIBg(RawImage texture, int index)
+        private IEnumerator LoadModUIBg(RawImage image, int index)
         {
-            if (texture != null)
+            if (image != null)
             {
                 Texture2D loadedTex = null;
 
@@ -87,7 +87,7 @@ namespace Player.Mod.Asset
                     yield return null;
                 }
 
-                texture.texture = loadedTex;
+                image.texture = loadedTex;
             }
         }
 

@@ -43,7 +43,7 @@ namespace Player.Mod.UI
         /// Owned-mod UI is refreshed before dismissing so the store reflects the new items once the
         /// popup closes.
         /// </summary>
-        void OnGatchViewComplete(List<GatchCardItem> obj)
+        void OnGatchViewComplete(List<GatchCardItem> cards)
         {
             _modStore.MustUpdateOwnedModsUI();
 
@@ -66,7 +66,7 @@ namespace Player.Mod.UI
             List<GatchCardItem> cardList = new List<GatchCardItem>();
             for (int i = 0; i < _awardItems.Count; ++i)
             {
-                cardList.Add(new GatchModCardItem(_awardItems[i]) as GatchCardItem);
+                cardList.Add(new GatchModCardItem(_awardItems[i]));
             }
 
             _gatch3DView.Show(cardList);

@@ -42,10 +42,10 @@ namespace Player.Mod.UI
             _modDescLbl.text = _modInfo.GetModMaxDescription();
         }
 
-        public void SetupInfo(string title, string dec)
+        public void SetupInfo(string title, string description)
         {
             _modNameLbl.text = title;
-            _modDescLbl.text = dec;
+            _modDescLbl.text = description;
         }
 
     }
