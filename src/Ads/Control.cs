@@ -70,9 +70,9 @@ namespace Ads
             // Music stays paused until the provider reports a result, since only the completion
             // callback unpauses it.
             App.MenuMusic.Pause();
-            TelneDor.Services.Ads.Show(TelneDor.Services.Ads.Ad.IncentivizedVideo, location.ToString(), (rst) => {
+            TelneDor.Services.Ads.Show(TelneDor.Services.Ads.Ad.IncentivizedVideo, location.ToString(), (result) => {
                 App.MenuMusic.Unpause();
-                if (completed != null) completed(rst);
+                if (completed != null) completed(result);
             });
         }
 
@@ -102,7 +102,7 @@ namespace Ads
         {
         }
 
-        private void OnLevelLoaded(string arg1, int arg2)
+        private void OnLevelLoaded(string sceneName, int levelNumber)
         {
         }
 
@@ -114,12 +114,12 @@ namespace Ads
 
         public void Load(SaveValue saveValue, SaveDocument document) {
             // A save value that is not a SaveObject is ignored and nothing is loaded.
-            var obj = saveValue as SaveObject;
-            if (obj == null) return;
+            var reader = saveValue as SaveObject;
+            if (reader == null) return;
             // The OR keeps a paying status already set this session from being cleared by an older
             // save. Missing tags leave current values unchanged.
-            if (obj.Has(SaveTag.PayingUser)) PayingUser = _payingUser || (bool)obj[SaveTag.PayingUser];
-            if (obj.Has(SaveTag.InterstitialShowedTime)) InterstitialShowedTimes = (int)obj[SaveTag.InterstitialShowedTime];
+            if (reader.Has(SaveTag.PayingUser)) PayingUser = _payingUser || reader[SaveTag.PayingUser];
+            if (reader.Has(SaveTag.InterstitialShowedTime)) InterstitialShowedTimes = reader[SaveTag.InterstitialShowedTime];
         }
 
         public SaveValue Save(SaveDocument document) {
