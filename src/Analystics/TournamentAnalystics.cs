@@ -20,27 +20,27 @@ namespace Analystics
 
 		public static void TournamentEventEnded(string tournamentId, int numberOfMissionPlayed)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("TournamentId", tournamentId);
-			dictionary.Add("PlayCount", numberOfMissionPlayed);
-			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentFinished.ToString(), dictionary, false);
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			parameters.Add("TournamentId", tournamentId);
+			parameters.Add("PlayCount", numberOfMissionPlayed);
+			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentFinished.ToString(), parameters, false);
 			Log("TournamentFinished:" + tournamentId + "|" + numberOfMissionPlayed);
 		}
 
 		public static void TournamentRegisteredName(string tournamentId, string playerName)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("TournamentId", tournamentId);
-			dictionary.Add("PlayerName", playerName);
-			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentRegisteredName.ToString(), dictionary, false);
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			parameters.Add("TournamentId", tournamentId);
+			parameters.Add("PlayerName", playerName);
+			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentRegisteredName.ToString(), parameters, false);
 			Log("TournamentRegister:" + tournamentId + "|" + playerName);
 		}
 
 		public static void TournamentEventStart(string tournamentId)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("TournamentId", tournamentId);
-			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentStarted.ToString(), dictionary, false);
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			parameters.Add("TournamentId", tournamentId);
+			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentStarted.ToString(), parameters, false);
 			Log("TournamentStarted:" + tournamentId);
 		}
 
@@ -50,19 +50,18 @@ namespace Analystics
 		/// </summary>
 		public static void TournamentMissionStarted(TournamentRepetitionLevelData level, string tournamentId, string levelDesc, int difficultyLevel, int playCount, int playCountTotal, int userTotalScore, int rankPosition)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
 			// The weapon is read from shared state at call time, so it must already hold the
 			// weapon used for this mission.
-			string value = SniperAnalystics.SelectedWeaponText;
-			dictionary.Add("Weapon", value);
-			dictionary.Add("TournamentId", tournamentId);
-			dictionary.Add("DifficultyLevel", difficultyLevel);
-			dictionary.Add("Points", userTotalScore);
-			dictionary.Add("RankingPosition", rankPosition);
-			dictionary.Add("LevelDesc", SniperAnalystics.GetTournamentLevelDesc(level));
-			dictionary.Add("LevelOrder", playCount);
-			dictionary.Add("LevelOrderTotoal", playCountTotal);
-			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentMissionStarted.ToString(), dictionary, false);
+			parameters.Add("Weapon", SniperAnalystics.SelectedWeaponText);
+			parameters.Add("TournamentId", tournamentId);
+			parameters.Add("DifficultyLevel", difficultyLevel);
+			parameters.Add("Points", userTotalScore);
+			parameters.Add("RankingPosition", rankPosition);
+			parameters.Add("LevelDesc", SniperAnalystics.GetTournamentLevelDesc(level));
+			parameters.Add("LevelOrder", playCount);
+			parameters.Add("LevelOrderTotoal", playCountTotal);
+			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentMissionStarted.ToString(), parameters, false);
 		}
 
 		/// <summary>
@@ -70,21 +69,20 @@ namespace Analystics
 		/// </summary>
 		public static void TournamentMissionFinished(TournamentRepetitionLevelData level, int difficultyLevel, int score, int time, string failMessage, string tournamentId, bool status, int points, int rankPosition, int playCount, int playCountTotal)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			string value = SniperAnalystics.SelectedWeaponText;
-			dictionary.Add("Weapon", value);
-			dictionary.Add("LevelDesc", SniperAnalystics.GetTournamentLevelDesc(level));
-			dictionary.Add("DifficultyLevel", difficultyLevel);
-			dictionary.Add("Score", score);
-			dictionary.Add("TimeLeftForCurrentSubEvent", time);
-			dictionary.Add("FailMessage", failMessage);
-			dictionary.Add("Status", (!status) ? "Lose" : "Won");
-			dictionary.Add("TournamentId", tournamentId);
-			dictionary.Add("Points", points);
-			dictionary.Add("RankingPosition", rankPosition);
-			dictionary.Add("LevelOrder", playCount);
-			dictionary.Add("LevelOrderTotal", playCountTotal);
-			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentMissionFinished.ToString(), dictionary, false);
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			parameters.Add("Weapon", SniperAnalystics.SelectedWeaponText);
+			parameters.Add("LevelDesc", SniperAnalystics.GetTournamentLevelDesc(level));
+			parameters.Add("DifficultyLevel", difficultyLevel);
+			parameters.Add("Score", score);
+			parameters.Add("TimeLeftForCurrentSubEvent", time);
+			parameters.Add("FailMessage", failMessage);
+			parameters.Add("Status", (!status) ? "Lose" : "Won");
+			parameters.Add("TournamentId", tournamentId);
+			parameters.Add("Points", points);
+			parameters.Add("RankingPosition", rankPosition);
+			parameters.Add("LevelOrder", playCount);
+			parameters.Add("LevelOrderTotal", playCountTotal);
+			Singleton<AnalysticManager>.Instance.LogEvent(TournamentEventType.TournamentMissionFinished.ToString(), parameters, false);
 			Log("TournamentMissionFinished:" + difficultyLevel + "|" + score + "|" + time);
 		}
 
