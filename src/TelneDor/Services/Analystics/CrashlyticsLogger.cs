@@ -40,10 +40,10 @@ namespace TelneDor.Services.Analystics
             foreach (var kv in attributes)
             {
                 // Only non-empty string values are stored; values of any other type are skipped.
-                var v = kv.Value as string;
-                if (!string.IsNullOrEmpty(v))
+                var value = kv.Value as string;
+                if (!string.IsNullOrEmpty(value))
                 {
-                    Fabric.Crashlytics.Crashlytics.SetKeyValue(kv.Key, v);
+                    Fabric.Crashlytics.Crashlytics.SetKeyValue(kv.Key, value);
                 }
             }
         }

@@ -36,19 +36,19 @@ namespace TelneDor.Services.Analystics
             }
         }
 
-        private Parameter[] DictionaryToParamters(Dictionary<string, object> p)
+        private Parameter[] DictionaryToParamters(Dictionary<string, object> parameters)
         {
-            if (p == null) return null;
+            if (parameters == null) return null;
 
-            var ret = new List<Parameter>();
-            foreach (var kp in p)
+            var result = new List<Parameter>();
+            foreach (var pair in parameters)
             {
                 // Every key and value is sent as a string through ToString, so parameter values
                 // must not be null.
-                ret.Add(new Parameter(kp.Key.ToString(), kp.Value.ToString()));
+                result.Add(new Parameter(pair.Key, pair.Value.ToString()));
             }
 
-            return ret.ToArray();
+            return result.ToArray();
         }
     }
 }
