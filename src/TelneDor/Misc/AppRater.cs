@@ -60,7 +60,7 @@ namespace TelneDor.Misc
 
 			// The flag is saved even if no rating popup is found in RatingProcess, so the prompt
 			// is still used up.
-			AutoCreateSingleton<AppRater>.Instance.ShowRatingPopup(config);
+			Instance.ShowRatingPopup(config);
 
 			PlayerPrefs.SetInt(SaveTag.AskedForRating, 1);
 			PlayerPrefs.Save();
@@ -77,14 +77,14 @@ namespace TelneDor.Misc
 		private IEnumerator RatingProcess()
 		{
 			UIWindowManager windowManager = FindObjectOfType<UIWindowManager>();
-			UIPopupWindow pw = windowManager.PopupWindows.FirstOrDefault((p) => p is IRatingPopup);
+			UIPopupWindow popup = windowManager.PopupWindows.FirstOrDefault((p) => p is IRatingPopup);
 			
-			if (pw != null)
+			if (popup != null)
 			{
-				pw.Show();
+				popup.Show();
 
 				// Polls until the popup hides itself, then raises OnPupupDismissed.
-				while (pw.isActiveAndEnabled)
+				while (popup.isActiveAndEnabled)
 				{
 					yield return null;
 				}
