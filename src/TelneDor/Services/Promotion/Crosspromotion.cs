@@ -289,8 +289,8 @@ namespace TelneDor.Services.Promotion
         {
             if (responseMessage.IsSuccessStatusCode)
             {
-                string conent = responseMessage.Data.Trim();
-                var manifest = CreateManifest(conent);
+                string content = responseMessage.Data.Trim();
+                var manifest = CreateManifest(content);
                 // A new manifest is applied only when valid and when no manifest exists yet or its
                 // version differs, whether higher or lower.
                 if (manifest != null && manifest.IsValid() && (_manifest == null || Version != manifest.Version))
@@ -306,7 +306,7 @@ namespace TelneDor.Services.Promotion
 
                     // The raw server text is persisted so the next Start can load it before
                     // contacting the server.
-                    _localDataFile.Write(conent);
+                    _localDataFile.Write(content);
 
                     LogUpdated(oldVersion, manifest.Version);
                 }
@@ -376,7 +376,7 @@ namespace TelneDor.Services.Promotion
         #region Log
         public void LogCheckUpdateFailed(string statuCode, string message)
         {
-            Dictionary<string,object> paras = new Dictionary<string, object>
+            Dictionary<string,object> parameters = new Dictionary<string, object>
             {
                 {"statuCode", statuCode },
                 {"message", message }
@@ -384,27 +384,27 @@ namespace TelneDor.Services.Promotion
 
             if (TelneDor.Services.Analystics.AnalysticManager.Instance)
             {
-                TelneDor.Services.Analystics.AnalysticManager.Instance.LogEvent("Crosspromotion_Update_Failed", paras);
+                TelneDor.Services.Analystics.AnalysticManager.Instance.LogEvent("Crosspromotion_Update_Failed", parameters);
             }
-            Debug.Log($"Crosspromotion check update error:{Json.Serialize(paras)}");
+            Debug.Log($"Crosspromotion check update error:{Json.Serialize(parameters)}");
         }
 
         public void LogUpdated(int old, int newVal)
         {
-            Dictionary<string, object> paras = new Dictionary<string, object>
+            Dictionary<string, object> parameters = new Dictionary<string, object>
             {
                 {"verion", "from_"+old+"to_"+newVal }
             };
 
             if (TelneDor.Services.Analystics.AnalysticManager.Instance)
             {
-                TelneDor.Services.Analystics.AnalysticManager.Instance.LogEvent("Crosspromotion_Updated", paras);
+                TelneDor.Services.Analystics.AnalysticManager.Instance.LogEvent("Crosspromotion_Updated", parameters);
             }
         }
 
         public void LogClicked(CrosspromotionManifestItemState state, CrosspromotionType type)
         {
-            Dictionary<string, object> paras = new Dictionary<string, object>
+            Dictionary<string, object> parameters = new Dictionary<string, object>
             {
                 { "BundleId",state.Id },
                 { "type", type.ToString() }
@@ -412,7 +412,7 @@ namespace TelneDor.Services.Promotion
 
             if (TelneDor.Services.Analystics.AnalysticManager.Instance)
             {
-                TelneDor.Services.Analystics.AnalysticManager.Instance.LogEvent("Crosspromotion_Clicked", paras);
+                TelneDor.Services.Analystics.AnalysticManager.Instance.LogEvent("Crosspromotion_Clicked", parameters);
             }
         }
         #endregion

@@ -43,7 +43,7 @@ namespace TelneDor.Services.Promotion
         {
             get
             {
-                return Data.ConfigObject as CrosspromotionConfig;
+                return Data.ConfigObject;
             }
         }
         #endregion

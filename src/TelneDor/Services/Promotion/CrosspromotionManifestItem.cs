@@ -64,10 +64,9 @@ namespace TelneDor.Services.Promotion
                 {
                     var start = _storeUrl.IndexOf('=') + 1;
                     var end = _storeUrl.IndexOf("&", start);
-                    var len = _storeUrl.Length;
                     if (start != 0)
                     {
-                        _bundleId = _storeUrl.Substring(start, end == -1 ? len - start : end - start);
+                        _bundleId = _storeUrl.Substring(start, end == -1 ? _storeUrl.Length - start : end - start);
                     }
                 }
             }
