@@ -90,7 +90,7 @@ namespace TelneDor.Services.AdsModule
             }
         }
 
-        private void InterstitialCompleted(bool v)
+        private void InterstitialCompleted(bool success)
         {
         }
 

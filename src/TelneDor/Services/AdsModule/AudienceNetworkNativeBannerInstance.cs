@@ -21,9 +21,9 @@ namespace TelneDor.Services.AdsModule
 
         public  Action                      OnLoaded;
         public  Action<INativeZone>         OnDisposed;
-        public AudienceNetworkNativeBannerInstance(Placement p, MonoBehaviour behaviour)
+        public AudienceNetworkNativeBannerInstance(Placement placement, MonoBehaviour behaviour)
         {
-            _placement = p;
+            _placement = placement;
             _parent = behaviour;
         }
 

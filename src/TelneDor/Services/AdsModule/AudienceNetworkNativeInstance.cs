@@ -19,11 +19,11 @@ namespace TelneDor.Services.AdsModule
         private Coroutine _delayCacheCoroutine;
         
         private bool _isLoaded, _isShowing;
-        private int _failTime;
+        private int _failCount;
 
-        public AudienceNetworkNativeInstance(Placement p,MonoBehaviour behaviour)
+        public AudienceNetworkNativeInstance(Placement placement,MonoBehaviour behaviour)
         {
-            _placement = p;
+            _placement = placement;
             _parent = behaviour;
         }
         
@@ -54,7 +54,7 @@ namespace TelneDor.Services.AdsModule
         {
             _isLoaded = false;
             Debug.Log("Audience Network Native Ad(" + _placement.Name + ") Load Error" + error);
-            _failTime++;
+            _failCount++;
             // Each failure schedules exactly one retry; Cache refuses while this coroutine
             // reference is set.
             _delayCacheCoroutine = _parent.StartCoroutine(DelayCacheNativeCoroutine());
@@ -64,7 +64,7 @@ namespace TelneDor.Services.AdsModule
         {
             // The delay grows linearly with consecutive failures: 30 s after the first, 60 s after
             // the second, 90 s after the third.
-            yield return new WaitForSeconds(_failTime * 30);
+            yield return new WaitForSeconds(_failCount * 30);
             // Cleared before Cache so the guard there lets the retry through.
             _delayCacheCoroutine = null;
             Cache();
@@ -74,7 +74,7 @@ namespace TelneDor.Services.AdsModule
         {
             _isLoaded = true;
             // A success resets the backoff, so the next failure waits 30 s again.
-            _failTime = 0;
+            _failCount = 0;
             
             if(_delayCacheCoroutine != null)
             {
