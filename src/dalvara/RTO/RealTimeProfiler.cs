@@ -140,12 +140,12 @@ namespace dalvara.RTO {
 			totalMonoHeapSize = Profiler.GetMonoHeapSizeLong();
 			// Ratio from 0 to 1 of used to reserved heap; shown times 100 as a percentage. A zero
 			// heap size yields NaN or infinity, not an exception.
-			monoMemoryPercent = (float)allocatedMonoMemory / (float)totalMonoHeapSize;
+			monoMemoryPercent = (float)allocatedMonoMemory / totalMonoHeapSize;
 			
 			allocatedUnityMemory = Profiler.GetTotalAllocatedMemoryLong();
 			totalUnityHeapSize = Profiler.GetTotalReservedMemoryLong();
 			// Same ratio for all memory Unity has allocated against what it has reserved.
-			unityMemoryPercent = (float)allocatedUnityMemory / (float)totalUnityHeapSize;
+			unityMemoryPercent = (float)allocatedUnityMemory / totalUnityHeapSize;
 		}
 
         public void GetTemperatures()
