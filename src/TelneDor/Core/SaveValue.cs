@@ -77,9 +77,9 @@ namespace TelneDor.Core
 
 		internal static SaveValue FromJson(JsonNode node)
 		{
-			if (node is JsonObject)
+			if (node is JsonObject json)
 			{
-				return SaveObject.FromJson((JsonObject)node);
+				return SaveObject.FromJson(json);
 			}
 			var value = node as JsonValue;
 			if (value == null)
@@ -87,7 +87,7 @@ namespace TelneDor.Core
 				return null;
 			}
 			string text;
-			return value.TryGetValue(out text) ? new SaveString(text) : (SaveValue)new SaveNumber(value.GetValue<double>());
+			return value.TryGetValue(out text) ? new SaveString(text) : new SaveNumber(value.GetValue<double>());
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace TelneDor.Network.HttpClient
 			}
 			catch (Exception e)
 			{
-				var status = e is HttpRequestException ? ((HttpRequestException)e).StatusCode : null;
+				var status = (e as HttpRequestException)?.StatusCode;
 				return new HttpResponseMessage<string>(status ?? 0, null, e);
 			}
 		}
