@@ -36,9 +36,9 @@ namespace DG.Tweening
             t.Completed = action.Invoke;
             return t;
         }
+    }
 
     public delegate void TweenCallback();
-    }
 
     public static class ShortcutExtensions
     {

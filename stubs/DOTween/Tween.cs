@@ -85,11 +85,11 @@ namespace DG.Tweening
     {
         internal static Tweener To<T>(object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp)
         {
-            var t = new Tweener { Target = target, Duration = duration };
+            var tween = new Tweener { Target = target, Duration = duration };
             T start = default(T);
-            t.Startup = () => start = get();
-            t.Apply = f => set(lerp(start, end, f));
-            return TweenManager.Add(t);
+            tween.Startup = () => start = get();
+            tween.Apply = f => set(lerp(start, end, f));
+            return TweenManager.Add(tween);
         }
 
         internal static Tweener To(object target, Func<float> get, Action<float> set, float end, float duration)

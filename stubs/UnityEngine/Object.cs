@@ -117,16 +117,16 @@ namespace UnityEngine
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), remap), i);
                 return copy;
             }
-            var vt = value.GetType();
-            if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+            var type = value.GetType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var list = (System.Collections.IList)Activator.CreateInstance(vt);
+                var list = (System.Collections.IList)Activator.CreateInstance(type);
                 foreach (var item in (System.Collections.IList)value) list.Add(Remap(item, remap));
                 return list;
             }
-            if (vt.IsClass && vt != typeof(string) && Attribute.IsDefined(vt, typeof(SerializableAttribute)) && !typeof(Delegate).IsAssignableFrom(vt) && vt.GetConstructor(Type.EmptyTypes) != null)
+            if (type.IsClass && type != typeof(string) && Attribute.IsDefined(type, typeof(SerializableAttribute)) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
             {
-                var copy = Activator.CreateInstance(vt);
+                var copy = Activator.CreateInstance(type);
                 CopyFields(value, copy, remap);
                 return copy;
             }
