@@ -152,17 +152,16 @@ namespace Sniper.UI.Menus
                 // Compares the current parameters with those one level higher for this part; if
                 // that upgrade changes nothing, the part is Ok.
                 upgradeParams = _updatePage.SelectWeapon.GetUpgradeParamsForPart(_partName, 1);
-                var difference2 = currentParams.DifferenceTo(upgradeParams);
-                List<WeaponDatas.Param> Difference = new List<WeaponDatas.Param>();
+                var difference = currentParams.DifferenceTo(upgradeParams);
 
-                if (difference2.DifferenceParam().Count == 0)
+                if (difference.DifferenceParam().Count == 0)
                 {
                     return WeaponParamStatus.Ok;
                 }
                 var allEnoughStatus = false;
                 // allEnoughStatus is only set when every changed parameter already meets the
                 // requirement and each one scored below 0.1 in the check.
-                if (CurrentDifferenceLevelNeed(difference2, currentParams, requireParams, ref allEnoughStatus))
+                if (CurrentDifferenceLevelNeed(difference, currentParams, requireParams, ref allEnoughStatus))
                 {
                     if (allEnoughStatus)
                     {
@@ -185,24 +184,25 @@ namespace Sniper.UI.Menus
             }
         }
         /// <summary>
-        /// Returns false on the first changed parameter that fails the requirement, and f is then
-        /// left untouched. With no changed parameters, count 0 equals Count 0, so f becomes true.
+        /// Returns false on the first changed parameter that fails the requirement, and allEnough is
+        /// then left untouched. With no changed parameters, count 0 equals Count 0, so allEnough
+        /// becomes true.
         /// </summary>
-        private bool CurrentDifferenceLevelNeed(WeaponDatas.IParams difference2, WeaponDatas.IParams currentParams, WeaponDatas.IParams requireParams, ref bool f)
+        private bool CurrentDifferenceLevelNeed(WeaponDatas.IParams difference, WeaponDatas.IParams currentParams, WeaponDatas.IParams requireParams, ref bool allEnough)
         {
             bool result = true;
             var count = 0;
-            foreach (WeaponDatas.Param param in difference2.DifferenceParam())
+            foreach (WeaponDatas.Param param in difference.DifferenceParam())
             {
                 IComparable currentParam = currentParams.GetParamValue(param) as IComparable;
                 IComparable requireParam = requireParams.GetParamValue(param) as IComparable;
                 if (ParamsIsEnough(param, currentParam, requireParam))
                 {
                     // For parameters where lower is better, the inverse is used. For example, a
-                    // requirement of 20 gives 0.05, which counts toward f, while 5 gives 0.2,
-                    // which does not.
-                    float a = WeaponDatas.WeaponData.ParamLessIsBetter(param) ? (1 / System.Convert.ToSingle(requireParam)) : System.Convert.ToSingle(requireParam);
-                    if (a < 0.1f)
+                    // requirement of 20 gives 0.05, which counts toward allEnough, while 5 gives
+                    // 0.2, which does not.
+                    float score = WeaponDatas.WeaponData.ParamLessIsBetter(param) ? (1 / System.Convert.ToSingle(requireParam)) : System.Convert.ToSingle(requireParam);
+                    if (score < 0.1f)
                     {
                         count++;
                     }
@@ -213,9 +213,9 @@ namespace Sniper.UI.Menus
                     return false;
                 }
             }
-            if (count == difference2.DifferenceParam().Count)
+            if (count == difference.DifferenceParam().Count)
             {
-                f = true;
+                allEnough = true;
             }
             return result;
         }
@@ -225,60 +225,59 @@ namespace Sniper.UI.Menus
             return WeaponDatas.WeaponData.ParamIsEnough(param, current, recommended);
         }
 
-        public void ShowLevel(bool ShowAnimation = false)
+        public void ShowLevel(bool showAnimation = false)
         {
             if (_updatePage && _updatePage.SelectWeapon && _updatePage.SelectWeapon.Upgrades != null)
             {
                 // Upgrade counts start at 0, so the star count is one more: 2 upgrades show 3
                 // stars. The indexer must already hold _partName.
-                int Level = _updatePage.SelectWeapon.Upgrades[_partName] + 1;
-                ShowLevelStars(Level, ShowAnimation);
+                int level = _updatePage.SelectWeapon.Upgrades[_partName] + 1;
+                ShowLevelStars(level, showAnimation);
             }
         }
 
         private bool CanShowDifference()
         {
-            LevelData level2 = App.SelectedLevel;
+            LevelData level = App.SelectedLevel;
 
-            if (level2 == null)
+            if (level == null)
             {
                 return false;
             }
-            if (level2.LevelType != LevelData.Type.Normal && level2.LevelType != LevelData.Type.Special)
+            if (level.LevelType != LevelData.Type.Normal && level.LevelType != LevelData.Type.Special)
             {
                 return false;
             }
             return true;
         }
 
-        private void ShowLevelStars(int Level, bool Ani)
+        private void ShowLevelStars(int level, bool animate)
         {
             if (_starGroup)
             {
-                int num = 0;
-                foreach (Transform starGroup in _starGroup)
+                int starIndex = 0;
+                foreach (Transform star in _starGroup)
                 {
-                    // The Silencer shows all its children only once Level is above 1, with no
+                    // The Silencer shows all its children only once level is above 1, with no
                     // pop-in; other parts light one child per level.
                     if (_partName == "Silencer")
                     {
-                        bool flag = Level > 1;
-                        starGroup.gameObject.SetActive(flag);
+                        star.gameObject.SetActive(level > 1);
                     }
                     else
                     {
-                        // flag2 is true when a star's visibility is not changing, so only stars
-                        // that appear or disappear are animated.
-                        bool flag2 = num < Level == starGroup.gameObject.activeSelf;
-                        starGroup.gameObject.SetActive(num < Level);
-                        if (!flag2 && Ani)
+                        // keepsVisibility is true when a star's visibility is not changing, so only
+                        // stars that appear or disappear are animated.
+                        bool keepsVisibility = starIndex < level == star.gameObject.activeSelf;
+                        star.gameObject.SetActive(starIndex < level);
+                        if (!keepsVisibility && animate)
                         {
                             // Scaling from zero to one over 0.5 s gives the pop-in. A hidden star
                             // also gets reset, but the tween runs while it is inactive.
-                            starGroup.transform.localScale = Vector3.zero;
-                            starGroup.DOScale(1f, 0.5f).SetEase(Ease.OutQuad);
+                            star.transform.localScale = Vector3.zero;
+                            star.DOScale(1f, 0.5f).SetEase(Ease.OutQuad);
                         }
-                        num++;
+                        starIndex++;
                     }
                 }
             }
