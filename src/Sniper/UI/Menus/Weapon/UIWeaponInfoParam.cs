@@ -59,12 +59,11 @@ namespace Sniper.UI.Menus.Weapon
 			{
 				object maxedValueObj = _maxedParams.GetParamValue(_paramType);
                       
-				string str2 = string.Format(Localization.Get(_parameterText), maxedValueObj);
-				_parameterLabel.text =_parameterLabel.text;
-				_upgradeParamLabel.text = str2;
+				string maxedText = string.Format(Localization.Get(_parameterText), maxedValueObj);
+				_upgradeParamLabel.text = maxedText;
 				_upgradeParamLabel.gameObject.SetActive(true);
-				IComparable comparable2 = maxedValueObj as IComparable;                        
-				if(((currentComparable != null) && (comparable2 != null)) && (currentComparable.CompareTo(comparable2) == 0))
+				IComparable maxedComparable = maxedValueObj as IComparable;                        
+				if(((currentComparable != null) && (maxedComparable != null)) && (currentComparable.CompareTo(maxedComparable) == 0))
 				{
 					SetNoMaxed();
 				}
@@ -117,11 +116,11 @@ namespace Sniper.UI.Menus.Weapon
             UpdateUISlider();
         }
                 
-        public void SetParamsColor(Color _color)
+        public void SetParamsColor(Color color)
         {
             if (_paramsName)
             {
-                _paramsName.color = _color;
+                _paramsName.color = color;
             }
         }
 
