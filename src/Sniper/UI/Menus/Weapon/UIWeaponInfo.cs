@@ -15,10 +15,6 @@ namespace Sniper.UI.Menus.Weapon
     public abstract class UIAbstractWeaponComparer : MonoBehaviour
     {
 
-        protected UIAbstractWeaponComparer()
-        {
-        }
-
         public abstract WeaponParamStatus Status { get; }
     }
 
@@ -136,15 +132,15 @@ namespace Sniper.UI.Menus.Weapon
         /// Searches the children on every call instead of using the cached WeaponParams, so params
         /// added after the cache is filled are included too.
         /// </summary>
-        public void SetParamsColor(WeaponDatas.Param _paramType, Color _color)
+        public void SetParamsColor(WeaponDatas.Param paramType, Color color)
         {
-            var _params = transform.GetComponentsInChildren<UIWeaponInfoParam>();
+            var paramRows = transform.GetComponentsInChildren<UIWeaponInfoParam>();
 
-            for (int i = 0; i < _params.Length; i++)
+            for (int i = 0; i < paramRows.Length; i++)
             {
-                if (_params[i].ParamType.Equals(_paramType))
+                if (paramRows[i].ParamType.Equals(paramType))
                 {
-                    _params[i].SetParamsColor(_color);
+                    paramRows[i].SetParamsColor(color);
                 }
             }
         }

@@ -83,10 +83,10 @@ namespace Sniper.UI.Menus.Weapon
             // The widget is visible only when its own category is one of the allowed ones.
             gameObject.SetActive(_allowedCategories.Contains(_catagory));
             
-            var _Status = Status;
-            _OkIcon.SetActive(_Status == WeaponParamStatus.Ok);
-            _recommendedIcon.SetActive(_Status == WeaponParamStatus.Recommended);
-            _requiredIcon.SetActive(_Status == WeaponParamStatus.Required);
+            var status = Status;
+            _OkIcon.SetActive(status == WeaponParamStatus.Ok);
+            _recommendedIcon.SetActive(status == WeaponParamStatus.Recommended);
+            _requiredIcon.SetActive(status == WeaponParamStatus.Required);
 
             // The category images and label are updated only when all three images are assigned.
             if (_sniperCatagory && _shotAssitCatagory && _pistolCatagory)

@@ -146,10 +146,10 @@ namespace Sniper.UI.Menus.Weapon
         /// <summary>
         /// Checks activeSelf first so the object's state is only toggled when it actually changes.
         /// </summary>
-        void SetParaActive (bool _active)
+        void SetParaActive (bool active)
         {
-            if (this.gameObject.activeSelf != _active) {
-                Utils.SetActiveFast(this.gameObject, _active);
+            if (this.gameObject.activeSelf != active) {
+                Utils.SetActiveFast(this.gameObject, active);
             }
         }
 
