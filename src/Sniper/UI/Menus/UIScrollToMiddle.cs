@@ -100,33 +100,33 @@ namespace Sniper.UI.Menus
             }
         }
 
-        public void Click(int num)
+        public void Click(int number)
         {
-            // num is 1-based and maps to (num - 1) * stride, negated when horizontal to match the
-            // snap positions. With a stride of 200, num 3 gives 400 vertical and -400 horizontal.
-            _targetPos = (float)(Dir == ScrollDir.Horizontal ? -ToMiddleFloat(num) : ToMiddleFloat(num));
+            // number is 1-based and maps to (number - 1) * stride, negated when horizontal to match
+            // the snap positions. With a stride of 200, number 3 gives 400 vertical and -400
+            // horizontal.
+            _targetPos = (float)(Dir == ScrollDir.Horizontal ? -ToMiddleFloat(number) : ToMiddleFloat(number));
             _isCentering = true;
         }
 
         /// <summary>
-        /// Converts a 1-based item number to a content offset. num 1 gives 0.
+        /// Converts a 1-based item number to a content offset. number 1 gives 0.
         /// </summary>
-        double ToMiddleFloat(int num)
+        double ToMiddleFloat(int number)
         {
-            double temp = 0;
+            double offset = 0;
 
-            int index = 0;
-            index = num - 1;
+            int index = number - 1;
             if (Dir == ScrollDir.Vertical)
             {
-                temp = index * (GetChildItemHeight(0) + GetOffsetHeight());
+                offset = index * (GetChildItemHeight(0) + GetOffsetHeight());
             }
             else
             {
-                temp = index * (GetChildItemWidth(0) + GetOffsetWidth());
+                offset = index * (GetChildItemWidth(0) + GetOffsetWidth());
             }
 
-            return temp;
+            return offset;
 
         }
 
@@ -362,13 +362,13 @@ namespace Sniper.UI.Menus
         /// </summary>
         int ActiveCount(Transform group)
         {
-            int num = 0;
+            int count = 0;
             foreach (Transform t in group)
             {
                 if (t.gameObject.activeSelf)
-                    num++;
+                    count++;
             }
-            return num;
+            return count;
         }
     }
 }
