@@ -29,31 +29,31 @@ namespace Sniper.UI.Menus
         
         private int _mostPopularCoin;
 
-        public void Show(bool s)
+        public void Show(bool show)
         {
             // The list is reset to its left end so the page always opens at the first item.
-            Utils.SetActiveFast(gameObject, s);
+            Utils.SetActiveFast(gameObject, show);
             if (_gamesItemList.horizontalScrollbar)
                 _gamesItemList.horizontalScrollbar.value = 0;
         }
 
         /// <summary>
-        /// Counts currency packs whose first currency item's Amount is below Difference, up to at
+        /// Counts currency packs whose first currency item's Amount is below difference, up to at
         /// most _scrollCenter.ShowNum.
         /// </summary>
-        public void SetPopularGoods(long Difference)
+        public void SetPopularGoods(long difference)
         {
             // Reset on every call so repeated calls don't add up.
             _mostPopularCoin = 0;
             foreach (Transform itemPack in _currencyGrid.transform)
             {
-                UIStoreItemPack UIItemPack = itemPack.GetComponent<UIStoreItemPack>();
-                if (UIItemPack)
+                UIStoreItemPack storeItemPack = itemPack.GetComponent<UIStoreItemPack>();
+                if (storeItemPack)
                 {
-                    var firstItem = UIItemPack.Data.GetFirstItemOfType<CurrencyItemData>();
+                    var firstItem = storeItemPack.Data.GetFirstItemOfType<CurrencyItemData>();
                     if (firstItem != null)
                     {
-                        long limit = firstItem.Amount - Difference;
+                        long limit = firstItem.Amount - difference;
                         if (limit < 0)
                         {
                             if (_mostPopularCoin < _scrollCenter.ShowNum)
@@ -78,12 +78,12 @@ namespace Sniper.UI.Menus
         /// </summary>
         bool GamesShowArrow()
         {
-            int num = 0;
+            int count = 0;
             foreach (Transform t in _currencyGrid.transform)
             {
-                num++;
+                count++;
             }
-            return num > 3;
+            return count > 3;
 
         }
 
