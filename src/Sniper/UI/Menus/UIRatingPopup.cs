@@ -25,13 +25,12 @@ namespace Sniper.UI.Menus {
     /// <summary>
     /// A star's number comes from its GameObject name; stars with non-numeric names are ignored.
     /// </summary>
-    public void OnStarClicked(GameObject _star) {
+    public void OnStarClicked(GameObject star) {
       if (_stars.Length < 1) {
         return;
       }
-      var _starLabel = _star.name;
       int starNum = 0;
-      if (int.TryParse(_starLabel, out starNum)) {
+      if (int.TryParse(star.name, out starNum)) {
         OnStarChanged(starNum);
 
         for (int i = 0; i < _stars.Length; i++) {
@@ -47,9 +46,9 @@ namespace Sniper.UI.Menus {
       Dismiss();
     }
 
-    private void OnStarChanged(int num) {
-      if (num == _selectedStarNum) return;
-      _selectedStarNum = num;
+    private void OnStarChanged(int starNum) {
+      if (starNum == _selectedStarNum) return;
+      _selectedStarNum = starNum;
       _buttonParent.SetActiveFast(true);
       // Exactly one of rate or write is shown, split at AppRater's acceptance threshold.
       _btnRate.SetActiveFast(_selectedStarNum >= AppRater.NumberOfStarToAcceptReview);
