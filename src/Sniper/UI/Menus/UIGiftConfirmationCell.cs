@@ -47,7 +47,7 @@ namespace Sniper.UI.Menus
 
     private ItemData _itemData;
 
-    public void SetData(RewardType type, float num)
+    public void SetData(RewardType type, float amount)
     {
       _iconCoin.SetActiveFast(type == RewardType.softCurrency);
       _iconDiamonds.SetActiveFast(type == RewardType.hardCurrency);
@@ -65,16 +65,16 @@ namespace Sniper.UI.Menus
       if (type == RewardType.energy)
       {
         // Energy amounts of 10 or more are shown as a full refill label instead of a number.
-        _attachmentCount.text = num >= 10 ? Localization.Get("LvlupEnergyRefill") : num.ToString();
+        _attachmentCount.text = amount >= 10 ? Localization.Get("LvlupEnergyRefill") : amount.ToString();
       }
       else
       {
         // Fractional amounts are truncated by the cast, e.g. 2.7 shows as 2.
-        _attachmentCount.text = Utils.FormattedString((long)num);
+        _attachmentCount.text = Utils.FormattedString((long)amount);
       }
     }
 
-    public void ShowInfo(GameObject obj)
+    public void ShowInfo(GameObject target)
     {
       // When _dataNow is assigned it always overrides the type-based data, and the override
       // persists.
@@ -93,12 +93,12 @@ namespace Sniper.UI.Menus
           menu.SetupInfo(_itemData.Title, _itemData.Description);
 
           //local hightlight
-          Highlight(obj);
+          Highlight(target);
 
-          menu.Show(obj.transform.position, (window) =>
+          menu.Show(target.transform.position, (window) =>
           {
 
-            HideHighlight(obj);
+            HideHighlight(target);
           });
         }
       }
@@ -108,18 +108,18 @@ namespace Sniper.UI.Menus
     /// Highlight and HideHighlight must be paired: each shifts sortingOrder by 10, so a lone call
     /// leaves the order offset.
     /// </summary>
-    public void Highlight(GameObject obj)
+    public void Highlight(GameObject target)
     {
-      obj.GetComponent<Canvas>().overrideSorting = true;
+      target.GetComponent<Canvas>().overrideSorting = true;
       // HideHighlight turns the override off but leaves this sorting layer name in place.
-      obj.GetComponent<Canvas>().sortingLayerName = "UI After Particle";
-      obj.GetComponent<Canvas>().sortingOrder += 10;
+      target.GetComponent<Canvas>().sortingLayerName = "UI After Particle";
+      target.GetComponent<Canvas>().sortingOrder += 10;
     }
 
-    public void HideHighlight(GameObject obj)
+    public void HideHighlight(GameObject target)
     {
-      obj.GetComponent<Canvas>().overrideSorting = false;
-      obj.GetComponent<Canvas>().sortingOrder -= 10;
+      target.GetComponent<Canvas>().overrideSorting = false;
+      target.GetComponent<Canvas>().sortingOrder -= 10;
     }
 
     private ItemData FindData(RewardType type)
