@@ -23,8 +23,8 @@ namespace Sniper.UI.Menus.Wheel
 
         ItemData _itemData;
 
-        Tween tweens;
-        Tween tweens2;
+        Tween _fadePulse;
+        Tween _scalePulse;
 
         public void ShowItem(ItemData itemData, int mount)
         {
@@ -57,53 +57,53 @@ namespace Sniper.UI.Menus.Wheel
 
             // Earlier pulse loops are rewound so alpha and scale (up to 1.2x) return to their
             // start values, then killed.
-            if (tweens != null && tweens2 != null)
+            if (_fadePulse != null && _scalePulse != null)
             {
-                tweens.Rewind(true);
-                tweens2.Rewind(true);
-                tweens.Kill();
-                tweens2.Kill();
-                tweens = tweens2 = null;
+                _fadePulse.Rewind(true);
+                _scalePulse.Rewind(true);
+                _fadePulse.Kill();
+                _scalePulse.Kill();
+                _fadePulse = _scalePulse = null;
             }
 
             if (tween)
             {
                 // These loops repeat until the next ShowLight call rewinds and kills them.
-                tweens = _clickEffect.DOFade(1f, 0.5f).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);
-                tweens2 = _clickEffect.transform.DOScale(1.2f, 0.5f).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);
+                _fadePulse = _clickEffect.DOFade(1f, 0.5f).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);
+                _scalePulse = _clickEffect.transform.DOScale(1.2f, 0.5f).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear);
             }
         }
 
-        public void ShowInfo(GameObject obj)
+        public void ShowInfo(GameObject target)
         {
             if(_itemData != null)
             {
                _modPopup.SetupInfo( _itemData.Title, _itemData.Description);
 
-               Highlight(obj);
+               Highlight(target);
 
                 // The raised sorting is undone only when the popup closes.
-                _modPopup.Show( obj.transform.position, (window) => {
+                _modPopup.Show( target.transform.position, (window) => {
 
-                    HideHighlight(obj);
+                    HideHighlight(target);
 
                 });
             }
         }
 
-        public void Highlight(GameObject obj)
+        public void Highlight(GameObject target)
         {
             // Adds 10 to the sorting order on every call, so each call must be paired with
             // HideHighlight.
-            obj.GetComponent<Canvas>().overrideSorting = true;
-			obj.GetComponent<Canvas>().sortingLayerName = "UI After Particle";
-			obj.GetComponent<Canvas>().sortingOrder += 10;
+            target.GetComponent<Canvas>().overrideSorting = true;
+			target.GetComponent<Canvas>().sortingLayerName = "UI After Particle";
+			target.GetComponent<Canvas>().sortingOrder += 10;
         }
 
-        public void HideHighlight(GameObject obj)
+        public void HideHighlight(GameObject target)
         {
-            obj.GetComponent<Canvas>().overrideSorting = false;
-			obj.GetComponent<Canvas>().sortingOrder -= 10;
+            target.GetComponent<Canvas>().overrideSorting = false;
+			target.GetComponent<Canvas>().sortingOrder -= 10;
         }
     }
 }
