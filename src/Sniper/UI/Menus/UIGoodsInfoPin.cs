@@ -42,26 +42,26 @@ namespace Sniper.UI.Menus
         private ItemDataPack _itemData;
 
         /// <summary>
-        /// _isLast hides the trailing plus sign so a pack reads as item + item. Weapons get the
+        /// isLast hides the trailing plus sign so a pack reads as item + item. Weapons get the
         /// wide background and other items the narrow one; height stays 293 either way.
         /// </summary>
-        public void Show(ItemDataPack Item , bool _isLast = false)
+        public void Show(ItemDataPack item, bool isLast = false)
         {
-            _itemData = Item;
+            _itemData = item;
 
-            this._plusIcon.SetActive(!_isLast);
+            this._plusIcon.SetActive(!isLast);
             _icon.preserveAspect = true;
 
-            var _isThisWeapon = _itemData.Item is WeaponDatas.WeaponData;
+            var isWeapon = _itemData.Item is WeaponDatas.WeaponData;
            
             // The pin may be reused for another item, so every toggle is set on each call, leaving
             // only the weapon layout or only the amount layout visible.
-            _mount.transform.parent.gameObject.SetActive(!_isThisWeapon);
-            _regionObject.SetActive(_isThisWeapon);
-            _weaponName.transform.parent.gameObject.SetActive(_isThisWeapon);
+            _mount.transform.parent.gameObject.SetActive(!isWeapon);
+            _regionObject.SetActive(isWeapon);
+            _weaponName.transform.parent.gameObject.SetActive(isWeapon);
             
-            _icon.gameObject.SetActive(!_isThisWeapon);
-            _weaponIcon.gameObject.SetActive(_isThisWeapon);
+            _icon.gameObject.SetActive(!isWeapon);
+            _weaponIcon.gameObject.SetActive(isWeapon);
 
             if (_itemData.Item is WeaponDatas.WeaponData)
             {
@@ -69,7 +69,7 @@ namespace Sniper.UI.Menus
 
                 _regionNum.text = "R"+ (_itemData.Item as WeaponDatas.WeaponData).Tier;
                 _weaponName.text = _itemData.Item.Title;
-                _weaponIcon.sprite = Item.Item.Icon;
+                _weaponIcon.sprite = item.Item.Icon;
                 _regionPass.SetActive((_itemData.Item as WeaponDatas.WeaponData).IsTierUsabe);
                 _goodsBgIcon.sprite = _bigBg;
                 // Tier text color follows the same usable flag as _regionPass.
@@ -78,8 +78,8 @@ namespace Sniper.UI.Menus
             else
             {
                 GetComponent<RectTransform>().sizeDelta = new Vector2(_smallBgValue, 293);
-                _mount.text = Item.Amount.ToString();
-                _icon.sprite = Item.Item.Icon;
+                _mount.text = item.Amount.ToString();
+                _icon.sprite = item.Item.Icon;
                 _goodsBgIcon.sprite = _smallBg;
             }
 
@@ -90,7 +90,7 @@ namespace Sniper.UI.Menus
             _shoppingMall.ShowBestSaleWeapon(weapon);
         }
 
-        public void ShowInfo(GameObject obj)
+        public void ShowInfo(GameObject target)
         {
             // Before Show has been called there is no item, so a tap does nothing.
             if ( _itemData != null)
@@ -107,30 +107,30 @@ namespace Sniper.UI.Menus
                   
                     // Raised before the popup opens and lowered in its close callback, so each +10
                     // to sortingOrder is matched by a -10.
-                    Highlight(obj);
-                    _modPopup.Show(obj.transform.position, (UIWindow window) =>
+                    Highlight(target);
+                    _modPopup.Show(target.transform.position, (UIWindow window) =>
                     {
-                        HideHighlight(obj);
+                        HideHighlight(target);
                     });
                 }
             }
         }
 
         /// <summary>
-        /// obj must carry a Canvas. Two Highlight calls without a HideHighlight between them leave
+        /// target must carry a Canvas. Two Highlight calls without a HideHighlight between them leave
         /// sortingOrder 20 higher.
         /// </summary>
-        public void Highlight(GameObject obj)
+        public void Highlight(GameObject target)
         {
-            obj.GetComponent<Canvas>().overrideSorting = true;
-            obj.GetComponent<Canvas>().sortingLayerName = "UI After Particle";
-            obj.GetComponent<Canvas>().sortingOrder += 10;
+            target.GetComponent<Canvas>().overrideSorting = true;
+            target.GetComponent<Canvas>().sortingLayerName = "UI After Particle";
+            target.GetComponent<Canvas>().sortingOrder += 10;
         }
 
-        public void HideHighlight(GameObject obj)
+        public void HideHighlight(GameObject target)
         {
-            obj.GetComponent<Canvas>().overrideSorting = false;
-            obj.GetComponent<Canvas>().sortingOrder -= 10;
+            target.GetComponent<Canvas>().overrideSorting = false;
+            target.GetComponent<Canvas>().sortingOrder -= 10;
         }
     }
 }
