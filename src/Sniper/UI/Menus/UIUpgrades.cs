@@ -132,9 +132,9 @@ namespace Sniper.UI.Menus
                 Utils.SetActiveFast(_isMaxObject, false);
                 foreach (var part in _upgradePartName)
                 {
-                    Toggle _togle = part.Toggle;
-                    if (_togle && part.PartName == _upgradePartName[0].PartName) {
-                        _togle.isOn = true;
+                    Toggle toggle = part.Toggle;
+                    if (toggle && part.PartName == _upgradePartName[0].PartName) {
+                        toggle.isOn = true;
                     }
                     // A part is marked recommended only when it is the best part and the weapon's
                     // current upgrade parameters still fall short of the mission's recommended ones.
@@ -153,27 +153,27 @@ namespace Sniper.UI.Menus
 
             // A part name the weapon cannot upgrade leaves the buy area hidden and stops the
             // redraw before it touches the buy panel.
-            UpgradablePart part1 = _selectWeapon.GetPartUpgrade(_selectedPartName);
-            if (part1 == null)
+            UpgradablePart selectedPart = _selectWeapon.GetPartUpgrade(_selectedPartName);
+            if (selectedPart == null)
             {
                 _buyAreasParent.SetActive(false);
                 return;
             }
 
-            foreach (UIUpgradePartName part2 in _upgradePartName)
+            foreach (UIUpgradePartName part in _upgradePartName)
             {
-                var _toggle = part2.Toggle;
-                if (_toggle && part2.PartName == _selectedPartName) {
-                    _toggle.isOn = true;
+                var toggle = part.Toggle;
+                if (toggle && part.PartName == _selectedPartName) {
+                    toggle.isOn = true;
                 }
                 if (App.User != null && App.User.Regions.SelectedLevel != null)
                 {
-                    part2.Recommended.SetActive(part2.PartName == _bestPartName && App.User.Regions.SelectedLevel && App.User.Regions.SelectedLevel.HasRecommendedWeaponParams(_selectWeapon.UpgradeParams));
+                    part.Recommended.SetActive(part.PartName == _bestPartName && App.User.Regions.SelectedLevel && App.User.Regions.SelectedLevel.HasRecommendedWeaponParams(_selectWeapon.UpgradeParams));
                 }
-                var order = App.Store.GetPendingOrderForItem(_selectWeapon.GetPartUpgrade(part2.PartName));
-                part2.OrderReady.SetActive(order != null && (order.IsReady));
-                part2.ShowLevel(true);
-                part2.ShowColor();
+                var order = App.Store.GetPendingOrderForItem(_selectWeapon.GetPartUpgrade(part.PartName));
+                part.OrderReady.SetActive(order != null && (order.IsReady));
+                part.ShowLevel(true);
+                part.ShowColor();
             }
 
             // The stored upgrade count is offset by one here and by one more for the title and
@@ -181,13 +181,13 @@ namespace Sniper.UI.Menus
             var upgradeLevel = _selectWeapon.Upgrades[_selectedPartName] + 1;
             _buyAreaTitleLabel.text = string.Format(Localization.Get(_buyAreaTitleText, true), upgradeLevel + 1);
             _buyPanel.UpgradeLevelNum = upgradeLevel + 1;
-            _buyPanel.Item = part1;
+            _buyPanel.Item = selectedPart;
 
-            var order1 = App.Store.GetPendingOrderForItem(part1);
+            var selectedOrder = App.Store.GetPendingOrderForItem(selectedPart);
             // The delivery timer shows only for parts that have a delivery time and an order that
             // is still in transit. An order that has arrived shows the delivered marker instead.
-            _deliveryTimeObject.SetActive(part1.DeliveryTime != TimeSpan.Zero && (order1 != null && !order1.IsReady));
-            _orderDeliveryedObject.SetActive(order1 != null && order1.IsReady);
+            _deliveryTimeObject.SetActive(selectedPart.DeliveryTime != TimeSpan.Zero && (selectedOrder != null && !selectedOrder.IsReady));
+            _orderDeliveryedObject.SetActive(selectedOrder != null && selectedOrder.IsReady);
             // The title is visible only when the order has arrived and no timer is running. A
             // pending timer or no order hides it.
             Utils.SetActiveSafe(_buyAreaTitleLabel, !_deliveryTimeObject.activeSelf && _orderDeliveryedObject.activeSelf);
@@ -229,13 +229,13 @@ namespace Sniper.UI.Menus
             else
             {
                 _buyAreasParent.SetActive(true);
-                DOTweenAnimation component = _buyAreasParent.GetComponent<DOTweenAnimation>();
-                if (component)
+                DOTweenAnimation entrance = _buyAreasParent.GetComponent<DOTweenAnimation>();
+                if (entrance)
                 {
                     // Rewinding before playing forward makes the entrance tween start from its
                     // beginning every time the area appears.
-                    component.DORewind();
-                    component.DOPlayForward();
+                    entrance.DORewind();
+                    entrance.DOPlayForward();
                 }
             }
         }
@@ -249,10 +249,10 @@ namespace Sniper.UI.Menus
         {
             yield return new WaitForSeconds(delay);
             _buyAreasParent.SetActive(true);
-            DOTweenAnimation component = _buyAreasParent.GetComponent<DOTweenAnimation>();
-            if (component)
+            DOTweenAnimation entrance = _buyAreasParent.GetComponent<DOTweenAnimation>();
+            if (entrance)
             {
-                component.DOPlayForward();
+                entrance.DOPlayForward();
             }
             _showingBuyPanel = false;
         }
@@ -264,13 +264,12 @@ namespace Sniper.UI.Menus
 				_upgradePartName[index].Toggle.isOn = true;
 		}
 		
-        public void ToggleValueChanged(UIUpgradePartName _toggle)
+        public void ToggleValueChanged(UIUpgradePartName partToggle)
         {
-            var _New_SelectedPartName = _toggle.PartName;
             // Only the toggle being switched on changes the selection. The first selection after
             // opening is silent, because the window's own auto-select should not play a click
             // sound.
-            if (_toggle.Value)
+            if (partToggle.Value)
             {
 				if(_isfirstSound)
 				{
@@ -281,8 +280,8 @@ namespace Sniper.UI.Menus
 					_isfirstSound = true;
 				}
 				
-				_toggle.test();
-                SelectedPartName = _New_SelectedPartName;
+				partToggle.test();
+                SelectedPartName = partToggle.PartName;
             }
         }
 
@@ -383,12 +382,12 @@ namespace Sniper.UI.Menus
                 {                    
                     // Each part button is shown only if the weapon has an upgradable part with the
                     // same name.
-                    part.gameObject.SetActive(tempParts.Any(new Func<UpgradablePart, bool>((UpgradablePart p) => p.PartName == part.PartName)));
+                    part.gameObject.SetActive(tempParts.Any(p => p.PartName == part.PartName));
                 }
             }            
             StartCoroutine(ResetScroll(false));
 
-			_rectScrollCenter= ((Component)_weaponsScroll.transform).GetComponent <UIScrollToMiddle>();
+			_rectScrollCenter= _weaponsScroll.transform.GetComponent <UIScrollToMiddle>();
 			
 			// Scroll snapping can select a part by index. The handler is added here and removed in
 			// OnDisable, so each subscription is paired.
@@ -400,11 +399,11 @@ namespace Sniper.UI.Menus
 		{
 			base.OnDisable();
 			// All toggles are switched off so the next opening starts with no part selected.
-			foreach (UIUpgradePartName _item in  _upgradePartName)
+			foreach (UIUpgradePartName part in  _upgradePartName)
 			{
-                Toggle _toggle = _item.Toggle;
-				if(_toggle.isOn)
-					_toggle.isOn = false;
+                Toggle toggle = part.Toggle;
+				if(toggle.isOn)
+					toggle.isOn = false;
 			}
 			
 			Utils.SetActiveFast(_mask.gameObject, false);
@@ -447,17 +446,17 @@ namespace Sniper.UI.Menus
                 {
                     targetParams = selectedLevel.WeaponRequirements;
                 }
-                UpgradablePart tmpPart;
+                UpgradablePart bestPart;
                 if (!App.SelectedLevel.HasRecommendedWeaponParams(selectedWeapon.MaxParams))
                 {
-                    tmpPart = selectedWeapon.GetBestPartUpgrade(targetParams);
+                    bestPart = selectedWeapon.GetBestPartUpgrade(targetParams);
                 }
                 else
                 {
-                    tmpPart = null;
+                    bestPart = null;
                 }
-				if(tmpPart != null)
-					_bestPartName = !tmpPart.SoftCurrencyCost.HasValue && !tmpPart.HardCurrencyCost.HasValue ? null : tmpPart.PartName;
+				if(bestPart != null)
+					_bestPartName = !bestPart.SoftCurrencyCost.HasValue && !bestPart.HardCurrencyCost.HasValue ? null : bestPart.PartName;
 				else
 					_bestPartName = null;
 
