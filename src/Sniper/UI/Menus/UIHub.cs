@@ -64,19 +64,19 @@ namespace Sniper.UI.Menus {
         /// Locked pins do nothing. Toggles also fire when switched off, so only the one being
         /// turned on opens a screen.
         /// </summary>
-        public void ToggleValueChanged(UIMenuTypePin component)
+        public void ToggleValueChanged(UIMenuTypePin pin)
         {
-            if (!component.Islocked)
+            if (!pin.Islocked)
             {
-                if (component.GetComponent<Toggle>().isOn)
+                if (pin.GetComponent<Toggle>().isOn)
                 {
-                    OnMenuClick(component.NowType);
+                    OnMenuClick(pin.NowType);
                 }
             }
         }
-        private void OnMenuClick(MenuType _menuType)
+        private void OnMenuClick(MenuType menuType)
         {
-            switch (_menuType)
+            switch (menuType)
             {
                 case MenuType.Package:
                     {

@@ -65,19 +65,19 @@ namespace Sniper.UI.Menus.Mission
 			}
 		}
 
-        public void ButtonValueChanged(UIMainMissionTypePin component)
+        public void ButtonValueChanged(UIMainMissionTypePin pin)
         {
-            if (!component.Locked)
+            if (!pin.Locked)
             {
-                OnButtonClick(component.NowType);
+                OnButtonClick(pin.NowType);
                 // The screen is shown before Nowtype changes, so the pins are redrawn after the
                 // switch.
-                Nowtype = component.NowType;
+                Nowtype = pin.NowType;
             }
         }
-        private void OnButtonClick(TaskType _missionType)
+        private void OnButtonClick(TaskType missionType)
         {
-            switch (_missionType)
+            switch (missionType)
             {
                 case TaskType.ChapterLevel:
                     {
@@ -119,7 +119,7 @@ namespace Sniper.UI.Menus.Mission
 			}
 		}
 
-		private void OnEnergyChanged(int newEnergy, int oldEnergy)
+		private void OnEnergyChanged(int oldEnergy, int newEnergy)
 		{
 			this.UpdateUI();
 		}
