@@ -19,10 +19,6 @@ namespace Sniper.UI.Menus.Mission {
 		WeaponDatas.WeaponData _selectWeapon;
 		bool _missionScrollChanged = true;
 
-		public UIMissionWeaponRecommended ()
-		{
-		}
-
 		public void Awake ()
 		{
 			App.User.SelectedWeaponChanged += OnWeaponChanged;
@@ -50,7 +46,7 @@ namespace Sniper.UI.Menus.Mission {
 
 				// Scrolling turns on only past four active rows; with four or fewer the list is
 				// fixed.
-				_missionScrollView.enabled = childCount > 4 ? true : false;
+				_missionScrollView.enabled = childCount > 4;
 				_missionScrollChanged = false;
 			}
 		}
@@ -101,18 +97,17 @@ namespace Sniper.UI.Menus.Mission {
 			UpdateUI ();
 		}
 
-		void OnItemUpgradeChanged (ItemData item, string arg2, int arg3, int arg4)
+		void OnItemUpgradeChanged (ItemData item, string partName, int oldLevel, int newLevel)
 		{
-			// Casting to Object compares the two as Unity objects, so only upgrades to the shown
-			// weapon refresh the grid.
-			if ((Object)item == (Object)_selectWeapon) {
+			// Only upgrades to the shown weapon refresh the grid.
+			if (item == _selectWeapon) {
 				UpdateUI ();
 			}
 		}
 		
-		void OnWeaponChanged (WeaponData arg1, WeaponData arg2)
+		void OnWeaponChanged (WeaponData oldWeapon, WeaponData newWeapon)
 		{
-			_selectWeapon = arg2;
+			_selectWeapon = newWeapon;
 			UpdateUI ();
 		}
 
@@ -141,19 +136,19 @@ namespace Sniper.UI.Menus.Mission {
 			}
 		}
 
-		public void UpdateInfoGrid(IParams currentParams, IParams weaponRequirements, List<Category> allowedCategories, WeaponData selectedWeapon, bool blockProgress, bool shouldShowMaxTier, int maxTier)
+		public void UpdateInfoGrid(IParams currentParams, IParams weaponRequirements, List<Category> allowedCategories, WeaponData selectedWeapon, bool upgradeRequired, bool shouldShowMaxTier, int maxTier)
 		{
 			var infoGrid = _paramsRoot;
 
 			foreach(Transform trans in infoGrid) {
 				UIWeaponInfoComparer infoComp = trans.GetComponent<UIWeaponInfoComparer>();
 				if (infoComp) {
-					infoComp.SetParams(selectedWeapon.WeaponCatagory, allowedCategories, blockProgress);
+					infoComp.SetParams(selectedWeapon.WeaponCatagory, allowedCategories, upgradeRequired);
 				}
 
 				UIWeaponInfoParamComparer infoParamComp = trans.GetComponent<UIWeaponInfoParamComparer>();
 				if (infoParamComp) {
-					infoParamComp.SetParams(currentParams, weaponRequirements, blockProgress, null);
+					infoParamComp.SetParams(currentParams, weaponRequirements, upgradeRequired, null);
 				}
 
 				UIWeaponTierComparer tierComp = trans.GetComponent<UIWeaponTierComparer>();
