@@ -82,20 +82,19 @@ namespace Sniper.UI.Menus.Mission
             App.User.Regions.RegionUnlocked += OnRegionUnlocked;
         }
 
-        void OnSelectedRegionChanged( RegionData arg1, RegionData arg2 )
+        void OnSelectedRegionChanged( RegionData selected, RegionData previous )
         {
-            // Turns this toggle off when its region is the one passed second to the selection
-            // change event.
-            if ( arg2 == this.Data &&
+            // Turns this toggle off when its region was the one selected before.
+            if ( previous == this.Data &&
                  Toggle.isOn == true )
             {
                 Toggle.isOn = false;
             }
         }
 
-        void OnRegionUnlocked( RegionData obj )
+        void OnRegionUnlocked( RegionData region )
         {
-            if ( obj == this.Data )
+            if ( region == this.Data )
             {
                 UpdateUI();
             }
@@ -116,7 +115,7 @@ namespace Sniper.UI.Menus.Mission
             }
         }
 
-        public void OnToggleValueChanged( bool s )
+        public void OnToggleValueChanged( bool isOn )
         {
             // Reacts only to being switched on, and only when a region is set.
             if ( Toggle.isOn == true &&
@@ -124,11 +123,11 @@ namespace Sniper.UI.Menus.Mission
             {
                 // The current level type and repetition index are carried over to the newly
                 // selected region.
-                var copyData = _data;
-                copyData.SelectedLevelType = App.User.Regions.Selected.SelectedLevelType;
-                copyData.SelectedRepetitionIndex = App.User.Regions.Selected.SelectedRepetitionIndex;
+                var region = _data;
+                region.SelectedLevelType = App.User.Regions.Selected.SelectedLevelType;
+                region.SelectedRepetitionIndex = App.User.Regions.Selected.SelectedRepetitionIndex;
 
-                App.User.Regions.Selected = copyData;
+                App.User.Regions.Selected = region;
             }
         }
 
