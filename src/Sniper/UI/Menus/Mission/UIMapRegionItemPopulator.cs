@@ -13,10 +13,6 @@ namespace Sniper.UI.Menus.Mission
 		[SerializeField] Transform  _root;
 		[SerializeField] ToggleGroup _toggleGroup;
 
-		public UIMapRegionItemPopulator ()
-		{
-		}
-
 		public void OnEnable ()
 		{
 			UpdateUI ();

@@ -60,7 +60,7 @@ namespace Sniper.UI.Menus.Mission
                         }
 
                         _missionPins[i].SetActiveSafe(true);
-                        _missionPins[i].SetLocked(SetLocked(!selected.IsUnlocked, _missionPins[i].Type, _missionPins[i].RepetitionIndex, selected));
+                        _missionPins[i].SetLocked(IsLocked(!selected.IsUnlocked, _missionPins[i].Type, _missionPins[i].RepetitionIndex, selected));
                         _missionPins[i].SetSelected(selectedType, selectedRepetitionIndex);
                     }
                 }
@@ -69,17 +69,16 @@ namespace Sniper.UI.Menus.Mission
                     _bg.texture = selected.RegionPreviewPortrait;
 
 
-                var level = _levelProgress;
                 // Progress is read from the user's currently selected region, not from the
                 // parameter. Example: top level number 7 of 20, not all completed, gives 7 / 20 =
                 // 0.35; completing all adds 1 to the numerator.
                 float levelFill = (App.User.Regions.Selected.NormalLevels.Top == null ? 0 : App.User.Regions.Selected.NormalLevels.Top.Number + (App.User.Regions.Selected.NormalLevels.IsAllCompleted ? 1 : 0)) / (float)App.User.Regions.Selected.NormalLevelsData.Count;
                 _levelProgressCopy.value = levelFill;
-                level.value = levelFill;
+                _levelProgress.value = levelFill;
 
                 // Same formula for special levels; a zero count divides by zero in float and gives
                 // infinity or NaN rather than throwing.
-                float specialLevelFil = (float)(App.User.Regions.Selected.SpecialLevels.Top == null ? 0 : App.User.Regions.Selected.SpecialLevels.Top.Number + (App.User.Regions.Selected.SpecialLevels.IsAllCompleted ? 1 : 0)) / (float)App.User.Regions.Selected.SpecialLevels.Count;
+                float specialLevelFil = (App.User.Regions.Selected.SpecialLevels.Top == null ? 0 : App.User.Regions.Selected.SpecialLevels.Top.Number + (App.User.Regions.Selected.SpecialLevels.IsAllCompleted ? 1 : 0)) / (float)App.User.Regions.Selected.SpecialLevels.Count;
                 for (int i = 0; i < _specialSliderList.Count; i++)
                 {
                     // Scales progress onto five segments: at 0.5, 2.5 > i lights segments 0, 1 and
@@ -130,16 +129,16 @@ namespace Sniper.UI.Menus.Mission
         /// stays locked until its unlock check passes, then follows the region lock; a completed
         /// one is never locked.
         /// </summary>
-        private bool SetLocked(bool locked, LevelData.Type type, int RepetitionIndex, RegionData selected)
+        private bool IsLocked(bool locked, LevelData.Type type, int repetitionIndex, RegionData selected)
         {
             switch (type)
             {
                 case LevelData.Type.Repetition:
-                    if (RepetitionIndex == 0)
+                    if (repetitionIndex == 0)
                         return !selected.RepetitionLevels[0].IsCompleted ? (CanPlayFirstMultiKillMission() ? locked : true) : false;
-                    else if (RepetitionIndex == 1)
+                    else if (repetitionIndex == 1)
                         return !selected.RepetitionLevels[1].IsCompleted ? (CanPlayFirstWantedMission() ? locked : true) : false;
-                    else if (RepetitionIndex == 2)
+                    else if (repetitionIndex == 2)
                         return !selected.RepetitionLevels[2].IsCompleted ? (CanPlayFirstBiologicalMission() ? locked : true) : false;
                     // A repetition index other than 0, 1 or 2 falls through to the plain region
                     // lock.

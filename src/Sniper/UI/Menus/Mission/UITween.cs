@@ -19,12 +19,12 @@ namespace Sniper.UI.Menus.Mission
         private float elapsedtime;
         private bool working =false;
 
-        public static Vector3 ValueTo(GameObject obj, Vector3 from, Vector3 to, float duration, Action<Vector3> update = null, Action finish = null)
+        public static Vector3 ValueTo(GameObject target, Vector3 from, Vector3 to, float duration, Action<Vector3> update = null, Action finish = null)
         {
-            UITween script = obj.GetComponent<UITween>();
+            UITween script = target.GetComponent<UITween>();
             if (script == null)
             {
-                script = obj.AddComponent<UITween>();
+                script = target.AddComponent<UITween>();
             }
             script.elapsedtime = 0;
             script.working = true;
