@@ -33,7 +33,7 @@ namespace Sniper.UI.Menus
     [SerializeField]
     private List<DOTweenAnimation> _tween;
 
-    private Action EventClose;
+    private Action _onClose;
 
     private void OnEnable()
     {
@@ -62,7 +62,7 @@ namespace Sniper.UI.Menus
 
     private IEnumerator PlayTweens()
     {
-      yield return (object)new WaitForEndOfFrame();
+      yield return new WaitForEndOfFrame();
       if (this._tween != null)
       {
         foreach (var item in _tween)
@@ -87,18 +87,18 @@ namespace Sniper.UI.Menus
     /// With split on, the localized text is read as "title|body"; text with no bar becomes the
     /// title and also stays as the body.
     /// </summary>
-    public void SetInfo(string contentKey,bool split=true, Action EventTrigger = null)
+    public void SetInfo(string contentKey,bool split=true, Action onClose = null)
     {
-      EventClose = EventTrigger;
+      _onClose = onClose;
       var content = Localization.Get(contentKey);
       string title = string.Empty;
       if (split)
       {
-        var lstString = content.Split('|');
-        title = lstString[0];
-        if (lstString.Length > 1)
+        var parts = content.Split('|');
+        title = parts[0];
+        if (parts.Length > 1)
         {
-          content = lstString[1];
+          content = parts[1];
         }
       }
       _title.text = title;
@@ -129,9 +129,9 @@ namespace Sniper.UI.Menus
       if (CanDismiss)
       {
         Dismiss();
-        if (EventClose != null)
+        if (_onClose != null)
         {
-          EventClose();
+          _onClose();
         }
 
         if (_okSound.Clip)
