@@ -93,24 +93,24 @@ namespace Sniper.UI.Menus.BulletSkin
             {
                 return;
             }
-            Store.IDiscountableBuyable iDiscountableBuyable = this.Data;
+            Store.IDiscountableBuyable discountableBuyable = this.Data;
             // Owned skins never show a discount.
-            if (iDiscountableBuyable == null || this._data.Owend)
+            if (discountableBuyable == null || this._data.Owend)
             {
                 this._discountObject.SetActive(false);
                 return;
             }
             // A positive OverrideShownDiscount replaces the real Discount in the label only;
             // visibility below still uses Discount.
-            this._discountLabel.text = string.Format(Localization.Get(this._discountText, true), (iDiscountableBuyable.OverrideShownDiscount > 0f) ? iDiscountableBuyable.OverrideShownDiscount : iDiscountableBuyable.Discount);
-            this._discountObject.SetActive(iDiscountableBuyable.Discount > 0f);
+            this._discountLabel.text = string.Format(Localization.Get(this._discountText, true), (discountableBuyable.OverrideShownDiscount > 0f) ? discountableBuyable.OverrideShownDiscount : discountableBuyable.Discount);
+            this._discountObject.SetActive(discountableBuyable.Discount > 0f);
             // Only when a carousel cycles label and time: the carousel stays off unless the expiry
             // is a real date, and then the label alone is shown.
             if (this._discountTime.GetComponentInParent<UICarouselPicture>())
             {
-                bool flag = (this._data.DiscountExpireDate != DateTime.MinValue) && (this._data.DiscountExpireDate != DateTime.MaxValue);
-                this._discountTime.GetComponentInParent<UICarouselPicture>().enabled = flag;
-                if (!flag)
+                bool hasTime = (this._data.DiscountExpireDate != DateTime.MinValue) && (this._data.DiscountExpireDate != DateTime.MaxValue);
+                this._discountTime.GetComponentInParent<UICarouselPicture>().enabled = hasTime;
+                if (!hasTime)
                 {
                     TelneDor.Util.Utils.SetActiveFast(this._discountTime.gameObject, false);
                     TelneDor.Util.Utils.SetActiveFast(this._discountLabel.gameObject, true);
