@@ -69,8 +69,7 @@ namespace Sniper.UI.Menus
 
         public static void ShowByKey(string localizeKey)
         {
-            string mag = Localization.Get(localizeKey, false);
-            Show(mag);
+            Show(Localization.Get(localizeKey, false));
         }
     }
 }

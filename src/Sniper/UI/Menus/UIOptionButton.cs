@@ -29,7 +29,7 @@ namespace Sniper.UI.Menus
 
         private void UpdateUI()
         {
-            _mark.SetActive(CustomPrefs.GetInt("OptionAct", 0) == 0 ? true : false);
+            _mark.SetActive(CustomPrefs.GetInt("OptionAct", 0) == 0);
         }
 
         private void OnOptionClick()

@@ -170,10 +170,10 @@ namespace Sniper.UI.Menus
             _leftHandToggle.isOn = !App.HandRight;
 
             // Quality Options.
-            int quffle = System.Math.Max(0, System.Math.Min(2, QualitySettings.GetQualityLevel()));
-            _PictureHighQuality.isOn = quffle == 2;
-            _PictureMiddleQuality.isOn = quffle == 1;
-            _PictureLowQuality.isOn = quffle == 0;
+            int qualityLevel = System.Math.Max(0, System.Math.Min(2, QualitySettings.GetQualityLevel()));
+            _PictureHighQuality.isOn = qualityLevel == 2;
+            _PictureMiddleQuality.isOn = qualityLevel == 1;
+            _PictureLowQuality.isOn = qualityLevel == 0;
 
             // MoveSpeed
             _moveSpeed.value = App.TouchSensivity;
@@ -317,11 +317,11 @@ namespace Sniper.UI.Menus
         {
             ShowLoading();
 
-            App.Restore((r, error) =>
+            App.Restore((success, error) =>
                 {
                     ShowLoading(false);
 
-                    if (r)
+                    if (success)
                     {
                         StartCoroutine(RestartAppCoroutine(3));
                     }
@@ -361,11 +361,11 @@ namespace Sniper.UI.Menus
         {
             ShowLoading();
 
-            App.Backup((r, error) =>
+            App.Backup((success, error) =>
                 {
                     ShowLoading(false);
 
-                    if (r)
+                    if (success)
                     {
                         UIMessagePopup.ShowByKey("OptBackupSucceed");
                     }
