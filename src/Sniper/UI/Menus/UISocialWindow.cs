@@ -122,19 +122,19 @@ namespace Sniper.UI.Menus
 
         private IEnumerator Flow()
         {
-            float _currentSpeed = 1f;
+            float timer = 1f;
             // Counts _Timer from 1 down to -1 at _speed units per second, holds 2 s, then
             // restarts; with _speed 1 one sweep takes about 2 s, so the loop never ends.
-            while (_currentSpeed > -1f)
+            while (timer > -1f)
             {
                 yield return new WaitForEndOfFrame();
-                _currentSpeed -= Time.deltaTime * _speed;
+                timer -= Time.deltaTime * _speed;
                 if (_rewardIconMaterial.material && _rewardIconMaterial.gameObject.activeInHierarchy)
-                    _rewardIconMaterial.material.SetFloat("_Timer", _currentSpeed);
-                if (_currentSpeed <= -1)
+                    _rewardIconMaterial.material.SetFloat("_Timer", timer);
+                if (timer <= -1)
                 {
                     yield return new WaitForSeconds(2f);
-                    _currentSpeed = 1f;
+                    timer = 1f;
                 }
             }
         }

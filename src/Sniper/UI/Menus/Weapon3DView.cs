@@ -149,14 +149,14 @@ namespace Sniper.UI.Menus
             // Spawns nothing unless the prefab carries a WeaponStore component.
             if (_weapon && _weapon.PrefabStore && _weapon.PrefabStore.GetComponent<WeaponStore>())
             {
-                var _newPos = Instantiate(_weapon.PrefabStore).GetComponent<WeaponStore>();
-                _weaponStoreInstance = _newPos;
+                var weaponStore = Instantiate(_weapon.PrefabStore).GetComponent<WeaponStore>();
+                _weaponStoreInstance = weaponStore;
 
                 // Reset after reparenting so the model sits exactly on the pin's local origin.
-                _newPos.transform.parent = _wuPin;
-                _newPos.ShowGroundClip = false;
-                _newPos.Data = _weapon;
-                _newPos.transform.ResetLocal();
+                weaponStore.transform.parent = _wuPin;
+                weaponStore.ShowGroundClip = false;
+                weaponStore.Data = _weapon;
+                weaponStore.transform.ResetLocal();
             }
 
             yield break;
