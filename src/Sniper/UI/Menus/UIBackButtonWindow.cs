@@ -43,7 +43,7 @@ namespace Sniper.UI.Menus
             }
         }
 
-        private void OnBackScreenChanged(UIScreen obj)
+        private void OnBackScreenChanged(UIScreen screen)
         {
             UpdateUI();
         }

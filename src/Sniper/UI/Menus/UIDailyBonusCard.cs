@@ -46,7 +46,7 @@ namespace Sniper.UI.Menus
    
 
         public void SetInfo(int day, DailyBonus.PrizeType prizeType, int prizeAmount, CardState state,
-            WeaponDatas.WeaponData weapon = null, bool _islastBonus = false)
+            WeaponDatas.WeaponData weapon = null, bool isLastBonus = false)
         {
             // _dayFormatText is a localization key whose text takes the day number as {0}; day is
             // 1-based, so index 0 shows day 1.
@@ -55,7 +55,7 @@ namespace Sniper.UI.Menus
             Utils.SetActiveFast(_softPrize, prizeType == DailyBonus.PrizeType.Soft);
             Utils.SetActiveFast(_hardPrize, prizeType == DailyBonus.PrizeType.Hard);
             // Логика на выдачу оружия в конце недели
-            Utils.SetActiveFast(_weaponPrize, prizeType == DailyBonus.PrizeType.Weapon && _islastBonus);
+            Utils.SetActiveFast(_weaponPrize, prizeType == DailyBonus.PrizeType.Weapon && isLastBonus);
             // Uses Unity's object truth test, so a destroyed weapon asset counts as absent here
             // too.
             if (weapon)

@@ -128,7 +128,7 @@ namespace Sniper.UI.Menus
             _giftConfigPopup.Show(rewardInfo);
         }
 
-        private void CollectDismissing(UIWindow obj)
+        private void CollectDismissing(UIWindow window)
         {
             Collect();
         }

@@ -61,19 +61,19 @@ namespace Sniper.UI.Menus
         /// Ignores events before Setup and events for other users, since every cell hears every
         /// UserChanged.
         /// </summary>
-        private void OnUserChanged(IUser obj)
+        private void OnUserChanged(IUser changedUser)
         {
             if(user == null)
             {
                 return;
             }
 
-            if(obj == null)
+            if(changedUser == null)
             {
                 return;
             }
 
-            if(user.Id != obj.Id)
+            if(user.Id != changedUser.Id)
             {
                 return;
             }

@@ -254,9 +254,9 @@ namespace Sniper.UI.Menus
         /// <summary>
         /// Rebuilds only when the count really changed.
         /// </summary>
-        void HandleAmountChanged(int news,int old)
+        void HandleAmountChanged(int oldAmount,int newAmount)
         {
-            if(news!=old)
+            if(newAmount!=oldAmount)
             {
                 UpdateUI();
             }

@@ -66,9 +66,9 @@ namespace Sniper.UI.Menus
             _menu.ShowScreen(_arsenalScreen);
         }
 
-        public void ShowWeaponByType(WeaponDatas.Category _type)
+        public void ShowWeaponByType(WeaponDatas.Category category)
         {
-            _arsenalPage.SelecetedCategory = _type;
+            _arsenalPage.SelecetedCategory = category;
             _menu.ShowScreen(_arsenalScreen);
         }
 
@@ -212,7 +212,7 @@ namespace Sniper.UI.Menus
             }
         }
 
-        private void HandleItemAmountChanged(ItemData arg1, int arg2, int arg3) { UpdateUI(); }
+        private void HandleItemAmountChanged(ItemData item, int oldAmount, int newAmount) { UpdateUI(); }
 
         private void HandleWeaponChanged() { UpdateTitleUI(); }
     }
