@@ -99,18 +99,17 @@ namespace Sniper.UI.Menus
         {
             _noReadPanel.gameObject.SetActive(true);
             Utils.SetActiveFast(mailPopup.gameObject, false);
-            List<Request> m_datas = null;
-            m_datas = App.FacebookGiftsManager.Gifts;
-            m_datas.AddRange(App.FacebookGiftsManager.Requests);
+            List<Request> mails = App.FacebookGiftsManager.Gifts;
+            mails.AddRange(App.FacebookGiftsManager.Requests);
             _mailCellLsit.Clear();
-            Utils.SetActiveFast(mailInfoGroup, m_datas != null && m_datas.Count > 0);
-            Utils.SetActiveFast(emptyInfoGroup, m_datas == null || m_datas.Count == 0);
+            Utils.SetActiveFast(mailInfoGroup, mails != null && mails.Count > 0);
+            Utils.SetActiveFast(emptyInfoGroup, mails == null || mails.Count == 0);
 
-            if (m_datas != null && m_datas.Count > 0)
+            if (mails != null && mails.Count > 0)
             {
                 // Only the first 20 entries get cells; later entries are not shown until earlier
                 // ones are handled.
-                int totalcount = m_datas.Count > 20 ? 20 : m_datas.Count;
+                int totalcount = mails.Count > 20 ? 20 : mails.Count;
                 // Cells are reused: only the shortfall is instantiated, and surplus cells are
                 // hidden, never destroyed.
                 var count = totalcount -
@@ -139,7 +138,7 @@ namespace Sniper.UI.Menus
                 {
                     var cell = grid.GetChild(i).GetComponent<UIMailCell>();
                     _mailCellLsit.Add(cell);
-                    cell.Setup(m_datas[i], selectMailType, OnCellClicked);
+                    cell.Setup(mails[i], selectMailType, OnCellClicked);
                     cell.ShowClickOn(false);
                 }
                 rectCenter.ResetChildPos();
@@ -166,9 +165,9 @@ namespace Sniper.UI.Menus
             }
         }
 
-        private void OnMailButtonClicked(object obj)
+        private void OnMailButtonClicked(object clicked)
         {
-            var request = obj as Request;
+            var request = clicked as Request;
             if (request != null)
             {
                 if (request.IsAskfor)
@@ -257,29 +256,29 @@ namespace Sniper.UI.Menus
             Framework.AppBase<App>.SaveGame();
         }
 
-        public void Send(Request rq)
+        public void Send(Request request)
         {
-            if (rq != null)
+            if (request != null)
             {
                 // When no gift can be sent to this sender, only a message is shown and the request
                 // stays.
-                if (App.FacebookGiftsManager.IsAvailableGift(rq.fromId))
+                if (App.FacebookGiftsManager.IsAvailableGift(request.fromId))
                 {
-                    switch (rq.requesType)
+                    switch (request.requesType)
                     {
                         case RequestType.SendCoins:
                             {
-                                App.FacebookGiftsManager.SendCoins(rq.fromId, OnSendGiftSucceeded);
+                                App.FacebookGiftsManager.SendCoins(request.fromId, OnSendGiftSucceeded);
                                 break;
                             }
                         case RequestType.SendDiamond:
                             {
-                                App.FacebookGiftsManager.SendDiamonds(rq.fromId, OnSendGiftSucceeded);
+                                App.FacebookGiftsManager.SendDiamonds(request.fromId, OnSendGiftSucceeded);
                                 break;
                             }
                         case RequestType.SendEnergy:
                             {
-                                App.FacebookGiftsManager.SendEnergy(rq.fromId, OnSendGiftSucceeded);
+                                App.FacebookGiftsManager.SendEnergy(request.fromId, OnSendGiftSucceeded);
                                 break;
                             }
                     }
