@@ -297,9 +297,9 @@ namespace Sniper.UI.Menus
             }
             // The reward is 1 hard or 500 soft. The gift popup must show the same numbers as the
             // amounts added.
-            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.NotEnoughCurrency, delegate(bool r)
+            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.NotEnoughCurrency, delegate(bool watched)
             {
-                if (r)
+                if (watched)
                 {
                     if (_currency == Store.Currency.Hard)
                     {

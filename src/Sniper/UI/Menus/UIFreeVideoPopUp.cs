@@ -71,10 +71,10 @@ namespace Sniper.UI.Menus
     /// </summary>
     public void WatchVideo(int index)
     {
-      App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.Home, (r) =>
+      App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.Home, (watched) =>
       {
 
-        if (r)
+        if (watched)
         {
           if (index == 0)
           {

@@ -55,9 +55,9 @@ namespace Sniper.UI.Menus
 
         public void WatchVideo()
         {
-            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.NotEnoughEnergy, (r) =>
+            App.Ads.ShowIncentivizedVideo(Ads.Video.VideoLocation.NotEnoughEnergy, (watched) =>
                 {
-                    if (r)
+                    if (watched)
                     {
                         // Disabled first so the button cannot start a second video while the
                         // reward popup is shown.
