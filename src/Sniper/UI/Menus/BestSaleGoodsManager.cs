@@ -15,10 +15,10 @@ namespace Sniper.UI.Menus
         /// Only this constructor localizes the name; instances filled by Unity serialization keep
         /// _name exactly as stored.
         /// </summary>
-        public BestSaleData(string id, string id2, Sprite sprite, string name)
+        public BestSaleData(string uniqueId, string refUniqueId, Sprite sprite, string name)
         {
-            _uniqueID = id;
-            _refUniqueID = id2;
+            _uniqueID = uniqueId;
+            _refUniqueID = refUniqueId;
             _sprite = sprite;
             _name = Localization.Get(name, true);
         }

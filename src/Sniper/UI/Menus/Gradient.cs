@@ -97,19 +97,19 @@ namespace Sniper.UI.Menus
                 case TypeGradient.Horizontal:
                     float left = list[0].position.x;
                     float right = list[0].position.x;
-                    float x2 = 0;
+                    float x = 0;
                     // This takes the min and max x over the vertex stream. The stream repeats
                     // shared corners, but that does not change the bounds.
                     for (int i = count - 1; i >= 1; --i)
                     {
-                        x2 = list[i].position.x;
-                        if (x2 > right)
+                        x = list[i].position.x;
+                        if (x > right)
                         {
-                            right = x2;
+                            right = x;
                         }
-                        else if (x2 < left)
+                        else if (x < left)
                         {
-                            left = x2;
+                            left = x;
                         }
                     }
                     // Scales x into the 0..1 range. With left -50 and right 50, width is 0.01, so
@@ -131,17 +131,17 @@ namespace Sniper.UI.Menus
                     // sample at 0 is the lowest vertex.
                     float top = list[0].position.y;
                     float bottom = list[0].position.y;
-                    float y2 = 0;
+                    float y = 0;
                     for (int i = count - 1; i >= 1; --i)
                     {
-                        y2 = list[i].position.y;
-                        if (y2 > bottom)
+                        y = list[i].position.y;
+                        if (y > bottom)
                         {
-                            bottom = y2;
+                            bottom = y;
                         }
-                        else if (y2 < top)
+                        else if (y < top)
                         {
-                            top = y2;
+                            top = y;
                         }
                     }
                     float height = 1 / (bottom - top);

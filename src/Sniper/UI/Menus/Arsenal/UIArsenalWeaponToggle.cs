@@ -96,7 +96,7 @@ namespace Sniper.UI.Menus.Arsenal
 
         public Toggle Toggle { get { return this._toggle; } }
 
-        private void StoreOnOrderUpdated(Order arg1, bool arg2)
+        private void StoreOnOrderUpdated(Order order, bool delivered)
         {
             UpdateUpgradesArrived();
         }
