@@ -183,37 +183,37 @@ namespace Sniper.UI.Menus
         /// Shared handler for several toggles; the reference comparison decides which setting
         /// changed.
         /// </summary>
-        public void ToggleModified(Toggle _current)
+        public void ToggleModified(Toggle toggle)
         {
-            if (_current == _audioToggle)
+            if (toggle == _audioToggle)
             {
-                Utils.SetActiveFast(_audioOn, _current.isOn);
-                Utils.SetActiveFast(_audioOff, !_current.isOn);
+                Utils.SetActiveFast(_audioOn, toggle.isOn);
+                Utils.SetActiveFast(_audioOff, !toggle.isOn);
 
-                App.AudioEnabled = _current.isOn;
+                App.AudioEnabled = toggle.isOn;
             }
 
-            if (_current == _musicToggle)
+            if (toggle == _musicToggle)
             {
-                Utils.SetActiveFast(_musicOn, _current.isOn);
-                Utils.SetActiveFast(_musicOff, !_current.isOn);
+                Utils.SetActiveFast(_musicOn, toggle.isOn);
+                Utils.SetActiveFast(_musicOff, !toggle.isOn);
 
-                App.MusicEnabled = _current.isOn;
+                App.MusicEnabled = toggle.isOn;
             }
 
             // Only the toggle turning on applies a level, so the one switching off in the same
             // group does nothing.
-            if (_current == _PictureHighQuality && _current.isOn)
+            if (toggle == _PictureHighQuality && toggle.isOn)
             {
                 QualitySettings.SetQualityLevel(2);
             }
 
-            if (_current == _PictureMiddleQuality && _current.isOn)
+            if (toggle == _PictureMiddleQuality && toggle.isOn)
             {
                 QualitySettings.SetQualityLevel(1);
             }
 
-            if (_current == _PictureLowQuality && _current.isOn)
+            if (toggle == _PictureLowQuality && toggle.isOn)
             {
                 QualitySettings.SetQualityLevel(0);
             }
@@ -223,49 +223,49 @@ namespace Sniper.UI.Menus
         /// Paired toggles each fire on change; acting only when on avoids applying the opposite
         /// value from the toggle turning off.
         /// </summary>
-        public void OnSelectInvertY(Toggle _toggle)
+        public void OnSelectInvertY(Toggle toggle)
         {
-            if (_toggle.isOn)
+            if (toggle.isOn)
             {
                 OnInvertChange(true);
             }
         }
 
-        public void OnSelectNoInvertY(Toggle _toggle)
+        public void OnSelectNoInvertY(Toggle toggle)
         {
-            if (_toggle.isOn)
+            if (toggle.isOn)
             {
                 OnInvertChange(false);
             }
         }
 
-        public void OnSelectRightHand(Toggle _toggle)
+        public void OnSelectRightHand(Toggle toggle)
         {
-            if (_toggle.isOn)
+            if (toggle.isOn)
             {
                 OnRightHandChange(true);
             }
         }
 
-        public void OnSelectLeftHand(Toggle _toggle)
+        public void OnSelectLeftHand(Toggle toggle)
         {
-            if (_toggle.isOn)
+            if (toggle.isOn)
             {
                 OnRightHandChange(false);
             }
         }
 
-        public void OnSelectControlTouch(Toggle _toggle)
+        public void OnSelectControlTouch(Toggle toggle)
         {
-            if (_toggle.isOn)
+            if (toggle.isOn)
             {
                 OnControlChange(true);
             }
         }
 
-        public void OnSelectControlAccel(Toggle _toggle)
+        public void OnSelectControlAccel(Toggle toggle)
         {
-            if (_toggle.isOn)
+            if (toggle.isOn)
             {
                 OnControlChange(false);
             }
