@@ -211,26 +211,26 @@ namespace Sniper.UI.Menus
         /// is hidden. For example, with a shortfall of 300, packs of 100, 500 and 1000 show only
         /// the 500 pack.
         /// </summary>
-        private void CheckGoodsItemShow(GameObject ListPanel)
+        private void CheckGoodsItemShow(GameObject listPanel)
         {
             bool isAdded = false;
-            for (int i = 2; i < ListPanel.transform.childCount; i++)
+            for (int i = 2; i < listPanel.transform.childCount; i++)
             {
-                if (ListPanel.transform.GetChild(i).GetComponent<UIStoreItemPack>() && !isAdded)
+                if (listPanel.transform.GetChild(i).GetComponent<UIStoreItemPack>() && !isAdded)
                 {
-                    var currencyItem = ListPanel.transform.GetChild(i).GetComponent<UIStoreItemPack>().Data.GetFirstItemOfType<CurrencyItemData>();
+                    var currencyItem = listPanel.transform.GetChild(i).GetComponent<UIStoreItemPack>().Data.GetFirstItemOfType<CurrencyItemData>();
                     if (currencyItem != null)
                     {
                         // Zero or more means this pack alone covers the shortfall.
                         long amoutLeftAfterBuy = currencyItem.Amount - NeedMores;
-                        Utils.SetActiveFast(ListPanel.transform.GetChild(i).gameObject, amoutLeftAfterBuy >= 0);
+                        Utils.SetActiveFast(listPanel.transform.GetChild(i).gameObject, amoutLeftAfterBuy >= 0);
                         isAdded = amoutLeftAfterBuy >= 0;
                         continue;
                     }
                 }
                 if (isAdded)
                 {
-                    Utils.SetActiveFast(ListPanel.transform.GetChild(i).gameObject, false);
+                    Utils.SetActiveFast(listPanel.transform.GetChild(i).gameObject, false);
                 }
             }
         }
