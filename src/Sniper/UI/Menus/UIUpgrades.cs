@@ -377,12 +377,12 @@ namespace Sniper.UI.Menus
 			 // With no weapon yet, the part buttons are left as they are.
             if(_selectWeapon != null)
             {                
-                IEnumerable<UpgradablePart> tempParts = _selectWeapon.UpgradableParts;
+                IEnumerable<UpgradablePart> upgradableParts = _selectWeapon.UpgradableParts;
                 foreach (UIUpgradePartName part in _upgradePartName)
                 {                    
                     // Each part button is shown only if the weapon has an upgradable part with the
                     // same name.
-                    part.gameObject.SetActive(tempParts.Any(p => p.PartName == part.PartName));
+                    part.gameObject.SetActive(upgradableParts.Any(p => p.PartName == part.PartName));
                 }
             }            
             StartCoroutine(ResetScroll(false));
