@@ -96,7 +96,7 @@ namespace Sniper.UI.Menus
             App.Store.ItemBought -= OnItemBought;
         }
 
-        private void OnItemBought(Store.IBuyable arg1, int arg2, Store.Currency arg3)
+        private void OnItemBought(Store.IBuyable item, int quantity, Store.Currency currency)
         {
         }
 

@@ -311,7 +311,7 @@ namespace Sniper.UI.Menus
             UpdateUI();
         }
         
-		private void OnWeaponChanged(WeaponData arg1, WeaponData arg2)
+		private void OnWeaponChanged(WeaponData oldWeapon, WeaponData newWeapon)
 		{
 			UpdateUI();			
 		}
