@@ -106,7 +106,7 @@ namespace RandomMission
 			}
 		}
 
-		void OnTargetEliminated (GameObject arg1, int arg2)
+		void OnTargetEliminated (GameObject target, int count)
 		{
 			// The count is clamped at zero, so an extra elimination cannot push it negative,
 			// although it still sets off the end action again.
